@@ -1,0 +1,18 @@
+using System.Resources;
+
+namespace DmsNetCommon.IconHelper
+{
+    #region enums
+
+    /// <summary>
+    /// The suffix gives the icon size in pixels, with 16 and 32 for each service.
+    /// </summary>
+    public enum IconName
+    {
+        Box_16,
+        Box_32,
+        GoogleDrive_16,
+        GoogleDrive_32
+    }
+    #endregion
+}

@@ -1,0 +1,8 @@
+namespace HPTrim
+{
+   public enum IFType
+   {
+      COM = 0,
+      DOTNET = 1
+   }
+}

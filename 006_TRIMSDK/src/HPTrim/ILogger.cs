@@ -1,0 +1,11 @@
+using HPTrim;
+
+
+
+namespace HPTrim
+{
+	public interface ILogger
+	{
+		void LogLine( string line );
+	}
+}
