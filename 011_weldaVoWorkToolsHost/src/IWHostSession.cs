@@ -1,7 +1,7 @@
 namespace weldaVo.Work.Tools.Host
 {
     using weldaVo.IWInterfaces;
-    using weldaVo.IWObjects;
+    using weldaVo.iwObjects;
     using weldaVo.Utilities;
     using System;
 

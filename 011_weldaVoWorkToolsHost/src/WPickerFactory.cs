@@ -63,7 +63,7 @@ namespace weldaVo.Work.Tools.Host
             IWHostSession2 session2 = session as IWHostSession2;
             if (session2 != null)
             {
-                IWFormServer rest = new WPickerSession() 
+                IWFormServer rest = new WPickerServer() 
                 { 
                     Token = session2.AuthToken, 
                     Url = session2.RestHostUrl, 

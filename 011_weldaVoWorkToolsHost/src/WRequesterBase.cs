@@ -11,6 +11,8 @@ namespace weldaVo.Work.Tools.Host
 {
     public abstract class WRequesterBase
     {
+        protected const int SUCCESS = 200;
+
         protected IWHttpRequester Requester
         {
             get;

@@ -216,7 +216,7 @@ namespace iwSessionCache
                         {
                             _auth.ClientProcId = message.ClientProcId;
                             _auth.HostUri = message.HostUri;
-                            _auth.LogoutApplicationAsync(message.Client, message.ExtensionID, message.AuthToken);
+                            _auth.LogoutApplicationAsync(DecryptString(message.Client), DecryptString(message.ExtensionID), message.AuthToken);
                         }
                     }
                 }

@@ -1,0 +1,212 @@
+// Stand-in for the weldaVo Work server: an HttpListener on 127.0.0.1 (port from the command line)
+// that answers what 011 and the SDK stand-in call: sign-in (v1 session login, OAuth2 token),
+// sign-out, the "api" entry (auth status, user, REST end points), users/me, the web app version
+// and the documents and folders that the pickers list, from its own data (WorkServer.json or the
+// file given as second argument).
+//   mono bin/WorkServer.exe <port> [data.json]
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+
+namespace WorkServer
+{
+    public static class Program
+    {
+        private const int TOKEN_SECONDS = 1800;
+        private static JObject _data;
+        private static readonly ConcurrentDictionary<string, JObject> _tokens = new ConcurrentDictionary<string, JObject>();
+
+        public static int Main(string[] args)
+        {
+            if (args.Length < 1 || !int.TryParse(args[0], out var port))
+            {
+                Console.Error.WriteLine("usage: WorkServer <port> [data.json]");
+                return 2;
+            }
+            var dataFile = args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WorkServer.json");
+            _data = JObject.Parse(File.ReadAllText(dataFile));
+
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            Console.WriteLine($"WorkServer listening on http://127.0.0.1:{port}/");
+            while (true)
+            {
+                var context = listener.GetContext();
+                System.Threading.Tasks.Task.Run(() => Serve(context));
+            }
+        }
+
+        private static void Serve(HttpListenerContext context)
+        {
+            int status;
+            JToken body;
+            try
+            {
+                status = Handle(context.Request, out body);
+            }
+            catch (Exception ex)
+            {
+                status = 500;
+                body = new JObject { ["error"] = ex.Message };
+            }
+            var bytes = Encoding.UTF8.GetBytes(body.ToString(Newtonsoft.Json.Formatting.None));
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        private static int Handle(HttpListenerRequest request, out JToken body)
+        {
+            var path = request.Url.AbsolutePath.TrimEnd('/');
+            var post = request.HttpMethod == "POST";
+            var input = post ? new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd() : string.Empty;
+            var user = UserOf(request);
+            body = null;
+
+            if (post && Regex.IsMatch(path, @"^/api/v\d+/session/login$"))
+            {
+                var login = JObject.Parse(input);
+                return SignIn((string)login["user_id"], (string)login["password"], out body, token =>
+                    new JObject { ["data"] = new JObject { ["token"] = token, ["expires_in"] = TOKEN_SECONDS } });
+            }
+            if (post && path == "/auth/oauth2/token")
+            {
+                if (Field(input, "grant_type") != "password") return Error(400, "unsupported_grant_type", out body);
+                return SignIn(Field(input, "username"), Field(input, "password"), out body, token =>
+                    new JObject { ["access_token"] = token, ["token_type"] = "bearer", ["expires_in"] = TOKEN_SECONDS });
+            }
+            if (post && path == "/auth/oauth2/revoke-token")
+            {
+                _tokens.TryRemove(Field(input, "access_token") ?? string.Empty, out _);
+                return Ok(new JObject(), out body);
+            }
+            if (path == "/api" || path == "/weldavo/api")
+            {
+                var data = new JObject { ["auth_status"] = user == null ? "unauthenticated" : "authenticated" };
+                if (user != null)
+                {
+                    data["user"] = new JObject { ["id"] = user["id"], ["email"] = user["email"], ["preferred_library"] = user["preferred_library"] };
+                    data["customer_id"] = _data["customer_id"];
+                    data["rest_base_uri"] = request.Url.GetLeftPart(UriPartial.Authority) + "/work/api/v2";
+                }
+                return Ok(data, out body);
+            }
+            if (path == "/work/web/version-info")
+            {
+                return Ok(new JObject { ["version"] = _data["web_version"] }, out body);
+            }
+
+            if (user == null) return Error(401, "unauthorized", out body);
+
+            if (Regex.IsMatch(path, @"/session/logout$"))
+            {
+                _tokens.TryRemove(TokenOf(request), out _);
+                return Ok(new JObject(), out body);
+            }
+            if (path.EndsWith("/users/me"))
+            {
+                return Ok(new JObject
+                {
+                    ["user_id"] = user["id"], ["email"] = user["email"], ["full_name"] = user["full_name"],
+                    ["preferred_database"] = user["preferred_library"], ["database"] = user["preferred_library"]
+                }, out body);
+            }
+            if (path == "/api/folders")
+            {
+                return Ok(_data["folders"], out body);
+            }
+            var documents = (JArray)_data["documents"];
+            if (path == "/api/documents")
+            {
+                if (!post) return Ok(documents, out body);
+                var create = JObject.Parse(input);
+                var folder = _data["folders"].FirstOrDefault(f => (string)f["id"] == (string)create["folder_id"]);
+                if (folder == null || string.IsNullOrEmpty((string)create["name"])) return Error(400, "name and folder_id required", out body);
+                lock (documents)
+                {
+                    var number = documents.Max(d => (int)d["document_number"]) + 1;
+                    var doc = new JObject
+                    {
+                        ["id"] = $"{folder["database"]}!{number}.1", ["database"] = folder["database"], ["document_number"] = number,
+                        ["version"] = 1, ["name"] = create["name"], ["author"] = user["id"], ["folder_id"] = folder["id"]
+                    };
+                    documents.Add(doc);
+                    return Ok(doc, out body);
+                }
+            }
+            var match = Regex.Match(path, @"^/api/documents/([^/]+)(/versions)?$");
+            if (match.Success)
+            {
+                var id = Uri.UnescapeDataString(match.Groups[1].Value);
+                lock (documents)
+                {
+                    var doc = documents.OfType<JObject>().FirstOrDefault(d => (string)d["id"] == id);
+                    if (doc == null) return Error(404, "no such document", out body);
+                    if (!post || !match.Groups[2].Success) return Ok(doc, out body);
+                    var number = (int)doc["document_number"];
+                    var version = documents.Where(d => (int)d["document_number"] == number).Max(d => (int)d["version"]) + 1;
+                    var newVersion = (JObject)doc.DeepClone();
+                    newVersion["id"] = $"{doc["database"]}!{number}.{version}";
+                    newVersion["version"] = version;
+                    documents.Add(newVersion);
+                    return Ok(newVersion, out body);
+                }
+            }
+            return Error(404, "not found: " + path, out body);
+        }
+
+        private static int SignIn(string name, string password, out JToken body, Func<string, JObject> answer)
+        {
+            var user = _data["users"].OfType<JObject>().FirstOrDefault(u =>
+                string.Equals((string)u["id"], name, StringComparison.OrdinalIgnoreCase) && (string)u["password"] == password);
+            if (user == null) return Error(401, "invalid user name or password", out body);
+            var token = Guid.NewGuid().ToString("N");
+            _tokens[token] = user;
+            body = answer(token);
+            return 200;
+        }
+
+        private static string TokenOf(HttpListenerRequest request)
+        {
+            var token = request.Headers["X-Auth-Token"];
+            var authorization = request.Headers["Authorization"];
+            if (string.IsNullOrEmpty(token) && authorization != null && authorization.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
+            {
+                token = authorization.Substring(7);
+            }
+            return token ?? string.Empty;
+        }
+
+        private static JObject UserOf(HttpListenerRequest request)
+        {
+            return _tokens.TryGetValue(TokenOf(request), out var user) ? user : null;
+        }
+
+        /// <summary>A field of a url-encoded form; null when it isn't there.</summary>
+        private static string Field(string form, string name)
+        {
+            return form.Split('&').Select(p => p.Split(new[] { '=' }, 2)).Where(p => p.Length == 2 && Uri.UnescapeDataString(p[0]) == name)
+                .Select(p => Uri.UnescapeDataString(p[1].Replace('+', ' '))).FirstOrDefault();
+        }
+
+        private static int Ok(JToken data, out JToken body)
+        {
+            body = new JObject { ["data"] = data };
+            return 200;
+        }
+
+        private static int Error(int status, string message, out JToken body)
+        {
+            body = new JObject { ["error"] = status == 401 && message != "unauthorized" ? "invalid_grant" : message, ["error_description"] = message };
+            return status;
+        }
+    }
+}
