@@ -399,10 +399,16 @@ namespace OnBaseAPI
                 idx++;
             }
         }
+        /// <summary>
+        /// Removes the group's header row and the keyword rows under it.
+        /// </summary>
         public void RemoveKeywordGroup(KeywordGroup group, int row)
         {
-            string serialized = SaveKeywords();
-            LoadKeywords(serialized);
+            int count = 1;
+            while (row + count < Keywords.Count && Keywords[row + count] is KeywordView kv && kv.Parent == group)
+                count++;
+            for (int i = 0; i < count; i++)
+                RemoveKeyword(null, row);
         }
 
 

@@ -90,7 +90,8 @@ namespace OnBaseAPI
 		Invalid,
 		SingleInstance,
 		MultiInstance,
-		StandAlone
+		StandAlone,
+		MultiInstancePerUser
 	}
 
 	public enum StorageAction
