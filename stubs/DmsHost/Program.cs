@@ -1,0 +1,351 @@
+// Stand-in for the host PDF application's part of the connector contract: creates the connector
+// class named on the command line (an assembly in the program's folder, or a ProgId), calls
+// Init(application, "enu"), then reads one typed command a line from standard input, calls the
+// connector for it and prints what it returns. A class that implements IDMSConnector is called
+// through it; a connector core is called through its same-named members.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using DMSConnector;
+using CloseReason = DMSConnector.CloseReason;
+
+namespace DmsHost
+{
+    public class HostApplication
+    {
+        public string Name { get { return "DmsHost"; } }
+        public override string ToString() { return Name; }
+    }
+
+    public static class Program
+    {
+        static object connector;
+        static IDMSConnector typed;
+        static dynamic core;
+        static string current = "";
+        static Form page;
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            if (args.Length < 1)
+            {
+                Console.Error.WriteLine("usage: DmsHost <assembly or ProgId>");
+                return 2;
+            }
+            Type type = FindConnector(args[0]);
+            if (type == null)
+            {
+                Console.Error.WriteLine("no connector class for " + args[0]);
+                return 1;
+            }
+            connector = Activator.CreateInstance(type);
+            typed = connector as IDMSConnector;
+            core = connector;
+            Console.WriteLine("connector: " + type.FullName);
+            if (!Run("init", () =>
+            {
+                if (typed != null) typed.Init(new HostApplication(), "enu"); else core.Init(new HostApplication(), "enu");
+                Console.WriteLine("name: " + (typed != null ? typed.ConnectorName : (string)core.ConnectorName));
+            }))
+                return 1;
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                    continue;
+                string cmd = words[0].ToLowerInvariant();
+                string rest = words.Length > 1 ? words[1].Trim() : "";
+                if (cmd == "quit")
+                    break;
+                Run(cmd, () => Execute(cmd, rest));
+            }
+            return 0;
+        }
+
+        static Type FindConnector(string name)
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string file = File.Exists(name) ? Path.GetFullPath(name) : Path.Combine(dir, name.EndsWith(".dll", StringComparison.OrdinalIgnoreCase) ? name : name + ".dll");
+            var files = File.Exists(file) ? new[] { file } : Directory.GetFiles(dir, "*.dll");
+            foreach (string f in files)
+            {
+                Type[] types;
+                try { types = Assembly.LoadFrom(f).GetTypes(); }
+                catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                catch (Exception) { continue; }
+                foreach (Type t in types)
+                {
+                    var progId = t.GetCustomAttributes(typeof(ProgIdAttribute), false).OfType<ProgIdAttribute>().FirstOrDefault();
+                    if (progId == null || t.IsAbstract || t.GetMethod("Init") == null)
+                        continue;
+                    if (files.Length == 1 || string.Equals(progId.Value, name, StringComparison.OrdinalIgnoreCase))
+                        return t;
+                }
+            }
+            return null;
+        }
+
+        static bool Run(string cmd, Action action)
+        {
+            try
+            {
+                action();
+                return true;
+            }
+            catch (Exception e)
+            {
+                while (e is TargetInvocationException && e.InnerException != null)
+                    e = e.InnerException;
+                string code = e is COMException ? string.Format(" (0x{0:X8})", ((COMException)e).ErrorCode) : "";
+                Console.WriteLine("error: " + cmd + ": " + e.GetType().Name + ": " + e.Message + code);
+                return false;
+            }
+        }
+
+        static string Doc(string arg)
+        {
+            return string.IsNullOrEmpty(arg) || arg == "-" ? current : arg;
+        }
+
+        static void Execute(string cmd, string rest)
+        {
+            switch (cmd)
+            {
+                case "menu": Menu(); break;
+                case "select":
+                    {
+                        var parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        var selectType = parts.Length > 0 ? (SelectType)int.Parse(parts[0]) : SelectType.SELECT_DEFAULT;
+                        int menuIndex = parts.Length > 1 ? int.Parse(parts[1]) : 0;
+                        string[] ids;
+                        if (typed != null) typed.DocSelectFiles(selectType, menuIndex, out ids); else core.DocSelectFiles(selectType, menuIndex, out ids);
+                        ids = ids ?? new string[0];
+                        Console.WriteLine("selected: " + ids.Length);
+                        foreach (string id in ids)
+                            Console.WriteLine("doc: " + id);
+                        if (ids.Length > 0) current = ids[0];
+                        break;
+                    }
+                case "open":
+                    {
+                        var parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        string doc = Doc(parts.FirstOrDefault(p => p != "ro" && p != "rw"));
+                        var mode = parts.Contains("ro") ? OpenMode.OPEN_READONLY : parts.Contains("rw") ? OpenMode.OPEN_READWRITE : OpenMode.OPEN_NONE;
+                        if (typed != null) typed.DocOpen(doc, mode); else core.DocOpen(doc, mode);
+                        current = doc;
+                        Console.WriteLine("opened: " + doc);
+                        break;
+                    }
+                case "local": Console.WriteLine("local: " + LocalFile(Doc(rest))); break;
+                case "title": Console.WriteLine("title: " + (typed != null ? typed.DocGetTitle(Doc(rest)) : (string)core.DocGetTitle(Doc(rest)))); break;
+                case "mode": Console.WriteLine("mode: " + (typed != null ? typed.DocGetOpenMode(Doc(rest)) : (OpenMode)core.DocGetOpenMode(Doc(rest)))); break;
+                case "modified":
+                    if (typed != null) typed.DocModified(Doc(rest)); else core.DocModified(Doc(rest));
+                    Console.WriteLine("modified: " + Doc(rest));
+                    break;
+                case "save": Save(Doc(rest), 0); break;
+                case "saveas": Save(Doc(rest), SaveMenuItem()); break;
+                case "addnew":
+                    {
+                        string file = rest;
+                        string title = Path.GetFileNameWithoutExtension(file);
+                        string id = typed != null ? typed.DocAddNew(file, title, new string[0]) : (string)core.DocAddNew(file, title, new string[0]);
+                        Console.WriteLine("added: " + id);
+                        if (!string.IsNullOrEmpty(id)) current = id;
+                        break;
+                    }
+                case "syncsave": SyncSave(Doc(rest)); break;
+                case "link":
+                    {
+                        string id;
+                        ((IDMSConnector2)connector).HandleDocumentLink(rest, out id);
+                        Console.WriteLine("link: " + id);
+                        if (!string.IsNullOrEmpty(id)) current = id;
+                        break;
+                    }
+                case "close":
+                    if (typed != null) typed.DocClose(Doc(rest), CloseReason.CLOSE_NORMAL); else core.DocClose(Doc(rest), (int)CloseReason.CLOSE_NORMAL);
+                    Console.WriteLine("closed: " + Doc(rest));
+                    break;
+                case "fromdms": Console.WriteLine("fromdms: " + (typed != null ? typed.FileIsFromDms(rest) : (string)core.FileIsFromDms(rest))); break;
+                case "action":
+                    {
+                        var parts = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                        int id = int.Parse(parts[0]);
+                        string doc = Doc(parts.Length > 1 ? parts[1] : "");
+                        if (typed != null) typed.MenuAction(id, doc); else core.MenuAction(id, doc);
+                        Console.WriteLine("action: " + id);
+                        break;
+                    }
+                case "page": Page(rest); break;
+                case "shutdown":
+                    if (typed != null) typed.Shutdown(); else core.Shutdown();
+                    Console.WriteLine("shutdown");
+                    break;
+                default: Console.WriteLine("error: unknown command " + cmd); break;
+            }
+        }
+
+        static string LocalFile(string doc)
+        {
+            return typed != null ? typed.DocGetLocalFile(doc) : (string)core.DocGetLocalFile(doc);
+        }
+
+        static void Menu()
+        {
+            int num; string title;
+            if (typed != null) typed.MenuGetNumberOfItems(out num, out title); else core.MenuGetNumberOfItems(out num, out title);
+            Console.WriteLine("menu: " + title + " (" + num + ")");
+            for (int i = 0; i < num; i++)
+            {
+                int id, big, small; string text, tip; bool toolbar, noDoc; CallbackType cb;
+                if (typed != null)
+                    typed.MenuGetMenuItem(i, out id, out text, out tip, out toolbar, out cb, out big, out small, out noDoc);
+                else
+                {
+                    int cbType;
+                    core.MenuGetMenuItem(i, out id, out text, out tip, out toolbar, out cbType, out big, out small, out noDoc);
+                    cb = (CallbackType)cbType;
+                }
+                bool state = typed != null ? typed.MenuGetItemState(id, current) : (bool)core.MenuGetItemState(id, current);
+                Console.WriteLine(string.Format("item: {0} {1} \"{2}\" enabled={3} withoutDoc={4}", id, cb, text, state, noDoc));
+            }
+        }
+
+        static int SaveMenuItem()
+        {
+            int num; string title;
+            if (typed != null) typed.MenuGetNumberOfItems(out num, out title); else core.MenuGetNumberOfItems(out num, out title);
+            for (int i = 0; i < num; i++)
+            {
+                int id, big, small; string text, tip; bool toolbar, noDoc; CallbackType cb;
+                if (typed != null)
+                    typed.MenuGetMenuItem(i, out id, out text, out tip, out toolbar, out cb, out big, out small, out noDoc);
+                else
+                {
+                    int cbType;
+                    core.MenuGetMenuItem(i, out id, out text, out tip, out toolbar, out cbType, out big, out small, out noDoc);
+                    cb = (CallbackType)cbType;
+                }
+                if (cb == CallbackType.CALLBACK_SAVE)
+                    return id;
+            }
+            return 1;
+        }
+
+        // The host asks where to save, writes the document there, then hands the file back.
+        static void Save(string doc, int menuItemId)
+        {
+            string target;
+            if (typed != null) typed.DocPrepareSave(doc, menuItemId, new string[0], out target);
+            else core.DocPrepareSave(doc, menuItemId, new string[0], out target);
+            if (string.IsNullOrEmpty(target))
+            {
+                Console.WriteLine("save: nothing to save");
+                return;
+            }
+            WriteDocument(doc, target);
+            string newId;
+            if (typed != null) typed.DocSave(doc, target, out newId); else core.DocSave(doc, target, out newId);
+            Console.WriteLine("saved: " + target);
+            if (!string.IsNullOrEmpty(newId))
+            {
+                Console.WriteLine("newdoc: " + newId);
+                current = newId;
+            }
+        }
+
+        static void WriteDocument(string doc, string target)
+        {
+            string local = LocalFile(doc);
+            if (!string.IsNullOrEmpty(local) && File.Exists(local))
+            {
+                if (!string.Equals(Path.GetFullPath(local), Path.GetFullPath(target), StringComparison.OrdinalIgnoreCase))
+                    File.Copy(local, target, true);
+                else
+                    File.SetLastWriteTimeUtc(target, DateTime.UtcNow);
+            }
+        }
+
+        // A save to the local copy while the connector syncs saves (IDMSConnector2).
+        static void SyncSave(string doc)
+        {
+            var c2 = (IDMSConnector2)connector;
+            string file = LocalFile(doc);
+            bool cancel;
+            c2.CancelDocSave(doc, file, out cancel);
+            if (cancel)
+            {
+                Console.WriteLine("syncsave: cancelled");
+                return;
+            }
+            c2.DocWillSave(doc, file);
+            WriteDocument(doc, file);
+            bool clearDirty;
+            c2.DocDidSave(doc, out clearDirty);
+            Console.WriteLine("syncsave: cleardirty=" + clearDirty);
+        }
+
+        // page: creates the settings page in a host window and lists its buttons;
+        // page click <name or text>: clicks a button; page ok / page cancel: closes it.
+        static void Page(string rest)
+        {
+            IPropertyPageHandler pph = typed != null ? typed.PropertyPageHandler : (IPropertyPageHandler)core.PropertyPageHandler;
+            var parts = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            string sub = parts.Length > 0 ? parts[0].ToLowerInvariant() : "";
+            if (sub == "")
+            {
+                page = new Form { Text = "Settings", Width = 640, Height = 480 };
+                page.Show();
+                int hwnd = pph.Create(page.Handle.ToInt32());
+                Control control = Control.FromHandle(new IntPtr(hwnd));
+                if (control != null && control.Parent == null && !(control is Form))
+                    control.Parent = page;
+                Application.DoEvents();
+                foreach (Button b in Buttons(page).Concat(control != null ? Buttons(control) : new Button[0]).Distinct())
+                    Console.WriteLine("button: " + b.Name + " \"" + b.Text + "\" enabled=" + b.Enabled);
+                Console.WriteLine("page: " + hwnd);
+            }
+            else if (sub == "click")
+            {
+                string name = parts.Length > 1 ? parts[1] : "";
+                var button = Application.OpenForms.Cast<Form>().SelectMany(Buttons)
+                    .FirstOrDefault(b => b.Name == name || b.Text.Replace("&", "") == name);
+                if (button == null)
+                {
+                    Console.WriteLine("error: page: no button " + name);
+                    return;
+                }
+                button.PerformClick();
+                Application.DoEvents();
+                Console.WriteLine("clicked: " + name);
+            }
+            else if (sub == "ok" || sub == "cancel")
+            {
+                int hwnd = page.Handle.ToInt32();
+                if (sub == "ok")
+                {
+                    pph.CheckData(hwnd);
+                    pph.UpdateData(hwnd);
+                }
+                page.Close();
+                page = null;
+                Console.WriteLine("page: " + sub);
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Button> Buttons(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is Button) yield return (Button)c;
+                foreach (Button b in Buttons(c)) yield return b;
+            }
+        }
+    }
+}
