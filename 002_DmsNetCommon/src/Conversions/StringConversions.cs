@@ -13,7 +13,7 @@ namespace DmsNetCommon.Conversions
         /// </summary>
         /// <param name="s">The source string.</param>
         /// <returns>The unicode  conform RTF string.</returns>
-        public static string GetRtfUnicodeEscapedString(string s)
+        public static string GetRtfUnicodeEscapedString(this string s)
         {
             if (string.IsNullOrEmpty(s))
                 return string.Empty;

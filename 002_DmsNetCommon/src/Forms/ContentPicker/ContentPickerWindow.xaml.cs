@@ -600,7 +600,7 @@ namespace DmsNetCommon.Forms.ContentPicker
                     if (FolderItems.TryGetValue(CurrentPath.FolderId, out item) == false)
                     {
                         if (history_.TryGetValue(CurrentPath.FolderId, out item) == false)
-                            item = new DMSItem(CurrentPath.FolderId, "", "", "", DMSItem.Type.SubWeb, 0, DateTime.Now, "", null);
+                            item = new DMSItem(CurrentPath.FolderId, "", "", "", DMSItem.Type.SubWeb, 0, DateTime.Now, "", null, null);
                     }
                     // Every listed folder is recorded by id. SelectButton_Click later reads this
                     // entry for the current folder when it builds a new document item.
