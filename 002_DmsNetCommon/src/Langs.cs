@@ -29,7 +29,7 @@ namespace DmsNetCommon
         /// <param name="langcode">The language code (like 2057).</param>
         /// <param name="lcf">The language format.</param>
         /// <returns>CultureInfo.</returns>
-        public static System.Globalization.CultureInfo initialize_culture(string langcode, LangCodeFormat lcf)
+        public static System.Globalization.CultureInfo initialize_culture(string langcode, LangCodeFormat lcf = LangCodeFormat.LCF_iso369_3)
         {
             // The culture is fixed by the first call in the process. Later calls return that first
             // culture and ignore their arguments.
