@@ -106,8 +106,8 @@ namespace OnBaseAPI
     }
 
     /// <summary>
-    /// Checks a keyword value against its type (length, mask, number or date) and sets the
-    /// keyword's Validity, which the keyword box turns into HasValidationErrors. Empty is valid.
+    /// Checks a keyword value against its type and sets the keyword's Validity, which the keyword
+    /// box turns into HasValidationErrors.
     /// </summary>
     public class KeywordValidationRule : ValidationRule
     {
@@ -115,46 +115,54 @@ namespace OnBaseAPI
 
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
-            ValidationResult result = Check(value as string, cultureInfo ?? CultureInfo.CurrentCulture);
+            string error = Keyword == null ? null : KeywordValueChecker.Check(Keyword.Type, value as string, cultureInfo ?? CultureInfo.CurrentCulture);
             if (Keyword != null)
-                Keyword.Validity = result.IsValid;
-            return result;
+                Keyword.Validity = error == null;
+            return error == null ? ValidationResult.ValidResult : new ValidationResult(false, error);
         }
+    }
 
-        private ValidationResult Check(string value, CultureInfo culture)
+    /// <summary>
+    /// The rules of a keyword value (length, mask, number or date); empty is valid.
+    /// </summary>
+    public static class KeywordValueChecker
+    {
+        /// <summary>
+        /// Gives the message of the first broken rule, or null for a valid value.
+        /// </summary>
+        public static string Check(KeywordType kt, string value, CultureInfo culture)
         {
-            if (Keyword == null || string.IsNullOrEmpty(value))
-                return ValidationResult.ValidResult;
-            KeywordType kt = Keyword.Type;
+            if (string.IsNullOrEmpty(value))
+                return null;
             if (value.Any(char.IsControl))
-                return new ValidationResult(false, Properties.Resources.vldInvalidCharacter);
+                return Properties.Resources.vldInvalidCharacter;
             if (kt.DataLength > 0 && value.Length > kt.DataLength)
-                return new ValidationResult(false, string.Format(Properties.Resources.vldValueTooLongP1, kt.DataLength));
+                return string.Format(Properties.Resources.vldValueTooLongP1, kt.DataLength);
             if (!string.IsNullOrEmpty(kt.Mask) && !MatchesMask(value, kt.Mask))
-                return new ValidationResult(false, Properties.Resources.vldMisMatchedMaskP2);
+                return Properties.Resources.vldMisMatchedMaskP2;
             switch (kt.DataType)
             {
                 case KeywordDataType.SmallNumeric:
                 case KeywordDataType.LargeNumeric:
                     long l;
                     if (!long.TryParse(value, NumberStyles.Integer, culture, out l))
-                        return new ValidationResult(false, Properties.Resources.vldInvalidInteger);
+                        return Properties.Resources.vldInvalidInteger;
                     break;
                 case KeywordDataType.Currency:
                 case KeywordDataType.SpecificCurrency:
                 case KeywordDataType.Float:
                     decimal d;
                     if (!decimal.TryParse(value, NumberStyles.Number | NumberStyles.AllowCurrencySymbol, culture, out d))
-                        return new ValidationResult(false, Properties.Resources.vldInvalidDecimal);
+                        return Properties.Resources.vldInvalidDecimal;
                     break;
                 case KeywordDataType.Date:
                 case KeywordDataType.DateTime:
                     DateTime dt;
                     if (!DateTime.TryParse(value, culture, DateTimeStyles.None, out dt))
-                        return new ValidationResult(false, Properties.Resources.vldInvalidDate);
+                        return Properties.Resources.vldInvalidDate;
                     break;
             }
-            return ValidationResult.ValidResult;
+            return null;
         }
 
         /// <summary>
