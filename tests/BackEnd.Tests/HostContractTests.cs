@@ -1,6 +1,10 @@
 using System;
 using Xunit;
 
+// The connectors, their stand-ins and the dialogs share process state (console input, the
+// registry, static sessions), so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BackEnd.Tests
 {
     public class HostContractTests
