@@ -185,6 +185,15 @@ namespace BackEnd.Tests
             Assert.Equal("de", Langs.LangCodeToCulture("DEU", Langs.LangCodeFormat.LCF_iso369_3).Name);
             Assert.Equal("", Langs.LangCodeToCulture("zzz", Langs.LangCodeFormat.LCF_iso369_3).Name);
             Assert.Equal("2024-02-03T04:05:06.007Z", Langs.format_datetime_english(new DateTime(2024, 2, 3, 4, 5, 6, 7)));
+            // A configured UI region replaces the culture's region.
+            using (var key = Registry.CurrentUser.CreateSubKey(@"Software\Galtarix\PDF\V1"))
+                key.SetValue("UILanguage_region", "GB");
+            try { Assert.Equal("en-GB", Langs.LangCodeToCulture("eng", Langs.LangCodeFormat.LCF_iso369_3).Name); }
+            finally
+            {
+                using (var key = Registry.CurrentUser.OpenSubKey(@"Software\Galtarix\PDF\V1", true))
+                    key.DeleteValue("UILanguage_region");
+            }
         }
 
         [Fact]
