@@ -151,7 +151,7 @@ namespace OnBaseAPI
             {
                 DocumentQuery query = constraints.CreateDocumentQuery();
                 StoreQuery sq = new StoreQuery { DocumentID = query.DocID };
-                if (query.DocTypeList != null)
+                if (query.DocTypeList != null && query.DocTypeList.Count > 0)
                     sq.DocumentTypeIDs.AddRange(query.DocTypeList.Select(dt => dt.ID));
                 else if (query.DocumentTypeGroup > 0)
                     sq.DocumentTypeIDs.AddRange(DocumentTypes.Where(dt => dt.DocumentTypeGroup.ID == query.DocumentTypeGroup).Select(dt => dt.ID));

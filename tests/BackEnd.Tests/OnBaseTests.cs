@@ -292,7 +292,7 @@ namespace BackEnd.Tests
             Assert.Equal(id, c.FileIsFromDms(local));
             OnBaseApi other = Api("auditor", "audit");
             Assert.Equal(CheckOutStatus.StandardCheckOutExists, other.CheckOut(other.GetDocument(2)).checkOutStatus);
-            c.DocClose(id, (int)CloseReason.CLOSE_NORMAL);
+            c.DocClose(id, (int)DMSConnector.CloseReason.CLOSE_NORMAL);
             Assert.Null(c.FileIsFromDms(local));
             Assert.True(other.CheckOut(other.GetDocument(2)).LockSucceeded);
             string second = Open(c, 2, 1, 1, OpenMode.OPEN_READWRITE);
@@ -374,7 +374,7 @@ namespace BackEnd.Tests
             q.AddDocumentType(null);
             DocumentQuery query = q.CreateDocumentQuery();
             Assert.Equal(3, query.KeywordRecordList.Count);
-            Assert.Null(query.DocTypeList);
+            Assert.Empty(query.DocTypeList);
             Assert.Equal(DateTime.MinValue, query.FromDate);
             q.AddDocumentID(7);
             Assert.Null(q.CreateDocumentQuery().KeywordRecordList);
