@@ -325,7 +325,6 @@ namespace OnBaseConnectorCore
 
         public void DocModified(string docId)
         {
-            _documents[docId].Modified = true;
         }
 
         /// <summary>
@@ -370,7 +369,6 @@ namespace OnBaseConnectorCore
                 doc.Revision = latest;
                 doc.FileType = model.FileType;
                 doc.LocalFileName = targetFileName;
-                doc.Modified = false;
             }
             else
             {

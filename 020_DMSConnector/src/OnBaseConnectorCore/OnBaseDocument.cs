@@ -17,7 +17,6 @@ namespace OnBaseConnectorCore
         public string LocalFileName { get; set; }
         public OpenMode OpenMode { get; set; }
         public bool CheckedOut { get; set; }
-        public bool Modified { get; set; }
         public DocUploadModel UploadModel { get; set; }
     }
 }
