@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Res = OnBaseAPI.Properties.Resources;
@@ -13,7 +14,7 @@ namespace OnBaseConnectorCore
     /// </summary>
     public class SettingsPage : UserControl
     {
-        private static readonly Dictionary<int, SettingsPage> pages = new Dictionary<int, SettingsPage>();
+        private static readonly List<SettingsPage> pages = new List<SettingsPage>();
 
         private readonly TextBox serverUrl = new TextBox { Name = "serverUrl" };
         private readonly TextBox dataSource = new TextBox { Name = "dataSource" };
@@ -65,16 +66,17 @@ namespace OnBaseConnectorCore
                 page.Parent = host;
             else
                 SetParent(page.Handle, parent);
-            int hwnd = page.Handle.ToInt32();
-            pages[hwnd] = page;
-            return hwnd;
+            pages.Add(page);
+            page.Disposed += (s, e) => pages.Remove(page);
+            return page.Handle.ToInt32();
         }
 
+        /// <summary>
+        /// The page with that handle, or the page in the host window with that handle.
+        /// </summary>
         public static SettingsPage GetPage(int hWnd)
         {
-            SettingsPage page;
-            pages.TryGetValue(hWnd, out page);
-            return page;
+            return pages.FirstOrDefault(p => p.Handle.ToInt32() == hWnd || (p.Parent != null && p.Parent.Handle.ToInt32() == hWnd));
         }
 
         /// <summary>
