@@ -229,6 +229,30 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void SaveAsNewDocumentKeepsKeywordRecordsAndGivesNewId()
+        {
+            DialogFreeConnector c = Core();
+            string id = Open(c, 1, 2, 1, OpenMode.OPEN_READONLY);
+            c.Upload = m =>
+            {
+                m.FileType = m.FileTypeByFile;
+                m.KeywordRecords.First(kr => kr.Type.ID == 1).Keywords.First(k => k.Type.ID == 1).Value = "INV-4711-B";
+                return true;
+            };
+            c.DocPrepareSave(id, 1, null, out string target);
+            File.WriteAllText(target, "%PDF-1.4 copy");
+            c.DocSave(id, target, out string newId);
+            Assert.NotNull(newId);
+            Assert.Equal(target, c.DocGetLocalFile(newId));
+            Assert.Equal(id, c.FileIsFromDms(c.DocGetLocalFile(id)));
+            Document copy = c.OnBase.GetDocument(100);
+            Assert.Equal("Invoice 4711", copy.Name);
+            Assert.Equal(new[] { "Paper", "Toner" }, copy.KeywordRecords.Where(kr => kr.Type.ID == 2).Select(kr => kr.Keywords.Single().Value));
+            Assert.Equal("INV-4711-B", copy.KeywordRecords.First(kr => kr.Type.ID == 1).Keywords.First(k => k.Type.ID == 1).Value);
+            c.Shutdown();
+        }
+
+        [Fact]
         public void AddNewStoresDocumentWithKeywordsAndAppendAddsPages()
         {
             DialogFreeConnector c = Core();
