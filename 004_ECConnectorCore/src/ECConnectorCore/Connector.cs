@@ -136,6 +136,7 @@ namespace ECConnectorCore
         /// </summary>
         static Connector()
         {
+            AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
             String logPath = LogHelper.LogFile("EnterpriseConnect", null);
 
             if (!String.IsNullOrEmpty(logPath))
@@ -324,9 +325,7 @@ namespace ECConnectorCore
                 {
                     // OverrideMetadata can be applied only once per type in a process; a second
                     // call or an unknown tag throws and is ignored here.
-                    FrameworkElement.LanguageProperty
-                        .OverrideMetadata(typeof(FrameworkElement),
-                            new FrameworkPropertyMetadata(XmlLanguage.GetLanguage(culture.IetfLanguageTag)));
+                    OverrideLanguage(culture);
                 }
                 catch
                 {
@@ -340,6 +339,17 @@ namespace ECConnectorCore
             Log.TraceData(TraceEventType.Verbose, LogID, "Init out");
         }
 
+
+        /// <summary>
+        /// WPF's language for the connector's views; in a method of its own, so that a runtime
+        /// without WPF fails here, inside Init's try, and not on entering Init.
+        /// </summary>
+        private static void OverrideLanguage(CultureInfo culture)
+        {
+                    FrameworkElement.LanguageProperty
+                        .OverrideMetadata(typeof(FrameworkElement),
+                            new FrameworkPropertyMetadata(XmlLanguage.GetLanguage(culture.IetfLanguageTag)));
+        }
 
         void Connector_OnPluginInitFailed(object sender, PluginInitFailedEventArgs e)
         {

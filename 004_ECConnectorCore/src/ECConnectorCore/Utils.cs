@@ -14,7 +14,7 @@ namespace ECConnectorCore
 	    /// "report.txt" becomes "report.txt.pdf", and "a.PDF" becomes "a.PDF.pdf". Null or empty
 	    /// input gives "".
 	    /// </summary>
-	    public static string ForceExtension(string fileName, string forcedExtension)
+	    public static string ForceExtension(this string fileName, string forcedExtension)
 		{
 			if (String.IsNullOrEmpty(fileName))
 				return "";
