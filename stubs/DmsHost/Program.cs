@@ -304,8 +304,15 @@ namespace DmsHost
                 page.Show();
                 int hwnd = pph.Create(page.Handle.ToInt32());
                 Control control = Control.FromHandle(new IntPtr(hwnd));
-                if (control != null && control.Parent == null && !(control is Form))
+                // The host makes the page a child of its window (SetParent); here the page's own
+                // form is placed in the host window.
+                if (control is Form)
+                    ((Form)control).TopLevel = false;
+                if (control != null && control.Parent == null)
+                {
                     control.Parent = page;
+                    control.Show();
+                }
                 Application.DoEvents();
                 foreach (Button b in Buttons(page).Concat(control != null ? Buttons(control) : new Button[0]).Distinct())
                     Console.WriteLine("button: " + b.Name + " \"" + b.Text + "\" enabled=" + b.Enabled);
