@@ -163,7 +163,7 @@ namespace DmsHost
                 case "link":
                     {
                         string id;
-                        ((IDMSConnector2)connector).HandleDocumentLink(rest, out id);
+                        if (connector is IDMSConnector2) ((IDMSConnector2)connector).HandleDocumentLink(rest, out id); else core.HandleDocumentLink(rest, out id);
                         Console.WriteLine("link: " + id);
                         if (!string.IsNullOrEmpty(id)) current = id;
                         break;
