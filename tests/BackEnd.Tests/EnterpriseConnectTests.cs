@@ -163,6 +163,14 @@ namespace BackEnd.Tests
         [Fact]
         public void LocalCopiesAndLivelinkLinksAreRecognised()
         {
+            // A link can be the first thing the host hands over: no session is open yet.
+            EnterpriseConnect.Instance.ShutDown();
+            string linked;
+            connector.HandleDocumentLink("http://server/otcs/livelink.exe?func=ll&objId=1", out linked);
+            Assert.Equal(1, connector.GetDocumentByUniqId(linked).OTDoc.PluginItemID);
+            connector.HandleDocumentLink("http://elsewhere/livelink.exe?func=ll&objId=1", out linked);
+            Assert.Null(linked);
+
             string id = SelectFirst();
             connector.GetDocumentByUniqId(id).Open(OpenMode.OPEN_READONLY);
             string local = connector.DocGetLocalFile(id);
@@ -171,11 +179,6 @@ namespace BackEnd.Tests
             Assert.Equal("otcs:1", connector.GetDocumentByUniqId(fromDms).OTDoc.ItemID);
             Assert.Null(connector.FileIsFromDms(Path.Combine(store, "otcs", "plugin.txt")));
 
-            string linked;
-            connector.HandleDocumentLink("http://server/otcs/livelink.exe?func=ll&objId=1", out linked);
-            Assert.Equal(1, connector.GetDocumentByUniqId(linked).OTDoc.PluginItemID);
-            connector.HandleDocumentLink("http://elsewhere/livelink.exe?func=ll&objId=1", out linked);
-            Assert.Null(linked);
         }
 
         [Fact]

@@ -906,6 +906,7 @@ namespace ECConnectorCore
             Log.TraceData(TraceEventType.Verbose, LogID, "HandleDocumentLink in");
             docId = null;
             try {
+                EnsureOpenText();
                 DocId doc = EnterpriseConnect.Instance.DocIdFromLink(link);
                 if (doc != null)
                 {
