@@ -24,6 +24,7 @@ namespace DmsNetCommon
 		DOCPROPS, // 7
 		SAVEAS_EMBEDDED, // 8
 		CONNECT,  // 9
+		Open = OPEN, Save = SAVE, DocProps = DOCPROPS,
 	};
     #endregion
 

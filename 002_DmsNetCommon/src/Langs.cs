@@ -60,6 +60,7 @@ namespace DmsNetCommon
             System.Globalization.CultureInfo cult = new System.Globalization.CultureInfo(adjustedregion);
             return cult;
         }
+        public static System.Globalization.CultureInfo Iso639_3ToCulture(string langcode) { return LangCodeToCulture(langcode, LangCodeFormat.LCF_iso369_3); }
 
         /// <summary>
         /// Formats DateTime in english language.

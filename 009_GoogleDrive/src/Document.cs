@@ -3,7 +3,7 @@ using System.IO;
 
 using DmsNetCommon.GenericTypes;
 
-using GoogleDrive.Core.GoogleApiWrapper;
+using static GoogleDrive.Core.GoogleApiWrapper;
 
 namespace GoogleDrive
 {

@@ -1,6 +1,6 @@
 using DmsNetCommon;
 using DmsNetCommon.GenericTypes;
-using GoogleDrive.Core.GoogleApiWrapper;
+using static GoogleDrive.Core.GoogleApiWrapper;
 using System.Collections.Generic;
 
 namespace GoogleDrive

@@ -47,6 +47,8 @@ namespace DmsNetCommon.GenericTypes
       LockedBy = string.Empty;
       ToolTipText = string.Empty;
     }
+    public DMSItem(string id, string name, string version, string parent, bool isFile, bool isFolder, long? size, DateTime? modified_at, string modified_by, DMSUser[] owners)
+      : this(id, name, version, parent, isFolder ? Type.Folder : isFile ? Type.File : Type.Unknown, size, modified_at, modified_by, null, owners) { }
 
     public string Id { get; set; }
     public string Name { get; set; }

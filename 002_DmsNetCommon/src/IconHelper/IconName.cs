@@ -12,7 +12,7 @@ namespace DmsNetCommon.IconHelper
         Box_16,
         Box_32,
         GoogleDrive_16,
-        GoogleDrive_32
+        GoogleDrive_32, IconName_GDrive_16 = GoogleDrive_16
     }
     #endregion
 }

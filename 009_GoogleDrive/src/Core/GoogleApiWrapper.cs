@@ -138,7 +138,7 @@ namespace GoogleDrive.Core
             Connector.Log.TraceData(
                 TraceEventType.Verbose,
                 "Core.AskUserToAuthenticate(). Make auth url.");
-            StringBuilder sbUrl = new StringBuilder("https://accounts.google.com/o/oauth2/v2/auth?");
+            StringBuilder sbUrl = new StringBuilder(Settings.Default.GoogleAuthUrl + "?");
             StringBuilder sbQuery = new StringBuilder();
             sbQuery.Append("response_type=code&");
             sbQuery.Append("client_id=" + GoogleClient.ClientId + "&");
@@ -350,7 +350,7 @@ namespace GoogleDrive.Core
                 // token so that AuthWithStoredToken finds it later.
                 UserCredential credential = new UserCredential(flow, userinfo.LocalUserId, token);
                 service = new DriveService(new Google.Apis.Services.BaseClientService.Initializer()
-                    { HttpClientInitializer = credential, ApplicationName = ApplicationName });
+                    { HttpClientInitializer = credential, ApplicationName = ApplicationName, BaseUri = Settings.Default.GoogleDriveApiUrl });
             }
             catch (Google.Apis.Auth.InvalidJwtException anExceptionInvalidJwt)
             {
@@ -404,7 +404,7 @@ namespace GoogleDrive.Core
                 {
                     UserCredential credential = new UserCredential(flow, userId, token);
                     service = new DriveService(new Google.Apis.Services.BaseClientService.Initializer()
-                        { HttpClientInitializer = credential, ApplicationName = ApplicationName });
+                        { HttpClientInitializer = credential, ApplicationName = ApplicationName, BaseUri = Settings.Default.GoogleDriveApiUrl });
                     bLogged = true;
                 }
             }
@@ -421,7 +421,7 @@ namespace GoogleDrive.Core
                 user, CancellationToken.None);
 
             service = new DriveService(new Google.Apis.Services.BaseClientService.Initializer()
-                { HttpClientInitializer = credential, ApplicationName = ApplicationName });
+                { HttpClientInitializer = credential, ApplicationName = ApplicationName, BaseUri = Settings.Default.GoogleDriveApiUrl });
         }
 
         private async Task<TokenResponse> ExchangeAuthCodeToToken(string authCode, string redirectURI, string code_verifier)

@@ -24,7 +24,7 @@ namespace GoogleDrive.Core
         {
             // Returns an empty dictionary on any failure. A non-success HTTP status makes
             // GetResponseAsync throw, and the catch below swallows that, so the text stays empty.
-            const string url = "https://www.googleapis.com/oauth2/v3/userinfo";
+            string url = Properties.Settings.Default.GoogleUserInfoUrl;
 
             string userinfoResponseText = string.Empty;
             var userinfoDictionary = new Dictionary<string, string>();
@@ -73,7 +73,7 @@ namespace GoogleDrive.Core
 
             try
             {
-                const string url = "https://www.googleapis.com/oauth2/v4/token";
+                string url = Properties.Settings.Default.GoogleTokenUrl;
 
                 //see the steps at https://developers.google.com/identity/protocols/OAuth2InstalledApp#exchange-authorization-code
                 StringBuilder tokenParam = new StringBuilder();

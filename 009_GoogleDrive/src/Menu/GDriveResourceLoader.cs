@@ -31,7 +31,7 @@ namespace GoogleDrive.Menu
         }
 
         // Strings will be localized by corresponding resource data files.
-        static readonly MenuItemDefinition[] menuDefinitions =
+        internal static readonly MenuItemDefinition[] menuDefinitions =
         {
            new MenuItemDefinition(
                ItemId.Open,

@@ -48,6 +48,7 @@ namespace Galtarix.PowerPDF.globals
             }
             return string.Empty;
         }
+        public static readonly string appdata_folder = get_appdata_folder();
         public static string get_appdata_folder()
         {
             return get_folder(Environment.SpecialFolder.ApplicationData);
