@@ -226,3 +226,38 @@ int WritePrivateProfileString(const char *app, const char *key, const char *valu
     ini_free(&ini);
     return f != NULL;
 }
+
+/* kernel32: the "key=value" lines of section app, each ending in NUL, the list in a second NUL;
+ * returns the length without the last NUL (size - 2 when it did not fit). */
+unsigned int GetPrivateProfileSection(const char *app, char *ret, int size, const char *file)
+{
+    ini_t ini;
+    char key[1024];
+    int i, first, end, pos = 0, fits = 1;
+    if (size < 2) { if (size > 0) ret[0] = 0; return 0; }
+    ini_load(&ini, file);
+    if (app && find_section(&ini, app, &first, &end))
+        for (i = first + 1; i < end && fits; i++)
+            if (entry(ini.line[i], key, NULL, sizeof key)) fits = add_name(ret, size, &pos, ini.line[i]);
+    ret[pos] = 0;
+    ini_free(&ini);
+    return fits ? pos : size - 2;
+}
+
+/* kernel32: writes the bytes of st as hex digits followed by their checksum byte; no key deletes
+ * the whole section. */
+int WritePrivateProfileStruct(const char *app, const char *key, const void *st, unsigned int size,
+                              const char *file)
+{
+    const unsigned char *b = st;
+    unsigned int i, sum = 0;
+    char *hex;
+    int ok;
+    if (!key || !st) return WritePrivateProfileString(app, key, NULL, file);
+    hex = malloc(size * 2 + 3);
+    for (i = 0; i < size; i++) { sprintf(hex + i * 2, "%02X", b[i]); sum += b[i]; }
+    sprintf(hex + size * 2, "%02X", sum & 0xff);
+    ok = WritePrivateProfileString(app, key, hex, file);
+    free(hex);
+    return ok;
+}

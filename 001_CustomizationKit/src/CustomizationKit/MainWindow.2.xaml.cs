@@ -1,4 +1,3 @@
-using Expression.Interpreter;
 using obraVan.Installer;
 using System;
 using System.Collections.Generic;
@@ -8,16 +7,11 @@ using System.Security.Principal;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.XPath;
-using static CustomizationKit.Code.CustomHelper;
-using static CustomizationKit.Code.MessageHelper;
 using CustomizationKit.Code;
 using System.Windows.Threading;
 using System.Timers;
 using System.Xml.XPath;
 using Microsoft.Win32;
-using Microsoft.Build.Utilities;
-using static CustomizationKit.Code.RegistryHelper;
-using obraVan.ActCode.DocAdvantageNet;
 namespace CustomizationKit
 {
     /// <summary>

@@ -1,10 +1,8 @@
 using CustomizationKit.Code;
-using CustomizationKit.Code.tools;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Forms;
-using WiX_MSI_Editor;
 
 namespace CustomizationKit
 {
@@ -519,7 +517,7 @@ namespace CustomizationKit
                     // Only "Nothing", "App" and "Folder" are recognised. Any other value leaves
                     // ImportMode as it was, rather than resetting it to DEFAULT.
                     if (property.Value == "Nothing") {
-                        panelSettingImport.ImportMode = myUserControl.UserControlImportSetting.import_mode.DEFAULT;
+                        panelSettingImport.ImportMode = myUserControl.UserControlImportSetting.import_mode.NONE;
                     }
                     else if (property.Value == "App") {
                         panelSettingImport.ImportMode = myUserControl.UserControlImportSetting.import_mode.INSTALLED;

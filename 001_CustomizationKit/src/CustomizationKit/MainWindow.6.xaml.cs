@@ -529,7 +529,7 @@ namespace CustomizationKit
         {
             try
             {
-                if (this.panelSettingImport.ImportMode == Code.ImportSettingsMode.DoNotUse)
+                if (this.panelSettingImport.ImportMode == myUserControl.UserControlImportSetting.import_mode.NONE)
                 {
                     return;
                 }

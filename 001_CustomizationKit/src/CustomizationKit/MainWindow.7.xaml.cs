@@ -343,7 +343,7 @@ namespace CustomizationKit
             }
 
             WizardWindowBase.WizardWindowResult result;
-            // Wizard loop. idx only moves on a PREVIOUS or NEXT result. It ends on CANCEL, or
+            // Wizard loop. idx only moves on a BACK or NEXT result. It ends on CANCEL, or
             // after NEXT on the last page, which pushes idx to Count. Any other result shows the
             // same page again.
             for (int idx = 0; ; )
@@ -363,9 +363,9 @@ namespace CustomizationKit
                 BackgroundWindow_Import_List[idx].ShowDialog();
                 result = BackgroundWindow_Import_List[idx].Result;
 
-                if (result == WizardWindowBase.WizardWindowResult.PREVIOUS)
+                if (result == WizardWindowBase.WizardWindowResult.BACK)
                 {
-                    // PREVIOUS on the first page stays on page 0 instead of going negative.
+                    // BACK on the first page stays on page 0 instead of going negative.
                     idx = (idx == 0) ? idx : idx - 1;
                 }
                 if (result == WizardWindowBase.WizardWindowResult.NEXT)

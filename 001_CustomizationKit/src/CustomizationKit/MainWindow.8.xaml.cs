@@ -15,7 +15,6 @@ using obraVan.Installer;
 
 using CustomizationKit.Properties;
 using System.Windows.Shell;
-using obraVan.Forms;
 using System.Windows.Threading;
 using System.Security.Policy;
 
@@ -30,7 +29,7 @@ namespace CustomizationKit
             // Extra files and imported settings are not stored in a transform. The user is warned
             // that they will be lost before one is created.
             bool bExtraFiles = this.panelExtraFiles.userControlExtraFiles.ItemFiles.Count > 0;
-            bool bSettings = this.panelSettingImport.ImportMode != UserControlImportSetting.ImportType.NoSetting;
+            bool bSettings = this.panelSettingImport.ImportMode != UserControlImportSetting.import_mode.NONE;
 
             if ((bExtraFiles) || (bSettings))
             {

@@ -52,6 +52,7 @@ namespace CustomizationKit
             ribbonButtonCollectSetting.Click += new RoutedEventHandler(ribbonButtonCollectSetting_Click);
             ribbonButtonLoadTransform.Click += new RoutedEventHandler(RibbonButtonLoadTransform_Click);
             ribbonButtonGenerateTransform.Click += new RoutedEventHandler(RibbonButtonCreateTransform_Click);
+            ribbonButtonApplyTrnWizard.Click += new RoutedEventHandler(ribbonButtonApplyTrnWizard_Click);
             ribbonButtonOpenAIService.Click += new RoutedEventHandler(ribbonButtonOpenAIService_Click);
             RibbonButtonHelp.Click += new RoutedEventHandler(RibbonButtonHelp_Click);
             RibbonButtonAbout.Click += new RoutedEventHandler(RibbonButtonAbout_Click);

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows.Interop;
-using INIFileManager;
 using System.IO;
 using CustomizationKit.Code;
 using System.Windows.Data;
@@ -30,51 +29,6 @@ namespace CustomizationKit
         List<SettingVisibility> m_LastSaved_SettingVisibility = new List<SettingVisibility>();
 
         AppTitle m_AppTitle;
-
-        #region controls
-        internal MainWindow xMainRibbonWindow;
-        internal StackPanel mainPanel;
-        internal Button FileButton;
-        internal AccessText FileButtonText;
-        internal Grid FileMenu;
-        internal Button FileMenu_Open;
-        internal Button FileMenu_Publish;
-        internal Button FileMenu_Close;
-        internal Button FileMenu_Reset;
-        internal Button FileMenu_Exit;
-        internal StackPanel panel_RecentFileHeader;
-        internal UserControlRecentFile userCtrl_RecentFiles;
-        internal Grid mainGridPanel;
-        internal ColumnDefinition mainGridCol1;
-        internal Button RibbonButtonOpenPackage;
-        internal Button ribbonButtonExportToMedia;
-        internal Button ribbonButtonResetDefault;
-        internal Button ribbonButtonCollectSetting;
-        internal Button ribbonButtonLoadTransform;
-        internal Button ribbonButtonGenerateTransform;
-        internal Button ribbonButtonOpenAIService;
-        internal Button RibbonButtonHelp;
-        internal Button RibbonButtonAbout;
-        internal TreeView treeViewNavigation;
-        internal TreeViewItem treeViewItemWelcome;
-        internal TreeViewItem treeViewItemPersonalization;
-        internal TreeViewItem treeViewItemLicensing;
-        internal TreeViewItem treeViewItemGeneral;
-        internal TreeViewItem treeViewItemApplication_Integration;
-        internal TreeViewItem treeViewItemConnectors;
-        internal TreeViewItem treeViewItemDocument_Processing;
-        internal TreeViewItem treeViewItemLanguages;
-        internal TreeViewItem treeViewItemAppOptions;
-        internal TreeViewItem treeViewItemUpgradeBehaviour;
-        internal Separator treeViewSeparatorMst;
-        internal TreeViewItem treeViewItemAddExtraApp;
-        internal TreeViewItem treeViewItemSettingImport;
-        internal GridSplitter mainGridSplitter;
-        internal StackPanel StackPanel_UIBase;
-        internal TextBlock PanelTitle;
-        internal Image ImageGalvolorLogo;
-        internal StackPanel panel_holder;
-        #endregion
 
         #region user controls
         public UserControlWelcome panelWelcome = new UserControlWelcome();
@@ -100,6 +54,10 @@ namespace CustomizationKit
             // where m_bGalvolorUser is checked.
             ParseCmdLine();
             UILanguage.SetUILanguage();
+            // The layout's controls exist only after InitializeComponent; their events are then
+            // connected once.
+            InitializeComponent();
+            ConnectLayoutEvents();
             // Add events TRIGGERED FROM user control
             AddHandler(UserControlRecentFileItem.ItemSelectedEvent, new RoutedEventHandler(UserControlRecentFileItem_ItemSelectedEventHandlerMethod));
             AddHandler(UserControlConnectors.eDocsChangedEvent, new RoutedEventHandler(UserControlConnectors_eDocsChangedEventHandlerMethod));
@@ -117,6 +75,15 @@ namespace CustomizationKit
             {
                 FileMenuPopup_Flip(false);
             }
+        }
+
+        /// <summary>
+        /// Shows (true) or hides (false) the File menu over the page; null flips it.
+        /// </summary>
+        private void FileMenuPopup_Flip(bool? show = null)
+        {
+            bool visible = show ?? FileMenu.Visibility != Visibility.Visible;
+            FileMenu.Visibility = visible ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void ParseCmdLine()
@@ -257,6 +224,27 @@ namespace CustomizationKit
             { }
         }
         #endregion
+
+        // The options that depend on a connector or on the reader modes follow them.
+        private void UserControlConnectors_eDocsChangedEventHandlerMethod(object sender, RoutedEventArgs e)
+        {
+            panelAppOptions.InitExternalDependency_eDocs(panelConnector.integration_connector_eDOCS);
+        }
+
+        private void UserControlConnectors_weldaVoChangedEventHandlerMethod(object sender, RoutedEventArgs e)
+        {
+            panelAppOptions.InitExternalDependency_weldaVo(panelConnector.integration_connector_weldavo);
+        }
+
+        private void UserControlConnectors_ReaderModeChangedEventHandlerMethod(object sender, RoutedEventArgs e)
+        {
+            panelAppOptions.InitExternalDependency_ReaderMode(panelPdfProSettings.behaviour_readermode);
+        }
+
+        private void UserControlConnectors_LimitedReaderModeChangedEventHandlerMethod(object sender, RoutedEventArgs e)
+        {
+            panelAppOptions.InitExternalDependency_LimitedReaderMode(panelPdfProSettings.behaviour_limitedreadermode, OpenPackageInProgress);
+        }
 
         private void UserControlRecentFileItem_ItemSelectedEventHandlerMethod(object sender, RoutedEventArgs e)
         {

@@ -437,7 +437,7 @@ namespace CustomizationKit
                 return "";
             }
 
-            CustomizationKit.UserSecret.AESEncoding AESEncoding = new CustomizationKit.UserSecret.AESEncoding();
+            UserSecret.AESEncoding AESEncoding = new UserSecret.AESEncoding();
             return AESEncoding.Encrypt(text);
         }
 
@@ -446,7 +446,7 @@ namespace CustomizationKit
         /// </summary>
         public string DoDecryption(string text)
         {
-            CustomizationKit.UserSecret.AESEncoding AESEncoding = new CustomizationKit.UserSecret.AESEncoding();
+            UserSecret.AESEncoding AESEncoding = new UserSecret.AESEncoding();
             return AESEncoding.Decrypt(text);
         }
 
@@ -456,7 +456,7 @@ namespace CustomizationKit
         /// </summary>
         public byte[] GetEncryptionBytes(string text)
         {
-            CustomizationKit.UserSecret.AESEncoding AESEncoding = new CustomizationKit.UserSecret.AESEncoding();
+            UserSecret.AESEncoding AESEncoding = new UserSecret.AESEncoding();
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
             return AESEncoding.Encrypt(bytes);
         }

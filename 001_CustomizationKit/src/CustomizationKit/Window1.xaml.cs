@@ -12,7 +12,9 @@ namespace CustomizationKit
         public void InitializeComponent()
         {
 
-            this.StartupUri = new System.Uri("Window1.xaml", System.UriKind.Relative);
+            this.StartupUri = new System.Uri("MainWindow.xaml", System.UriKind.Relative);
+            // Column of a setting's content in the pages' grids, for pages that set no other.
+            this.Resources.Add("GridCol_Content", 0);
         }
 
         /// <summary>

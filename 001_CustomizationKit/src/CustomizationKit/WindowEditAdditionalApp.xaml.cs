@@ -139,6 +139,29 @@ namespace CustomizationKit
             return path;
         }
 
+        /// <summary>
+        /// Takes the entries over in the form the list stores them, with the media folder under
+        /// MEDIA_ROOT, and closes with OK.
+        /// </summary>
+        private void okButton_Click(object sender, RoutedEventArgs e)
+        {
+            if (CheckFileExists && !File.Exists(textboxSourceExe.Text))
+            {
+                System.Windows.MessageBox.Show(string.Format(Properties.Resources.String_Error_FileNotExist, textboxSourceExe.Text), this.dialogTitle, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return;
+            }
+
+            Source = textboxSourceExe.Text;
+            Package = checkBoxSourceMode.IsChecked == true;
+            textboxMediaFolder.Text = CleanPath(textboxMediaFolder.Text);
+            MediaFolder = string.Format("{0}{1}", MEDIA_ROOT, textboxMediaFolder.Text);
+            CommandLine = textBoxCmdLine.Text;
+            Wait = radioWaitYes.IsChecked == true;
+
+            Result = System.Windows.Forms.DialogResult.OK;
+            Close();
+        }
+
         private void cancelButton_Click(object sender, RoutedEventArgs e)
         {
             Result = System.Windows.Forms.DialogResult.Cancel;

@@ -120,6 +120,10 @@ namespace CustomizationKit
 
         public bool SelectedForSave_Intune
         {
+            get
+            {
+                return this.checkBoxIntuneSetup.IsChecked == true;
+            }
             set
             {
                 this.checkBoxIntuneSetup.IsChecked = value;
@@ -128,6 +132,10 @@ namespace CustomizationKit
 
         public bool SelectedForSave_32Bit
         {
+            get
+            {
+                return this.checkBox32bitSetup.IsChecked == true;
+            }
             set
             {
                 this.checkBox32bitSetup.IsChecked = value;
@@ -137,6 +145,10 @@ namespace CustomizationKit
 
         public bool SelectedForSave_64Bit
         {
+            get
+            {
+                return this.checkBox64bitSetup.IsChecked == true;
+            }
             set
             {
                 this.checkBox64bitSetup.IsChecked = value;

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using CustomizationKit.Properties;
-using CustomizationKit.myUserControl;
+using myUserControl;
 using CustomizationKit.Code;
 
 namespace CustomizationKit

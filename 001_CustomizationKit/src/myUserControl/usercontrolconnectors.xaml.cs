@@ -197,7 +197,7 @@ namespace myUserControl
         {
             // Passes the content column index (1, from the GridCol_Content resource) so the effect
             // applies to that column of the hovered row. Enter passes true and leave passes false.
-            Code.AdvanceControlManipulation.MouseMove_GridCellEffect(sender, e, (int)FindResource("GridCol_Content"), true);
+            CustomizationKit.Code.AdvanceControlManipulation.MouseMove_GridCellEffect(sender, e, (int)FindResource("GridCol_Content"), true);
         }
 
         #endregion
@@ -206,7 +206,7 @@ namespace myUserControl
 
         private void ctrl_visibility_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            Code.AdvanceControlManipulation.MouseMove_GridCellEffect(sender, e, (int)FindResource("GridCol_Content"), false);
+            CustomizationKit.Code.AdvanceControlManipulation.MouseMove_GridCellEffect(sender, e, (int)FindResource("GridCol_Content"), false);
         }
 
         #endregion

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.WindowsAPICodePack;
 using System.IO;
 using CustomizationKit.Code;
 using CustomizationKit.Properties;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 
 using obraVan;
-using obraVan.Xml;
 using obraVan.Logging;
 
 namespace CustomizationKit.Code

@@ -5,7 +5,6 @@ using System.Security;
 using System.Security.Cryptography;
 
 using obraVan;
-using obraVan.Xml;
 using obraVan.Installer;
 using obraVan.Logging;
 

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Collections.Generic;
 
 using obraVan;
-using obraVan.Xml;
 using obraVan.Logging;
 
 using UserSecret;

@@ -4,7 +4,6 @@ using System.Xml;
 using System.Collections.Generic;
 
 using obraVan;
-using obraVan.Xml;
 
 namespace CustomizationKit.Code
 {

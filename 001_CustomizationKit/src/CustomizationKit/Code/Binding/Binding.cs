@@ -121,3 +121,23 @@ namespace CustomizationKit.Code.Binding
         }
     }
 }
+
+namespace CustomizationKit.Code.Binding
+{
+    public partial class CheckedEnabledConverter
+    {
+        public object Convert(object value,
+            Type targetType,
+            object parameter, CultureInfo culture)
+        {
+            // A checked box enables; unchecked or null disables. Values that are not booleans
+            // pass through unchanged, as in InverseCheckedEnabledConverter.
+            if (value is bool?)
+            {
+                return ((bool?)value) == true;
+            }
+
+            return value;
+        }
+    }
+}
