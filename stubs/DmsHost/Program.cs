@@ -27,6 +27,9 @@ namespace DmsHost
         static dynamic core;
         static string current = "";
         static Form page;
+        static readonly Form hostWindow = new Form { Text = "DmsHost", ShowInTaskbar = false };
+        static readonly Timer dialogTimer = new Timer { Interval = 100 };
+        static Form shownDialog;
 
         [STAThread]
         public static int Main(string[] args)
@@ -50,8 +53,13 @@ namespace DmsHost
             {
                 if (typed != null) typed.Init(new HostApplication(), "enu"); else core.Init(new HostApplication(), "enu");
                 Console.WriteLine("name: " + (typed != null ? typed.ConnectorName : (string)core.ConnectorName));
+                // The host's main window, which the connector's dialogs take as their owner.
+                int hwnd = hostWindow.Handle.ToInt32();
+                if (typed != null) typed.ParentWindow = hwnd; else core.ParentWindow = hwnd;
             }))
                 return 1;
+            dialogTimer.Tick += DriveDialog;
+            dialogTimer.Start();
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -343,6 +351,103 @@ namespace DmsHost
                 page.Close();
                 page = null;
                 Console.WriteLine("page: " + sub);
+            }
+        }
+
+        // A modal dialog that a command opened is the user's part: its content is printed, and each
+        // line of input is one action in it: click <button>, pick <item text or number> (selects a
+        // list row), open <item text or number> (double-clicks it), type <control> <text>,
+        // check <control> [on|off], list; the end of input closes it.
+        static void DriveDialog(object sender, EventArgs e)
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+            if (dialog == null)
+                return;
+            dialogTimer.Stop();
+            try
+            {
+                if (dialog != shownDialog)
+                    PrintDialog(dialog);
+                shownDialog = dialog;
+                string line = Console.ReadLine();
+                if (line == null)
+                {
+                    dialog.Close();
+                    return;
+                }
+                var parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                string verb = parts.Length > 0 ? parts[0].ToLowerInvariant() : "";
+                string arg = parts.Length > 1 ? parts[1].Trim() : "";
+                var controls = All(dialog).ToList();
+                Func<string, Control> named = n => controls.FirstOrDefault(c => c.Name == n) ?? controls.FirstOrDefault(c => c.Text.Replace("&", "") == n);
+                switch (verb)
+                {
+                    case "click":
+                        var button = named(arg) as Button;
+                        if (button == null) { Console.WriteLine("error: dialog: no button " + arg); break; }
+                        button.PerformClick();
+                        break;
+                    case "pick":
+                    case "open":
+                        var list = controls.OfType<ListView>().FirstOrDefault();
+                        ListViewItem item = list == null ? null : list.Items.Cast<ListViewItem>()
+                            .FirstOrDefault(i => i.Text == arg || (i.Index + 1).ToString() == arg);
+                        if (item == null) { Console.WriteLine("error: dialog: no item " + arg); break; }
+                        if (!list.MultiSelect || verb == "open")
+                            list.SelectedItems.Clear();
+                        item.Selected = true;
+                        item.Focused = true;
+                        if (verb == "open")
+                            typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                        break;
+                    case "type":
+                        var words = arg.Split(new[] { ' ' }, 2);
+                        var box = named(words[0]);
+                        if (box == null) { Console.WriteLine("error: dialog: no control " + words[0]); break; }
+                        box.Text = words.Length > 1 ? words[1] : "";
+                        break;
+                    case "check":
+                        var words2 = arg.Split(' ');
+                        var check = named(words2[0]) as CheckBox;
+                        if (check == null) { Console.WriteLine("error: dialog: no check box " + words2[0]); break; }
+                        check.Checked = words2.Length < 2 || words2[1] != "off";
+                        break;
+                    case "list": PrintDialog(dialog); break;
+                    default: Console.WriteLine("error: dialog: unknown action " + verb); break;
+                }
+                Application.DoEvents();
+                if (dialog.Visible && verb != "list" && verb != "")
+                    PrintDialog(dialog);
+            }
+            finally
+            {
+                dialogTimer.Start();
+            }
+        }
+
+        static void PrintDialog(Form dialog)
+        {
+            Console.WriteLine("dialog: \"" + dialog.Text + "\"");
+            foreach (Control c in All(dialog).Where(c => c.Visible))
+            {
+                if (c is Button || c is CheckBox)
+                    Console.WriteLine("  " + c.GetType().Name.ToLowerInvariant() + ": " + c.Name + " \"" + c.Text + "\"" + (c is CheckBox ? " checked=" + ((CheckBox)c).Checked : "") + " enabled=" + c.Enabled);
+                else if (c is TextBox || c is ComboBox)
+                    Console.WriteLine("  field: " + c.Name + " = \"" + c.Text + "\"");
+                else if (c is Label && c.Text.Length > 0)
+                    Console.WriteLine("  text: " + c.Text);
+                else if (c is ListView)
+                    foreach (ListViewItem i in ((ListView)c).Items)
+                        Console.WriteLine("  item " + (i.Index + 1) + ": " + string.Join(" | ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text)) + (i.Selected ? " (selected)" : ""));
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c)) yield return d;
             }
         }
 
