@@ -84,7 +84,7 @@ namespace SD
 
                 // Any failure yields an empty string, the same as a server that reports no
                 // version.
-                RestVersion version = systemApi.GetModulesVersionUsingGET2();
+                RestModulesVersion version = systemApi.GetModulesVersionUsingGET2();
 
                 return version.SigndocStandard ?? string.Empty;
             }
@@ -100,6 +100,10 @@ namespace SD
             get { return 8; }
         }
 
+        public override void hello()
+        {
+        }
+
         /// <summary>
         /// Any exception, including a bad URL or a failed connection, counts as unsupported.
         /// </summary>
@@ -108,7 +112,7 @@ namespace SD
             try
             {
                 ISystemApi systemApi = new SystemApi(basePath);
-                RestVersion version = systemApi.GetModulesVersionUsingGET2();
+                RestModulesVersion version = systemApi.GetModulesVersionUsingGET2();
                 return true;
             }
             catch { }

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace SD
 {
-    public static class SDUtils
+    public class SDUtils
     {
         /// <summary>
         /// Empty or null input gives "" and any failure gives null, so callers can tell the two

@@ -181,6 +181,16 @@ public class SDAPIWrapper : IDisposable
 
     // ------------------ sendDocs wrapper methods -------------------
 
+    /// <summary>
+    /// Makes the API object for the server at basePath, of the newest version that it speaks;
+    /// GetSdApiVersion gives 0 afterwards when the server speaks none.
+    /// </summary>
+    public void GetLatest(string basePath)
+    {
+        ptr_public.reset(SDApiBase.GetLatest(basePath));
+    }
+
+
     public int GetSdApiVersion()
     {
         // Returns 0 when no API instance is held, so callers can probe for one without an
@@ -250,5 +260,84 @@ public class SDAPIWrapper : IDisposable
     {
         SDApiBase api = ptr_public.get();
         api.Token = _token;
+    }
+
+    public string GetSDVersion()
+    {
+        return ptr_public.get().GetSDVersion();
+    }
+
+    public string GetCurrentUserName()
+    {
+        return ptr_public.get().GetCurrentUserName();
+    }
+
+    public string CreatePackage(string name, string description, string subject, string message, bool isParallel, bool isDraft)
+    {
+        return ptr_public.get().CreatePackage(name, description, subject, message, isParallel, isDraft);
+    }
+
+    public string AddDocument(string package_id, string filePath, string docName)
+    {
+        return ptr_public.get().AddDocument(package_id, filePath, docName);
+    }
+
+    public string AddRecipient(string package_id, bool isSigner, string name, string email)
+    {
+        return ptr_public.get().AddRecipient(package_id, isSigner, name, email);
+    }
+
+    public string AddField(string package_id, string docId, string signerId, string label, bool isRequired, int pageNum, double left, double top, double right, double bottom, bool hw, bool ph, bool c2s, bool img)
+    {
+        return ptr_public.get().AddField(package_id, docId, signerId, label, isRequired, pageNum, left, top, right, bottom, hw, ph, c2s, img);
+    }
+
+    public string AddTextbox(string package_id, string docId, string signerId, string label, bool isRequired, int pageNum, double left, double top, double right, double bottom, bool isReadonly, bool multiline, string initial)
+    {
+        return ptr_public.get().AddTextbox(package_id, docId, signerId, label, isRequired, pageNum, left, top, right, bottom, isReadonly, multiline, initial);
+    }
+
+    public string AddCheckbox(string package_id, string docId, string signerId, string label, bool isRequired, int pageNum, double left, double top, double right, double bottom, bool isReadonly, bool isChecked)
+    {
+        return ptr_public.get().AddCheckbox(package_id, docId, signerId, label, isRequired, pageNum, left, top, right, bottom, isReadonly, isChecked);
+    }
+
+    public string GetPackageResultMessageText(string package_id, int index)
+    {
+        return ptr_public.get().GetPackageResultMessageText(package_id, index);
+    }
+
+    public string GetPackageResultId(string package_id)
+    {
+        return ptr_public.get().GetPackageResultId(package_id);
+    }
+
+    public TemplateInfoList GetTemplates()
+    {
+        var list = new TemplateInfoList();
+        foreach (var template in ptr_public.get().GetTemplates())
+            list.Add(new TemplateBrowseInfo_native(template));
+        return list;
+    }
+
+    /// <summary>
+    /// The messages of the result are added to messages; the result's id is returned.
+    /// </summary>
+    public string DownloadTemplateDocument(string templateId, string documentId, string path, ResultMsgList messages)
+    {
+        return ToNative(ptr_public.get().DownloadTemplateDocument(templateId, documentId, path), messages);
+    }
+
+    public string UsePackageWithReplacedDocument(string templateId, string documentId, string newPackageName, string newDocumentPath, bool saveAsTemplate, ResultMsgList messages)
+    {
+        return ToNative(ptr_public.get().UsePackageWithReplacedDocument(templateId, documentId, newPackageName, newDocumentPath, saveAsTemplate), messages);
+    }
+
+    private static string ToNative(ApiResult result, ResultMsgList messages)
+    {
+        if (result.Messages != null)
+            foreach (var msg in result.Messages)
+                messages.Add(new ResultMsg_native((int)msg.MsgType, msg.Code, msg.Message));
+        return result.Id;
     }
 }
