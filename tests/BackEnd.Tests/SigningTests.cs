@@ -238,6 +238,32 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void ExtensionsTurnAFetchedDocumentBackIntoInput()
+        {
+            SDApiBase api = SignIn(8);
+            string id = api.CreatePackage("Again", "", "", "", false, false);
+            string doc = api.AddDocument(id, pdf, "again.pdf");
+            string signer = api.AddRecipient(id, true, "Bob", "bob@example.org");
+            string sign = api.AddField(id, doc, signer, "Sign", true, 1, 1, 2, 3, 4, true, false, true, false);
+            api.AddTextbox(id, doc, signer, "Name", false, 1, 1, 2, 3, 4, false, false, "Bob");
+            api.AddCheckbox(id, doc, signer, "Agree", true, 1, 1, 2, 3, 4, true, true);
+            Assert.Equal(0, api.FirePackage(id));
+
+            var config = new SignDocRest8.Client.Configuration { BasePath = servers.Url(8) };
+            config.AddDefaultHeader("X-AUTH-TOKEN", api.Token);
+            SignDocRest8.Api.IDocumentsApi docs = new SignDocRest8.Api.DocumentsApi(config);
+            var input = SignDocRest8.Extensions.ToInput(docs.GetDocumentFromSigningPackageUsingGET2(id, doc, null, null, null, true));
+            Assert.Equal(Convert.ToBase64String(File.ReadAllBytes(pdf)), input.Content);
+            Assert.Equal(doc, input.Id);
+            var field = Assert.Single(input.SignatureFields);
+            Assert.Equal(sign, field.Id);
+            Assert.Equal(new[] { SignDocRest8.Model.RestSignatureFieldInput.SigningModeOptionsEnum.Hw, SignDocRest8.Model.RestSignatureFieldInput.SigningModeOptionsEnum.C2s }, field.SigningModeOptions.ToArray());
+            Assert.Equal("Bob", Assert.Single(input.TextFields).Value);
+            var box = Assert.Single(input.CheckboxFields);
+            Assert.True(box._Checked == true && box._ReadOnly == true);
+        }
+
+        [Fact]
         public void InitDllResolvesAnAssemblyFromItsSignDocFolder()
         {
             string folder = Path.Combine(Path.GetDirectoryName(typeof(InitDll).Assembly.Location), "signdoc");
