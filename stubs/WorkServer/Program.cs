@@ -19,7 +19,8 @@ namespace WorkServer
     {
         private const int TOKEN_SECONDS = 1800;
         private static JObject _data;
-        private static readonly ConcurrentDictionary<string, JObject> _tokens = new ConcurrentDictionary<string, JObject>();
+        /// <summary>Signed-in tokens: the user, and the client an OAuth2 token was issued to.</summary>
+        private static readonly ConcurrentDictionary<string, (JObject user, string client)> _tokens = new ConcurrentDictionary<string, (JObject, string)>();
 
         public static int Main(string[] args)
         {
@@ -74,18 +75,24 @@ namespace WorkServer
             if (post && Regex.IsMatch(path, @"^/api/v\d+/session/login$"))
             {
                 var login = JObject.Parse(input);
-                return SignIn((string)login["user_id"], (string)login["password"], out body, token =>
+                return SignIn((string)login["user_id"], (string)login["password"], null, out body, token =>
                     new JObject { ["data"] = new JObject { ["token"] = token, ["expires_in"] = TOKEN_SECONDS } });
             }
             if (post && path == "/auth/oauth2/token")
             {
                 if (Field(input, "grant_type") != "password") return Error(400, "unsupported_grant_type", out body);
-                return SignIn(Field(input, "username"), Field(input, "password"), out body, token =>
+                return SignIn(Field(input, "username"), Field(input, "password"), Field(input, "client_id") ?? string.Empty, out body, token =>
                     new JObject { ["access_token"] = token, ["token_type"] = "bearer", ["expires_in"] = TOKEN_SECONDS });
             }
             if (post && path == "/auth/oauth2/revoke-token")
             {
-                _tokens.TryRemove(Field(input, "access_token") ?? string.Empty, out _);
+                // A token is revoked only for the client it was issued to.
+                var token = Field(input, "access_token") ?? string.Empty;
+                if (_tokens.TryGetValue(token, out var signedIn) && signedIn.client != (Field(input, "client_id") ?? string.Empty))
+                {
+                    return Error(400, "invalid_client", out body);
+                }
+                _tokens.TryRemove(token, out _);
                 return Ok(new JObject(), out body);
             }
             if (path == "/api" || path == "/weldavo/api")
@@ -163,13 +170,13 @@ namespace WorkServer
             return Error(404, "not found: " + path, out body);
         }
 
-        private static int SignIn(string name, string password, out JToken body, Func<string, JObject> answer)
+        private static int SignIn(string name, string password, string client, out JToken body, Func<string, JObject> answer)
         {
             var user = _data["users"].OfType<JObject>().FirstOrDefault(u =>
                 string.Equals((string)u["id"], name, StringComparison.OrdinalIgnoreCase) && (string)u["password"] == password);
             if (user == null) return Error(401, "invalid user name or password", out body);
             var token = Guid.NewGuid().ToString("N");
-            _tokens[token] = user;
+            _tokens[token] = (user, client);
             body = answer(token);
             return 200;
         }
@@ -187,7 +194,7 @@ namespace WorkServer
 
         private static JObject UserOf(HttpListenerRequest request)
         {
-            return _tokens.TryGetValue(TokenOf(request), out var user) ? user : null;
+            return _tokens.TryGetValue(TokenOf(request), out var signedIn) ? signedIn.user : null;
         }
 
         /// <summary>A field of a url-encoded form; null when it isn't there.</summary>

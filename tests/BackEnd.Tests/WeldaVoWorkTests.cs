@@ -32,7 +32,7 @@ namespace BackEnd.Tests
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             _url = $"http://127.0.0.1:{port}";
-            _server = Mono("WorkServer.exe", port.ToString());
+            _server = Mono("WorkServer.exe", port.ToString(), true);
             _server.StandardOutput.ReadLine(); // "WorkServer listening on ..."
         }
 
@@ -42,13 +42,13 @@ namespace BackEnd.Tests
             Stop(_server);
         }
 
-        private static Process Mono(string program, string args)
+        private static Process Mono(string program, string args, bool output = false)
         {
             return Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(Folder, program)}\" {args}")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
-                RedirectStandardOutput = true
+                RedirectStandardOutput = output
             });
         }
 
@@ -215,6 +215,20 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void NewVersionPickerHasTheServerAddAVersionToTheOriginal()
+        {
+            var session = SignedInSession();
+            using (var picker = new WNewVersionPicker3(session, "ACTIVE!101.1"))
+            {
+                Type("1\n");
+                Assert.Equal(System.Windows.Forms.DialogResult.OK, picker.ShowModal());
+                Assert.Equal(FormAction.NewVersion, picker.SelectedAction);
+                Assert.Equal("ACTIVE!101.2", picker.NewVersionDocument.DocumentID);
+                Assert.Equal("Supply contract", picker.NewVersionDocument.GetAttributeValueByID(WSProfileAttributeID.DocProfileNameID));
+            }
+        }
+
+        [Fact]
         public void WorkConnectorHandsLinksAndSavenSyncToTheLinkHandler()
         {
             var session = SignedInSession();
@@ -239,6 +253,7 @@ namespace BackEnd.Tests
 
                 var file = Path.Combine(handlerFolder, "Supply contract.pdf");
                 File.WriteAllText(file, "%PDF-1.4");
+                Assert.Throws<ArgumentNullException>(() => connector.SavenSyncFromFile(file));
                 File.WriteAllText(file + ":weldaVo.prf", "{\"id\":\"ACTIVE!101.1\",\"database\":\"ACTIVE\",\"document_number\":101,\"version\":1}");
                 connector.SavenSyncFromFile(file);
                 Assert.True(Eventually(() => File.ReadAllLines(log).Length == 2));
@@ -291,6 +306,17 @@ namespace BackEnd.Tests
             Assert.Contains("INFO", lines[0]);
             Assert.Contains("ERROR", lines[1]);
             Assert.Contains("ERROR", lines[2]);
+        }
+
+        [Fact]
+        public void MiscUtilityRules()
+        {
+            Assert.Equal("01234567-89ab-cdef-0123-456789abcdef", MiscUtility.RestoreString("fedcba9876543210fedcba9876543210"));
+            Assert.Equal("cba", MiscUtility.RestoreString("abc"));
+            Assert.Equal(new DateTime(), MiscUtility.FromUnixTime(0));
+            Assert.Equal(1700000000L, MiscUtility.ToUnixTime(MiscUtility.FromUnixTime(1700000000)));
+            Assert.Equal(0, MiscUtility.IsSameTime(new DateTime(2024, 1, 1, 10, 0, 5), new DateTime(2024, 1, 1, 10, 0, 6)));
+            Assert.True(MiscUtility.IsSameTime(new DateTime(2024, 1, 1, 10, 0, 59), new DateTime(2024, 1, 1, 10, 1, 0)) < 0);
         }
     }
 }
