@@ -8,7 +8,7 @@ namespace Galtarix.Licensing
     {
         private static IServerConfiguration _agilityInformation;
 
-        public static IServerConfiguration GetLoggingFactory()
+        public static IServerConfiguration GetConfiguration()
         {
             if (_agilityInformation != null)
                 return _agilityInformation;

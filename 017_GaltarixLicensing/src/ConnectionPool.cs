@@ -106,7 +106,7 @@ namespace Galtarix.Licensing
                     while (allocationQueue.TryDequeue(out allocationEntry))
                     {
                         CounterRow dummyAllocation;
-                        allocationDictionary.TryRemove(allocationEntry.CurrentValue(), out dummyAllocation);
+                        allocationDictionary.TryRemove(allocationEntry.SystemActivationId, out dummyAllocation);
                         allocationEntry.Dispose();
                     }
 
@@ -115,7 +115,7 @@ namespace Galtarix.Licensing
                     if (allocationQueue.Count != 0)
                         return 0; // Something crazy happens - the allocation wasn't returned properly.
 
-                    using (var connection = new ReliableSqlConnection(GetConnectionString(), RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2()))
+                    using (var connection = new ReliableSqlConnection(GetConnectionString(), RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
                     {
                         connection.Open();
                         using (var command = connection.CreateCommand())
@@ -180,10 +180,10 @@ namespace Galtarix.Licensing
             if (!allocationQueue.TryDequeue(out item))
             {
                 item = new CounterRow(GetTenantId(), GetConnectionString());
-                // Keyed by the row's CurrentValue; the flush removes by the same key, so that
-                // value must stay unchanged while the row is pooled.
-                allocationDictionary.TryAdd(item.CurrentValue(), item);
-                item.AddCompletedHandler(ReturnAllocationEntry);
+                // Keyed by the row's SystemActivationId, a GUID fixed for the row's lifetime; the
+                // flush removes by the same key.
+                allocationDictionary.TryAdd(item.SystemActivationId, item);
+                item.Completed += ReturnAllocationEntry;
             }
 
             return new CommitCounterExecution(item);

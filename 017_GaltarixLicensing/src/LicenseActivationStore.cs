@@ -25,7 +25,7 @@ namespace Galtarix.Licensing
       IsLoading = false;
       // IsLoading is cleared before the query and set only once the reader opens, so it stays
       // false if opening or executing throws.
-      using (ReliableSqlConnection connection = new ReliableSqlConnection(this.connectionString, RetryPolicySettings.GetRetryPolicy(), RetryPolicySettings.GetRetryPolicy()))
+      using (ReliableSqlConnection connection = new ReliableSqlConnection(this.connectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
       {
         connection.Open();
         using (SqlCommand command = connection.CreateCommand())
@@ -51,7 +51,7 @@ namespace Galtarix.Licensing
       string deploymentType)
     {
       IsLoading = false;
-      using (ReliableSqlConnection connection = new ReliableSqlConnection(this.connectionString, RetryPolicySettings.GetRetryPolicy(), RetryPolicySettings.GetRetryPolicy()))
+      using (ReliableSqlConnection connection = new ReliableSqlConnection(this.connectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
       {
         connection.Open();
         using (SqlCommand command = connection.CreateCommand())
@@ -163,7 +163,7 @@ namespace Galtarix.Licensing
       string namesCode)
     {
       IsLoading = false;
-      using (ReliableSqlConnection connection = new ReliableSqlConnection(this.connectionString, RetryPolicySettings.GetRetryPolicy(), RetryPolicySettings.GetRetryPolicy()))
+      using (ReliableSqlConnection connection = new ReliableSqlConnection(this.connectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
       {
         connection.Open();
         using (SqlCommand command = connection.CreateCommand())
@@ -211,7 +211,7 @@ namespace Galtarix.Licensing
       request.types = types;
       // The whole write, including the names update and the transaction, is retried by the policy.
       // Each attempt opens a new connection.
-      return RetryPolicySettings.GetRetryPolicy().ExecuteAction<LicenseActivationData>(new Func<LicenseActivationData>(request.Invoke));
+      return RetryPolicySettings.SqlRetryPolicy.ExecuteAction<LicenseActivationData>(new Func<LicenseActivationData>(request.Invoke));
     }
 
     internal ExtendedLicenseData AcquireSession(string tenantCode, string deploymentType)
@@ -222,7 +222,7 @@ namespace Galtarix.Licensing
       request.deploymentType = deploymentType;
       // Reading the session is wrapped in the retry policy, so transient SQL faults are retried
       // before a caller sees them.
-      return RetryPolicySettings.GetRetryPolicy().ExecuteAction<ExtendedLicenseData>(new Func<ExtendedLicenseData>(request.CreateSession));
+      return RetryPolicySettings.SqlRetryPolicy.ExecuteAction<ExtendedLicenseData>(new Func<ExtendedLicenseData>(request.CreateSession));
     }
 
     /// <summary>
@@ -250,7 +250,7 @@ namespace Galtarix.Licensing
         using (SqlCommand command = connection.CreateCommand())
         {
           command.Transaction = transaction;
-          ThreadContext.GetContext(this.connectionString).WriteVolumeLicenses(command, activation.SystemActivationId, types, dbServerDateTime);
+          ThreadContext.GetContext(this.connectionString).PrepareUsageCommand(command, activation.SystemActivationId, types, dbServerDateTime);
         }
         // If WriteVolumeLicenses throws, Commit is skipped. Disposing the connection then rolls
         // back the pending volume writes and IsLoading stays false.
@@ -262,7 +262,7 @@ namespace Galtarix.Licensing
 
     private static string FormatActivation(LicenseActivator activator)
     {
-      return string.Format(StringDecoder.Decode("ᒬᓊᓌᓑᓎᒉᓕᓊᓜᓝᒉᓞᓙᓍᓊᓝᓎᓍᒣᒉᓤᒙᒣᒸᓦᒉᒪᓌᓝᓒᓟᓊᓝᓒᓘᓗᒲᒭᒣᒉᓤᒚᓦᒉᒾᓙᓍᓊᓝᓎᓍᒣᒉᓤᒛᒣᒸᓦᑶᑳ"), (object) activator.GetActivationId(), (object) activator.GetActivationData().ActivationId, (object) activator.GetActivationData().Updated);
+      return string.Format(StringDecoder.Decode("ᒬᓊᓌᓑᓎᒉᓕᓊᓜᓝᒉᓞᓙᓍᓊᓝᓎᓍᒣᒉᓤᒙᒣᒸᓦᒉᒪᓌᓝᓒᓟᓊᓝᓒᓘᓗᒲᒭᒣᒉᓤᒚᓦᒉᒾᓙᓍᓊᓝᓎᓍᒣᒉᓤᒛᒣᒸᓦᑶᑳ"), (object) activator.GetActivationId(), (object) activator.ActivationRecord.ActivationId, (object) activator.ActivationRecord.Updated);
     }
 
     private sealed class ActivationFilter

@@ -34,7 +34,7 @@ namespace Galtarix.Licensing
 			ConnectionString = connectionString;
 			activator = activation;
 			LicenseId = licenseId;
-			activationId = activation.GetActivationInfo().ActivationId;
+			activationId = activation.ActivationRecord.ActivationId;
 		}
 		// important for all properties that these are simple, high-performance, either connected to a cache or a readonly member
 
@@ -42,7 +42,7 @@ namespace Galtarix.Licensing
 			get { return connectionString; }
 			private set { connectionString = value; }
 		}
-		public string ActivationId {
+		public System.Guid ActivationId {
 			get { return activator.GetActivationId(); }
 		}
 		public string Deployment {
@@ -71,7 +71,7 @@ namespace Galtarix.Licensing
 			var oCacheItem = Find(activation, licenseId);
 			// A cached entry built under an earlier activation id is not reused; a fresh one
 			// replaces it.
-			if (oCacheItem != null && oCacheItem.activationId == activation.GetActivationInfo().ActivationId)
+			if (oCacheItem != null && oCacheItem.activationId == activation.ActivationRecord.ActivationId)
 				return oCacheItem;
 
 			var oNewCacheItem = new LicenseCache(connectionString, activation, licenseId);

@@ -87,7 +87,7 @@ namespace Galtarix.Licensing
         {
             // Each call opens and disposes its own retrying connection, so no connection state is
             // shared between calls.
-            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2() ) )
+            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy ) )
             {
                 connection.Open();
                 using ( SqlCommand command = CreateCommand( StringDecoder.Decode( "ᓍᓋᓘᒗᓕᓒᓌᒼᓎᓝᒯᓎᓊᓝᓞᓛᓎᒾᓜᓊᓐᓎ" ), connection ) )
@@ -122,7 +122,7 @@ namespace Galtarix.Licensing
         {
             long result = 0;
             overallUsage = 0;
-            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2() ) )
+            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy ) )
             {
                 connection.Open();
                 using ( SqlCommand command = this.CreateSessionCommand( StringDecoder.Decode( "ᓍᓋᓘᒗᓕᓒᓌᒾᓙᓍᓊᓝᓎᒯᓎᓊᓝᓞᓛᓎᒾᓜᓊᓐᓎ" ), connection ) )
@@ -181,7 +181,7 @@ namespace Galtarix.Licensing
         /// </summary>
         public void ReadBalance( ref long recordId )
         {
-            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2() ) )
+            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy ) )
             {
                 connection.Open();
                 using ( SqlCommand command = this.CreateSessionCommand( StringDecoder.Decode( "ᓍᓋᓘᒗᓕᓒᓌᒾᓙᓍᓊᓝᓎᒬᓘᓗᓗᓎᓌᓝᓒᓘᓗ" ), connection ) )
@@ -205,7 +205,7 @@ namespace Galtarix.Licensing
 
         public List<KeyValuePair<int, long>> GetUsageDetails( long recordId )
         {
-            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2() ) )
+            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy ) )
             {
                 connection.Open();
                 using ( SqlCommand command = CreateCommand( StringDecoder.Decode( "ᓍᓋᓘᒗᓕᓒᓌᒭᓎᓕᓎᓝᓎᒬᓘᓗᓗᓎᓌᓝᓒᓘᓗ" ), connection ) )
@@ -222,7 +222,7 @@ namespace Galtarix.Licensing
 
         public static List<string> GetSessionList( string connectionString, string productCode )
         {
-            using ( ReliableSqlConnection connection = new ReliableSqlConnection( connectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2() ) )
+            using ( ReliableSqlConnection connection = new ReliableSqlConnection( connectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy ) )
             {
                 connection.Open();
                 using ( SqlCommand command = CreateCommand( StringDecoder.Decode( "ᓍᓋᓘᒗᓕᓒᓌᒰᓎᓝᒱᓘᓜᓝᓜ" ), connection ) )
@@ -242,7 +242,7 @@ namespace Galtarix.Licensing
         /// </summary>
         public static List<KeyValuePair<int, long>> ReportSessionUsage( string connectionString, TimeSpan expiry, string productCode )
         {
-            using ( ReliableSqlConnection connection = new ReliableSqlConnection( connectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2() ) )
+            using ( ReliableSqlConnection connection = new ReliableSqlConnection( connectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy ) )
             {
                 connection.Open();
                 using ( SqlCommand command = CreateCommand( StringDecoder.Decode( "ᓍᓋᓘᒗᓕᓒᓌᒭᓎᓕᓎᓝᓎᒮᓡᓙᓒᓛᓎᓍᒬᓘᓗᓗᓎᓌᓝᓒᓘᓗᓜ" ), connection ) )
@@ -256,7 +256,7 @@ namespace Galtarix.Licensing
                         var sessions = LicenseDataAccess.ReadSessions( reader ).Aggregate( string.Empty, ( text, item ) => text + item?.ToString() + Environment.NewLine );
                         if ( !string.IsNullOrEmpty( sessions ) )
                         {
-                            Logger.Log( Logger.LogType.Warning, string.Format( SharedData.Properties.Resources.ResourceText04(), Environment.NewLine, sessions ) );
+                            Logger.Log( Logger.LogType.Warning, string.Format( SharedData.Properties.Resources.ResourceText04, Environment.NewLine, sessions ) );
                         }
 
                         return LicenseDataAccess.ReadCounts( reader );
@@ -352,7 +352,7 @@ namespace Galtarix.Licensing
             string result = query + Environment.NewLine;
             try
             {
-                using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2() ) )
+                using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy ) )
                 {
                     connection.Open();
                     using ( SqlCommand command = connection.CreateCommand() )
@@ -425,7 +425,7 @@ namespace Galtarix.Licensing
         /// </summary>
         public void LookupLicense( ref long recordId, long key, out long? value, ref int code, out int nextId, out long nextValue )
         {
-            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2() ) )
+            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy ) )
             {
                 connection.Open();
                 using ( SqlCommand command = this.CreateSessionCommand( StringDecoder.Decode( "ᓍᓋᓘᒗᓕᓒᓌᒰᓎᓝᒾᓜᓎᒿᓘᓕᓞᓖᓎᒭᓊᓝᓊ" ), connection ) )
@@ -474,7 +474,7 @@ namespace Galtarix.Licensing
 
         public void InsertUsageRecord( long recordId, long key, long value, int code, int nextId, long nextValue )
         {
-            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2() ) )
+            using ( ReliableSqlConnection connection = new ReliableSqlConnection( this.ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy ) )
             {
                 connection.Open();
                 using ( SqlCommand command = CreateCommand( StringDecoder.Decode( "ᓍᓋᓘᒗᓕᓒᓌᒼᓎᓝᒾᓜᓎᒿᓘᓕᓞᓖᓎᒭᓊᓝᓊ" ), connection ) )

@@ -17,7 +17,7 @@ namespace Galtarix.Licensing
         {
             Logger.Log(Logger.LogType.Info, SharedData.Properties.Resources.ResourceText02);
 
-            string connectionString = ConfigurationHolder.Configuration.ConnectionString;
+            string connectionString = ConfigurationHolder.GetConfiguration().ConnectionString;
             if (!string.IsNullOrEmpty(connectionString))
             {
                 int activationsCount = ConnectionPool.ReleaseConnections(MachineId.MacAddress, connectionString);

@@ -98,9 +98,9 @@ namespace Galtarix.Licensing
     {
       get
       {
-        // The sum wraps into the int range with a modulo. For example, id 5 plus sync time
-        // 2147483650 gives 2147483655 % 2147483647 = 8. A negative sum stays negative.
-        return (int) ((this.database.GetActivationId() + this.tracker.GetLastSyncTime()) % (long) int.MaxValue);
+        // The sum wraps into the int range with a modulo. For example, id hash 5 plus sync time
+        // ticks 2147483650 gives 2147483655 % 2147483647 = 8. A negative sum stays negative.
+        return (int) ((this.database.GetActivationId().GetHashCode() + this.tracker.GetLastSyncTime.Ticks) % (long) int.MaxValue);
       }
     }
 
@@ -199,7 +199,7 @@ namespace Galtarix.Licensing
 
     private void UpdateActivationTime()
     {
-      this.Database.GetActivationData().SetServerTime(this.database.GetServerTime());
+      this.Database.ActivationRecord.SetServerTime(this.database.GetServerTime());
     }
 
     [Serializable]

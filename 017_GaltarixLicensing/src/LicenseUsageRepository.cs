@@ -40,13 +40,13 @@ namespace Galtarix.Licensing
 			{
 				return new LicenseUsageDetailCollection();
 			}
-			return ReadLicenseUsage(i.GetSystemActivationId(), i.GetLicenses().OfType<VolumeLicense>(), i.GetDbServerDateTime());
+			return ReadLicenseUsage(i.SystemActivationId, i.GetLicenses().OfType<VolumeLicense>(), i.DbServerDateTime);
 		}
 
 		public virtual LicenseUsageDetailCollection ReadLicenseUsage(Guid systemActivationId, IEnumerable<VolumeLicense> volumes, DateTime dbServerDateTime)
 		{
 			SetUsageUpdateActive(false);
-			using (ReliableSqlConnection reliableSqlConnection = new ReliableSqlConnection(connectionString, RetryPolicySettings.GetRetryPolicy(), RetryPolicySettings.GetRetryPolicy()))
+			using (ReliableSqlConnection reliableSqlConnection = new ReliableSqlConnection(connectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
 			{
 				reliableSqlConnection.Open();
 				using (SqlCommand sqlCommand = reliableSqlConnection.CreateCommand())
@@ -67,17 +67,17 @@ namespace Galtarix.Licensing
 		public virtual LicenseUsageDetailCollection UseSharedStationOnPremise(LicenseActivator activation, int licenseId, long usageCount, string deploymentType, ref List<LicenseRecord> previousUsageDetails, out long newTotalUsageCount, ref Guid rowVersion)
 		{
 			IList<StationLicense> list = activation.GetLicenses().OfType<StationLicense>().ToList();
-			LicenseUsageDetailCollection possibleDetailLines = LicenseUsageDetailData.GetPossibleDetailLines(activation.GetActivationData(), licenseId, list);
+			LicenseUsageDetailCollection possibleDetailLines = LicenseUsageDetailData.GetPossibleDetailLines(activation.ActivationRecord, licenseId, list);
 			SetUsageUpdateActive(false);
-			using (ReliableSqlConnection reliableSqlConnection = new ReliableSqlConnection(connectionString, RetryPolicySettings.GetRetryPolicy(), RetryPolicySettings.GetRetryPolicy()))
+			using (ReliableSqlConnection reliableSqlConnection = new ReliableSqlConnection(connectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
 			{
 				reliableSqlConnection.Open();
 				using (SqlCommand sqlCommand = reliableSqlConnection.CreateCommand())
 				{
 					sqlCommand.CommandText = "p_UseSharedStationLicenseOnPremise";
 					sqlCommand.CommandType = CommandType.StoredProcedure;
-					sqlCommand.Parameters.AddWithValue("@SystemActivationId", activation.GetSystemActivationId());
-					sqlCommand.Parameters.AddWithValue("@ActivationId", activation.GetActivationData().ActivationId);
+					sqlCommand.Parameters.AddWithValue("@SystemActivationId", activation.SystemActivationId);
+					sqlCommand.Parameters.AddWithValue("@ActivationId", activation.ActivationRecord.ActivationId);
 					sqlCommand.Parameters.AddWithValue("@LicenseId", licenseId);
 					sqlCommand.Parameters.AddWithValue("@UsageCount", usageCount);
 					sqlCommand.Parameters.AddWithValue("@DeploymentType", deploymentType);
@@ -95,7 +95,7 @@ namespace Galtarix.Licensing
 							previousUsageDetails = ReadUsageRecords(reader);
 							reader.NextResult();
 							VolumeLicense[] volumesToReturn = activation.GetLicenses().OfType<VolumeLicense>().ToArray();
-							result = ReadUsageDetails(reader, volumesToReturn, activation.GetDbServerDateTime(), licenseId);
+							result = ReadUsageDetails(reader, volumesToReturn, activation.DbServerDateTime, licenseId);
 						}
 						// Output parameters are filled only once the reader is closed, so this
 						// must stay after the using block.
@@ -114,17 +114,17 @@ namespace Galtarix.Licensing
 		public virtual LicenseUsageDetailCollection UseSharedStation(LicenseActivator activation, int licenseId, long usageCount, StationLicense reserveLicense, long reserveUsageCount)
 		{
 			IList<StationLicense> list = activation.GetLicenses().OfType<StationLicense>().ToList();
-			LicenseUsageDetailCollection possibleDetailLines = LicenseUsageDetailData.GetPossibleDetailLines(activation.GetActivationData(), licenseId, list);
+			LicenseUsageDetailCollection possibleDetailLines = LicenseUsageDetailData.GetPossibleDetailLines(activation.ActivationRecord, licenseId, list);
 			SetUsageUpdateActive(false);
-			using (ReliableSqlConnection reliableSqlConnection = new ReliableSqlConnection(connectionString, RetryPolicySettings.GetRetryPolicy(), RetryPolicySettings.GetRetryPolicy()))
+			using (ReliableSqlConnection reliableSqlConnection = new ReliableSqlConnection(connectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
 			{
 				reliableSqlConnection.Open();
 				using (SqlCommand sqlCommand = reliableSqlConnection.CreateCommand())
 				{
 					sqlCommand.CommandText = "p_UseLocalSharedStationLicense";
 					sqlCommand.CommandType = CommandType.StoredProcedure;
-					sqlCommand.Parameters.AddWithValue("@SystemActivationId", activation.GetSystemActivationId());
-					sqlCommand.Parameters.AddWithValue("@ActivationId", activation.GetActivationData().ActivationId);
+					sqlCommand.Parameters.AddWithValue("@SystemActivationId", activation.SystemActivationId);
+					sqlCommand.Parameters.AddWithValue("@ActivationId", activation.ActivationRecord.ActivationId);
 					sqlCommand.Parameters.AddWithValue("@LicenseId", licenseId);
 					sqlCommand.Parameters.AddWithValue("@UsageCount", usageCount);
 					// With no reserve licence, the reserve id, days and occurrences are all sent
@@ -142,7 +142,7 @@ namespace Galtarix.Licensing
 							// second one.
 							reader.NextResult();
 							VolumeLicense[] volumesToReturn = activation.GetLicenses().OfType<VolumeLicense>().ToArray();
-							return ReadUsageDetails(reader, volumesToReturn, activation.GetDbServerDateTime(), licenseId);
+							return ReadUsageDetails(reader, volumesToReturn, activation.DbServerDateTime, licenseId);
 						}
 					}
 					catch (Exception e)
@@ -160,13 +160,13 @@ namespace Galtarix.Licensing
 			LicenseUsageDetailCollection licenseUsageDetailCollection = null;
 			if (licenseType != null)
 			{
-				licenseUsageDetailCollection = LicenseUsageDetailData.GetPossibleDetailLines(activation.GetActivationData(), activation.GetDbServerDateTime(), licenseType);
+				licenseUsageDetailCollection = LicenseUsageDetailData.GetPossibleDetailLines(activation.ActivationRecord, activation.DbServerDateTime, licenseType);
 			}
 			// Rollover lines are appended after the primary licence's lines, so Row_Index numbers
 			// them after the primary ones.
 			if (rolloverType != null)
 			{
-				LicenseUsageDetailCollection possibleDetailLines = LicenseUsageDetailData.GetPossibleDetailLines(activation.GetActivationData(), activation.GetDbServerDateTime(), rolloverType);
+				LicenseUsageDetailCollection possibleDetailLines = LicenseUsageDetailData.GetPossibleDetailLines(activation.ActivationRecord, activation.DbServerDateTime, rolloverType);
 				if (licenseUsageDetailCollection == null)
 				{
 					licenseUsageDetailCollection = possibleDetailLines;
@@ -195,13 +195,13 @@ namespace Galtarix.Licensing
 			// Current usage is returned without calling the procedure.
 			if (licenseUsageDetailCollection == null || !licenseUsageDetailCollection.Any() || usageIncrement <= 0)
 			{
-				return ReadLicenseUsage(activation.GetSystemActivationId(), volumesToReturn, activation.GetDbServerDateTime());
+				return ReadLicenseUsage(activation.SystemActivationId, volumesToReturn, activation.DbServerDateTime);
 			}
 			DataTable possibleDetails = CreateDetailLinesTable(licenseUsageDetailCollection);
 			SetUsageUpdateActive(false);
 			using (CommitCounterExecution disposable = ConnectionPool.AcquireConnection())
 			{
-				RetryPolicy retryPolicy = RetryPolicySettings.GetRetryPolicy();
+				RetryPolicy retryPolicy = RetryPolicySettings.SqlRetryPolicy;
 				// Wraps the usual transient-error detection with the pooled execution, so a retry
 				// is not issued for a call that already committed.
 				ExactlyOnceDetectionStrategy errorDetectionStrategy = new ExactlyOnceDetectionStrategy(retryPolicy.ErrorDetectionStrategy, disposable);
@@ -215,8 +215,8 @@ namespace Galtarix.Licensing
 						{
 							sqlCommand.CommandText = "p_UseLocalVolumeLicense";
 							sqlCommand.CommandType = CommandType.StoredProcedure;
-							sqlCommand.Parameters.Add(new SqlParameter("@SystemActivationId", activation.GetSystemActivationId()));
-							sqlCommand.Parameters.Add(new SqlParameter("@ActivationId", activation.GetActivationData().ActivationId.ToString().ToUpper()));
+							sqlCommand.Parameters.Add(new SqlParameter("@SystemActivationId", activation.SystemActivationId));
+							sqlCommand.Parameters.Add(new SqlParameter("@ActivationId", activation.ActivationRecord.ActivationId.ToString().ToUpper()));
 							sqlCommand.Parameters.Add(new SqlParameter("@ActivationDataRowVersion", possibleDetails));
 							sqlCommand.Parameters.Add(new SqlParameter("@UsageIncrement", usageIncrement));
 							sqlCommand.Parameters.Add(new SqlParameter("@ret_version_number", disposable.InstanceId));
@@ -229,8 +229,8 @@ namespace Galtarix.Licensing
 								// reflects the latest call. It is static and shared by all
 								// instances.
 								SetUsageUpdateActive(true);
-								LicenseUsageDetailCollection result = ReadUsageDetails(reader, volumesToReturn, activation.GetDbServerDateTime(), licenseType?.LicenseID ?? (-1));
-								RecordUsageIncrement(reader, activation.GetSystemActivationId(), volumesToReturn, usageIncrement);
+								LicenseUsageDetailCollection result = ReadUsageDetails(reader, volumesToReturn, activation.DbServerDateTime, licenseType?.LicenseID ?? (-1));
+								RecordUsageIncrement(reader, activation.SystemActivationId, volumesToReturn, usageIncrement);
 								reader.Close();
 								// Set only after every result set has been read and the reader
 								// closed. Any exception before this point leaves the decision to
@@ -255,7 +255,7 @@ namespace Galtarix.Licensing
 						{
 							throw;
 						}
-						return ReadLicenseUsage(activation.GetSystemActivationId(), volumesToReturn, activation.GetDbServerDateTime());
+						return ReadLicenseUsage(activation.SystemActivationId, volumesToReturn, activation.DbServerDateTime);
 					}
 				}
 			}

@@ -96,7 +96,7 @@ namespace Galtarix.Licensing
             // computed.
             if (RetryPolicySettings.IsEnabled2)
             {
-                if (!LicenseMonitor.IsInitialized() &&
+                if (!LicenseMonitor.IsInitialized &&
                     quantity > 0)
                 {
                     LicenseMonitor.CheckLicense();

@@ -25,7 +25,7 @@ namespace Galtarix.Licensing
         {
             get
             {
-                IServerConfiguration configuration = ConfigurationHolder.Configuration;
+                IServerConfiguration configuration = ConfigurationHolder.GetConfiguration();
                 // A policy supplied by the hosting configuration wins; otherwise the factory
                 // default is used.
                 if (configuration.IsTotalAgility)

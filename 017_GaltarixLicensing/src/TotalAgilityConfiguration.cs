@@ -100,7 +100,7 @@ namespace Galtarix.Licensing
             {
                 // Uses ConnectionString, which is empty outside the platform, so opening fails
                 // there; the same timeout settings serve as both retry policies.
-                using (var connection = new ReliableSqlConnection(ConnectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2()))
+                using (var connection = new ReliableSqlConnection(ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
                 {
                     connection.Open();
                     using (var command = connection.CreateCommand())
@@ -118,7 +118,7 @@ namespace Galtarix.Licensing
 
             set
             {
-                using (var connection = new ReliableSqlConnection(ConnectionString, RetryPolicySettings.CommandTimeout2(), RetryPolicySettings.CommandTimeout2()))
+                using (var connection = new ReliableSqlConnection(ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
                 {
                     connection.Open();
                     using (var command = connection.CreateCommand())

@@ -8,7 +8,7 @@ namespace Galtarix.Licensing.SharedData
     /// and private setters are still filled by it.
     /// </summary>
     [DataContract]
-    internal class LicenseActivationData
+    internal partial class LicenseActivationData
     {
         public LicenseActivationData()
         {
