@@ -26,11 +26,13 @@ namespace Galtarix.Licensing
         }
 
         /// <summary>
-        /// Applies the quantity on top of the cached usage: to the licence (the active one with
-        /// this ID when none is given), then what is left to the secondary licence.
+        /// Registers the licence with the cache that the monitor's workers poll, then applies the
+        /// quantity on top of the cached usage: to the licence (the active one with this ID when
+        /// none is given), then what is left to the secondary licence.
         /// </summary>
         private LicenseUsageDetailCollection GetPossibleNewLines(int licenseID, VolumeLicense licenseType, VolumeLicense secondaryLicenseType, long quantity)
         {
+            LicenseCache.Activate(_connectionString, _activation, licenseID);
             return ApplyUsage(GetCachedLines(), licenseType ?? _activation.GetVolumeLicense(licenseID), secondaryLicenseType, quantity);
         }
 
