@@ -214,6 +214,36 @@ namespace BackEnd.Tests
             });
         }
 
+        private sealed class CacheEntries : LicenseCache
+        {
+            private CacheEntries() : base(null, null, 0) { }
+
+            public static void Drop(LicenseCache entry) => Remove(entry);
+        }
+
+        // Polling: a licence's cache entry reports changed usage once, so a worker's pass ends.
+        [Fact]
+        public void PolledCacheReportsChangedUsageOnce()
+        {
+            InMemory((data, store) =>
+            {
+                LicenseActivator activator = new LicenseActivator("memory", data.TenantCode, data.DeploymentType);
+                LicenseCache entry = LicenseCache.Activate("memory", activator, 120);
+                try
+                {
+                    Assert.Same(entry, LicenseCache.Activate("memory", activator, 120));
+                    Assert.True(LicenseCache.HasPendingUpdates());
+                    Assert.Equal(30, entry.UsageDetails.Single().UsageCount);
+                    Assert.False(LicenseCache.HasPendingUpdates());
+                    Assert.Equal(0, entry.MinUnknown);
+                }
+                finally
+                {
+                    CacheEntries.Drop(entry);
+                }
+            }, periodicUsed: 30);
+        }
+
         private sealed class Settings : RetryPolicySettings
         {
             public static void SetEnabled(bool enabled) => IsEnabled2 = enabled;
