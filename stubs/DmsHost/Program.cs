@@ -415,7 +415,13 @@ namespace DmsHost
                     case "list": PrintDialog(dialog); break;
                     default: Console.WriteLine("error: dialog: unknown action " + verb); break;
                 }
-                Application.DoEvents();
+                // Let the dialog finish what the action started (a folder loading) before it is
+                // shown again.
+                for (int i = 0; i < 10; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(30);
+                }
                 if (dialog.Visible && verb != "list" && verb != "")
                     PrintDialog(dialog);
             }
