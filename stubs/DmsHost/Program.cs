@@ -398,7 +398,11 @@ namespace DmsHost
                         item.Selected = true;
                         item.Focused = true;
                         if (verb == "open")
+                        {
+                            // A double-click raises both events.
                             typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                        }
                         break;
                     case "type":
                         var words = arg.Split(new[] { ' ' }, 2);
