@@ -217,8 +217,8 @@ namespace CustomizationKit
             Data.Add(new Property("OPT_SIGN_DISABLETSINFO", msiTool.GetProperty(handle, "OPT_SIGN_DISABLETSINFO")));
             Data.Add(new Property("SEC_SELFSIGNED_VALIDATE", msiTool.GetProperty(handle, "SEC_SELFSIGNED_VALIDATE")));
             Data.Add(new Property("SEC_SELFSIGNED_CREATEANDSIGN", msiTool.GetProperty(handle, "SEC_SELFSIGNED_CREATEANDSIGN")));
-            Data.Add(new Property("TRUSTWCSFORSIGN", msiTool.GetProperty(handle, "TRUSTWCSFORSIGN")));
-            Data.Add(new Property("TRUSTWCSFORCERT", msiTool.GetProperty(handle, "TRUSTWCSFORCERT")));
+            Data.Add(new Property("OPT_VERIFYSIGN_WCS_SIGNATURE", msiTool.GetProperty(handle, "OPT_VERIFYSIGN_WCS_SIGNATURE")));
+            Data.Add(new Property("OPT_VERIFYSIGN_WCS_CERTIFICATE", msiTool.GetProperty(handle, "OPT_VERIFYSIGN_WCS_CERTIFICATE")));
             Data.Add(new Property("ISENABLEIEPDFVIEWOPTION", msiTool.GetProperty(handle, "ISENABLEIEPDFVIEWOPTION")));
             Data.Add(new Property("ISENABLEWDSOPTION", msiTool.GetProperty(handle, "ISENABLEWDSOPTION")));
             // The list name ISENABLEHBADDINOPTIONX differs from the package property
@@ -250,6 +250,7 @@ namespace CustomizationKit
             Data.Add(new Property("USESHAREDWTM", msiTool.GetProperty(handle, "USESHAREDWTM")));
             Data.Add(new Property("IMPORTPRINTER", msiTool.GetProperty(handle, "IMPORTPRINTER")));
             Data.Add(new Property("IMPORTCREATE", msiTool.GetProperty(handle, "IMPORTCREATE")));
+            Data.Add(new Property("IMPORTUI", msiTool.GetProperty(handle, "IMPORTUI")));
             Data.Add(new Property("ISDRIVERMODIFIABLE", msiTool.GetProperty(handle, "ISDRIVERMODIFIABLE")));
             Data.Add(new Property("NUUPGRADEW", msiTool.GetProperty(handle, "NUUPGRADEW")));
             Data.Add(new Property("PRNINILOCATIONI", msiTool.GetProperty(handle, "PRNINILOCATIONI")));

@@ -134,7 +134,7 @@ namespace CustomizationKit
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='GoogleDrive'", panelConnector.ctrl_connector_googledriveEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='HPTrim'", panelConnector.ctrl_connector_hptrimEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='weldaVo'", panelConnector.ctrl_connector_weldavoEnable.IsChecked);
-                ChangeVisibility(handle, msi, "Feature", "Display", "Feature='LiveLink'", panelConnector.ctrl_connector_netdocumentEnable.IsChecked);
+                ChangeVisibility(handle, msi, "Feature", "Display", "Feature='NetDoc'", panelConnector.ctrl_connector_netdocumentEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='OnBase'", panelConnector.ctrl_connector_onbaseEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='OneDrive'", panelConnector.ctrl_connector_onedriveEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='SharePoint'", panelConnector.ctrl_connector_sharepointEnable.IsChecked);
@@ -147,7 +147,7 @@ namespace CustomizationKit
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='Set_CreateForm'", panelPdfProSettings.ctrl_behaviour_dynamicEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='Set_DocuSign'", panelPdfProSettings.ctrl_behaviour_docusignEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='SignDoc'", panelPdfProSettings.ctrl_behaviour_signdocEnable.IsChecked);
-                ChangeVisibility(handle, msi, "Feature", "Display", "Feature='Set_DocuSingTrustRC'", panelPdfProSettings.ctrl_behaviour_docusign_trustRCEnable.IsChecked);
+                ChangeVisibility(handle, msi, "Feature", "Display", "Feature='Set_DocuSignTrustRC'", panelPdfProSettings.ctrl_behaviour_docusign_trustRCEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='EntSet_DocCollaboration'", panelPdfProSettings.ctrl_behaviour_documentcollaborationEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='Set_FileOpenSupport'", panelPdfProSettings.ctrl_behaviour_securityEnable.IsChecked);
                 ChangeVisibility(handle, msi, "Feature", "Display", "Feature='Set_FaxViaEmail'", panelPdfProSettings.ctrl_behaviour_faxEnable.IsChecked);

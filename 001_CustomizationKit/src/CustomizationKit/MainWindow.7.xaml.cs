@@ -492,6 +492,7 @@ namespace CustomizationKit
                 Put_Property_To_UI(m_CompanyDefaultProperties);
 
                 panelExtraFiles.userControlExtraFiles.ClearAll();
+                ClearAdditionalApps();
                 panelAppOptions.ResetReasons();
 
                 // send events

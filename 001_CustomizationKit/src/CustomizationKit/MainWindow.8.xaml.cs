@@ -28,7 +28,7 @@ namespace CustomizationKit
         {
             // Extra files and imported settings are not stored in a transform. The user is warned
             // that they will be lost before one is created.
-            bool bExtraFiles = this.panelExtraFiles.userControlExtraFiles.ItemFiles.Count > 0;
+            bool bExtraFiles = this.panelExtraFiles.userControlExtraFiles.ItemFiles.Count > 0 || this.panelExtraApps.GetLaunchBeforeApps().Count > 0 || this.panelExtraApps.GetLaunchAfterApps().Count > 0;
             bool bSettings = this.panelSettingImport.ImportMode != UserControlImportSetting.import_mode.NONE;
 
             if ((bExtraFiles) || (bSettings))
@@ -421,6 +421,10 @@ namespace CustomizationKit
                         this.Save_ImportSettings_fromUI_toIni(oPackagePDF.GetSettingImportIniFullName(), oPackagePDF.IsReader);
                         this.Save_AdditionalFiles_Reasons(oPackagePDF.GetSecuritySettingFilesIniFullName());
                     }
+
+                    // The programs run before and after the installation belong to the media's
+                    // setup.xml, which all packages share.
+                    this.Save_AdditionalApps(sTargetLocation);
                     
                     if (WindowSave_PackageSelect.SelectedForSave_Intune)
                     {
@@ -749,6 +753,7 @@ namespace CustomizationKit
                     {
                         // Clear extra apps
                         this.panelExtraFiles.userControlExtraFiles.ClearAll();
+                        this.ClearAdditionalApps();
                     }
                     this.SetPackageLoaded(true);
                     if (bChangeActual) {

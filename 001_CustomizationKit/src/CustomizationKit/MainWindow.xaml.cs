@@ -41,6 +41,7 @@ namespace CustomizationKit
         public UserControlLanguages panelLanguageUI = new UserControlLanguages();
         public UserControlAppOptions panelAppOptions = new UserControlAppOptions();
         public UserControlAdditionalFiles panelExtraFiles = new UserControlAdditionalFiles();
+        public UserControlAdditionalApps panelExtraApps = new UserControlAdditionalApps();
         public UserControlOpenAI panelOpenAI = new UserControlOpenAI();
         public UserControlImportSetting panelSettingImport = new UserControlImportSetting();
         public UserControlUpgrade panelUpgrade = new UserControlUpgrade();
@@ -371,6 +372,7 @@ namespace CustomizationKit
         {
             panel_holder.Children.Clear();
             panel_holder.Children.Add(panelExtraFiles);
+            panel_holder.Children.Add(panelExtraApps);
             PanelTitle.Text = CustomizationKit.Properties.Resources.String_Control_AddExtraApp;
         }
 
