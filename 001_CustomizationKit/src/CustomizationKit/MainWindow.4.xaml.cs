@@ -515,7 +515,7 @@ namespace CustomizationKit
 
                 } else if (property.Name == "PRNINILOCATIONI") {
                     // Only "Nothing", "App" and "Folder" are recognised. Any other value leaves
-                    // ImportMode as it was, rather than resetting it to DEFAULT.
+                    // ImportMode as it was, rather than resetting it to NONE.
                     if (property.Value == "Nothing") {
                         panelSettingImport.ImportMode = myUserControl.UserControlImportSetting.import_mode.NONE;
                     }
