@@ -398,7 +398,11 @@ namespace DmsHost
                         item.Selected = true;
                         item.Focused = true;
                         if (verb == "open")
+                        {
+                            // A double-click raises both events.
                             typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                        }
                         break;
                     case "type":
                         var words = arg.Split(new[] { ' ' }, 2);
@@ -415,7 +419,13 @@ namespace DmsHost
                     case "list": PrintDialog(dialog); break;
                     default: Console.WriteLine("error: dialog: unknown action " + verb); break;
                 }
-                Application.DoEvents();
+                // Let the dialog finish what the action started (a folder loading) before it is
+                // shown again.
+                for (int i = 0; i < 10; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(30);
+                }
                 if (dialog.Visible && verb != "list" && verb != "")
                     PrintDialog(dialog);
             }
