@@ -12,6 +12,7 @@ namespace weldaVo.IWInterfaces
     public interface IWHttpSession
     {
         string Url { get; }
+        string Domain { get; }
         string AuthToken { get; set; }
         DateTime AuthTokenExpiry { get; set; }
         string RestBaseUri { get; }

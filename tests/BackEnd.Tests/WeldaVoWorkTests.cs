@@ -215,6 +215,21 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void NewProfilePickerCreatesTheProfileInTheChosenFolder()
+        {
+            var session = SignedInSession();
+            using (var picker = new WNewProfilePicker2(session))
+            {
+                Type("2\nMinutes\n");
+                Assert.Equal(System.Windows.Forms.DialogResult.OK, picker.ShowModal());
+                Assert.Equal("Letters", picker.SaveLocation.Name);
+                Assert.Equal("ACTIVE!104.1", picker.NewDocument.DocumentID);
+                Assert.Equal("Minutes", picker.NewDocument.GetAttributeValueByID(WSProfileAttributeID.DocProfileNameID));
+                Assert.Equal("ALICE", picker.NewDocument.GetAttributeValueByID(WSProfileAttributeID.DocProfileAuthorID));
+            }
+        }
+
+        [Fact]
         public void NewVersionPickerHasTheServerAddAVersionToTheOriginal()
         {
             var session = SignedInSession();
