@@ -30,8 +30,9 @@ namespace weldaVo.Work.Tools.Host
                 string sVersion = version?.Data?.Version;
                 if (!String.IsNullOrEmpty(sVersion))
                 {
-                    // remove everything could not be formatted into .net Version object
-                    sVersion = Regex.Replace(sVersion, "[^0-9/.]", "");
+                    // keep the leading version ("9.7.4 (Process 11, Build 16)" gives 9.7.4) and remove
+                    // everything could not be formatted into .net Version object
+                    sVersion = Regex.Replace(sVersion.Split(' ')[0], "[^0-9/.]", "");
                     Version.TryParse(sVersion, out ret);
                 }
             }

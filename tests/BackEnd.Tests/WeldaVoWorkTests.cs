@@ -27,13 +27,20 @@ namespace BackEnd.Tests
 
         public WeldaVoWorkTests()
         {
+            _server = StartServer("", out _url);
+        }
+
+        /// <summary>Starts the server stand-in on a free port, with the data file given or its own.</summary>
+        private static Process StartServer(string data, out string url)
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            _url = $"http://127.0.0.1:{port}";
-            _server = Mono("WorkServer.exe", port.ToString(), true);
-            _server.StandardOutput.ReadLine(); // "WorkServer listening on ..."
+            url = $"http://127.0.0.1:{port}";
+            var server = Mono("WorkServer.exe", $"{port} {data}", true);
+            server.StandardOutput.ReadLine(); // "WorkServer listening on ..."
+            return server;
         }
 
         public void Dispose()
@@ -180,6 +187,26 @@ namespace BackEnd.Tests
 
             session.Disconnect();
             Assert.True(Eventually(() => !Authenticated(token)));
+        }
+
+        [Fact]
+        public void WebUrlPrefixNeedsTheMinimumWebAppVersion()
+        {
+            var data = Path.GetTempFileName();
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(Folder, "WorkServer.json")).Replace("10.3.1 (Process 4, Build 12)", "10.2.0 (Process 4, Build 12)"));
+            var server = StartServer($"\"{data}\"", out var url);
+            try
+            {
+                var session = WHostFactory.CreateOAuth2Session(url, "client-1");
+                Type(USER);
+                Assert.True(session.Connect(), session.LastError);
+                Assert.Equal(string.Empty, session.WebUrlPrefix);
+            }
+            finally
+            {
+                Stop(server);
+                File.Delete(data);
+            }
         }
 
         [Fact]
