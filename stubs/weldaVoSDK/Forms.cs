@@ -22,7 +22,6 @@ namespace WPickerData
         public JObject Item { get; }
         public string ID => (string)Item["id"];
         public string Name => (string)Item["name"];
-        public string Database => (string)Item["database"];
     }
 
     public class WObjects : List<WObject>

@@ -30,7 +30,6 @@ namespace weldaVo.Utilities
 
     public interface IfIWorkProcess
     {
-        int Id { get; }
         void Kill();
     }
 
@@ -42,8 +41,6 @@ namespace weldaVo.Utilities
         {
             _process = process;
         }
-
-        public int Id => _process.Id;
 
         public void Kill()
         {
