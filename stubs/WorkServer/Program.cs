@@ -17,10 +17,12 @@ namespace WorkServer
 {
     public static class Program
     {
+        /// <summary>The client each OAuth2 token was issued to.</summary>
+        private static readonly ConcurrentDictionary<string, string> _clients = new ConcurrentDictionary<string, string>();
+
         private const int TOKEN_SECONDS = 1800;
         private static JObject _data;
-        /// <summary>Signed-in tokens: the user, and the client an OAuth2 token was issued to.</summary>
-        private static readonly ConcurrentDictionary<string, (JObject user, string client)> _tokens = new ConcurrentDictionary<string, (JObject, string)>();
+        private static readonly ConcurrentDictionary<string, JObject> _tokens = new ConcurrentDictionary<string, JObject>();
 
         public static int Main(string[] args)
         {
@@ -88,7 +90,7 @@ namespace WorkServer
             {
                 // A token is revoked only for the client it was issued to.
                 var token = Field(input, "access_token") ?? string.Empty;
-                if (_tokens.TryGetValue(token, out var signedIn) && signedIn.client != (Field(input, "client_id") ?? string.Empty))
+                if (_clients.TryGetValue(token, out var client) && client != (Field(input, "client_id") ?? string.Empty))
                 {
                     return Error(400, "invalid_client", out body);
                 }
@@ -176,7 +178,8 @@ namespace WorkServer
                 string.Equals((string)u["id"], name, StringComparison.OrdinalIgnoreCase) && (string)u["password"] == password);
             if (user == null) return Error(401, "invalid user name or password", out body);
             var token = Guid.NewGuid().ToString("N");
-            _tokens[token] = (user, client);
+            _tokens[token] = user;
+            if (client != null) _clients[token] = client;
             body = answer(token);
             return 200;
         }
@@ -194,7 +197,7 @@ namespace WorkServer
 
         private static JObject UserOf(HttpListenerRequest request)
         {
-            return _tokens.TryGetValue(TokenOf(request), out var signedIn) ? signedIn.user : null;
+            return _tokens.TryGetValue(TokenOf(request), out var user) ? user : null;
         }
 
         /// <summary>A field of a url-encoded form; null when it isn't there.</summary>

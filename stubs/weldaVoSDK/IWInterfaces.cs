@@ -12,11 +12,11 @@ namespace weldaVo.IWInterfaces
     public interface IWHttpSession
     {
         string Url { get; }
-        string Domain { get; }
         string AuthToken { get; set; }
         DateTime AuthTokenExpiry { get; set; }
         string RestBaseUri { get; }
         string UserId { get; }
+        string Domain { get; }
     }
 
     /// <summary>What the REST (v2) layer reads beside IWHttpSession.</summary>
