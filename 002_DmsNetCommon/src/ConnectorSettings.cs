@@ -24,6 +24,7 @@ namespace DmsNetCommon
 		DOCPROPS, // 7
 		SAVEAS_EMBEDDED, // 8
 		CONNECT,  // 9
+		MNU_OPEN = OPEN, MNU_SAVE = SAVE, MNU_PROPERTIES = DOCPROPS, // 008's names
 	};
     #endregion
 

@@ -10,6 +10,7 @@ using System.Windows;
 using System.Runtime.InteropServices;
 using Media = System.Windows.Media;
 using DmsNetCommon;
+using DmsNetCommon.GenericTypes;
 using System.IO;
 using System.Reflection;
 using System.Windows.Threading;
@@ -77,6 +78,7 @@ namespace HPTrimConnectorCore
         /// </summary>
         static Connector()
         {
+            AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
             var logFile = LogHelper.LogFile("HPTrim");
             if (!string.IsNullOrEmpty(logFile))
             {
@@ -708,9 +710,9 @@ namespace HPTrimConnectorCore
         {
             get
             {
-                // Counts tracked documents whose mode is anything except OPEN_NOT.
+                // Counts tracked documents whose mode is anything except OPEN_NONE.
                 return
-                    _documents.Values.Count(d => d.OpenMode != OpenMode.OPEN_NOT);
+                    _documents.Values.Count(d => d.OpenMode != OpenMode.OPEN_NONE);
             }
         }
 

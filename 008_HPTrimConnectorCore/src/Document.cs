@@ -7,6 +7,7 @@ using DMSConnector;
 using HPTrim;
 using HPTrimConnectorCore.Properties;
 using DmsNetCommon;
+using DmsNetCommon.GenericTypes;
 
 namespace HPTrimConnectorCore
 {
@@ -375,7 +376,7 @@ namespace HPTrimConnectorCore
             try
             {
                 Document.Log.TraceData(TraceEventType.Information, LogID, "Start to download " + OTDoc.ItemID + " to file: " + _localFileName);
-                HPTrim.Instance.Download(OTDoc, _localFileName);
+                HPTrim.Instance.Download(OTDoc, _localFileName, false);
             }
             catch (Exception ex)
             {
@@ -585,7 +586,7 @@ namespace HPTrimConnectorCore
         {
             Document.Log.TraceData(TraceEventType.Verbose, LogID, "SelectFiles in");
 
-            DocId[] ids = HPTrim.Instance.OpenDlg();
+            DocId[] ids = HPTrim.Instance.OpenDlg(false);
 
             System.Collections.Generic.List<Document> returnDocs = new System.Collections.Generic.List<Document>();
 

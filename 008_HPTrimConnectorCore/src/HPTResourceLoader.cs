@@ -15,11 +15,11 @@ namespace HPTrimConnectorCore
 		/// Text, tooltip and image entries are resource names, looked up through GetString and
 		/// GetBitmap.
 		/// </summary>
-		static MenuItemDefinition[] menuDefinitions =
+		public static MenuItemDefinition[] menuDefinitions =
 			new MenuItemDefinition[]{
-        new MenuItemDefinition(ItemId.MNU_OPEN, "MenuOpen", "MenuOpenTooltip", true, CallbackType.CALLBACK_OPEN, "hp_open_32_100", "hp_open_32_150", "hp_open_32_200", "hp_open_16_100", "hp_open_16_150", "hp_open_16_200", isDefault: true),
-				new MenuItemDefinition(ItemId.MNU_SAVE, "MenuSave", "MenuSaveTooltip", true, CallbackType.CALLBACK_SAVE, "hp_save_32_100", "hp_save_32_150", "hp_save_32_200", "hp_save_16_100", "hp_save_16_150", "hp_save_16_200"),
-				new MenuItemDefinition(ItemId.MNU_PROPERTIES, "MenuDocProps", "MenuDocPropsTooltip", true, CallbackType.CALLBACK_MENUITEM, "hp_properties_32_100", "hp_properties_32_150", "hp_properties_32_200", "hp_properties_16_100", "hp_properties_16_150", "hp_properties_16_200"),
+        new MenuItemDefinition(ItemId.MNU_OPEN, "MenuOpen", "MenuOpenTooltip", true, CallbackType.CALLBACK_OPEN, "hp_open_32_100", "hp_open_32_150", "hp_open_32_200", "hp_open_16_100", "hp_open_16_150", "hp_open_16_200", enabledWithoutDoc: true),
+				new MenuItemDefinition(ItemId.MNU_SAVE, "MenuSave", "MenuSaveTooltip", true, CallbackType.CALLBACK_SAVE, "hp_save_32_100", "hp_save_32_150", "hp_save_32_200", "hp_save_16_100", "hp_save_16_150", "hp_save_16_200", false),
+				new MenuItemDefinition(ItemId.MNU_PROPERTIES, "MenuDocProps", "MenuDocPropsTooltip", true, CallbackType.CALLBACK_MENUITEM, "hp_properties_32_100", "hp_properties_32_150", "hp_properties_32_200", "hp_properties_16_100", "hp_properties_16_150", "hp_properties_16_200", false),
 			};
 
 		public string GetString(string resName)

@@ -429,6 +429,13 @@ namespace HPTrim
             return retval;
         }
 
+        public void SaveDlg(string initialFileName, DocId doc)
+        {
+            Log.TraceData(TraceEventType.Verbose, LogID, "SaveDlg in");
+            Log.TraceData(TraceEventType.Information, LogID, "docID: " + (doc == null ? "doc is null" : doc.ItemID) + " initialFileName: " + initialFileName);
+            throw new NotImplementedException();
+        }
+
         public void ShowDocProperties(DocId docId)
         {
             Log.TraceData(TraceEventType.Verbose, LogID, "ShowDocProperties in");
@@ -699,6 +706,54 @@ namespace HPTrim
             }
         }
 
+        /// <summary>
+        /// Same offline-record match as DocIdFromPath, but only in the default database obtained
+        /// through EnsureDB, and it keeps that connection open.
+        /// </summary>
+        public DocId DocIdFromPath2(string filePath)
+        {
+            Log.TraceData(TraceEventType.Verbose, LogID, "DocIdFromPath in + filePath: " + filePath);
+
+            if (String.IsNullOrEmpty(filePath) || !File.Exists(filePath))
+            {
+                return null;
+            }
+            if (!EnsureDB(null))
+            {
+                return null;
+            }
+            dataBase.RefreshCache();
+
+            TrimMainObjectSearch tms = new TrimMainObjectSearch(dataBase, BaseObjectTypes.OfflineRecord);
+            tms.SelectNone();
+            tms.SelectAll();
+
+            foreach (OfflineRecord rec in tms)
+            {
+                try
+                {
+                    Log.TraceData(TraceEventType.Verbose, LogID, "Offline record found: " + rec.FullFileName);
+
+                    if (rec.IsADocument && rec.FullFileName == filePath)
+                    {
+                        DocId retval = new DocId(rec.Record.Number, dataBase.Id);
+                        Log.TraceData(TraceEventType.Verbose, LogID, "DocIdFromPath out, success");
+                        return retval;
+                    }
+                }
+                catch { }
+            }
+
+            Log.TraceData(TraceEventType.Verbose, LogID, "DocIdFromPath out, fail");
+            return null;
+        }
+
+        public DocId AddVersion(DocId docId, string contentFile)
+        {
+            Log.TraceData(TraceEventType.Verbose, LogID, "AddVersion in");
+            throw new NotImplementedException();
+        }
+
         public void UpdateLastRevision(DocId docId, string contentFile)
         {
             if (!EnsureDB(docId.DatabaseID))
@@ -763,6 +818,12 @@ namespace HPTrim
             }
             Log.TraceData(TraceEventType.Verbose, LogID, "CheckOut out");
             return true;
+        }
+
+        public void CheckIn(DocId docId)
+        {
+            Log.TraceData(TraceEventType.Verbose, LogID, "CheckIn in");
+            throw new NotImplementedException();
         }
 
         public void UndoCheckout(DocId docId)

@@ -58,7 +58,6 @@ namespace TRIMSDK
 
       // properties
       [DispId( 1 )]
-      [MarshalAs( UnmanagedType.BStr )]
       string ErrorMessage
       {
          [DispId( 1 )]

@@ -56,7 +56,6 @@ namespace TRIMSDK
 
       // properties
       [DispId( 2 )]
-      [MarshalAs( UnmanagedType.BStr )]
       string ErrorMessage
       {
          [DispId( 2 )]
