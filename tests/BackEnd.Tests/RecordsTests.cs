@@ -32,18 +32,13 @@ namespace BackEnd.Tests
         public RecordsTests()
         {
             SeedRegistry();
-            Directory.CreateDirectory(Path.Combine(store, "main"));
+            Directory.CreateDirectory(store);
             File.WriteAllText(Path.Combine(store, "default"), "main");
             Environment.SetEnvironmentVariable("HPTRIM_STORE", store);
             offlineFile = Path.Combine(store, "offline", "Contract.pdf");
             Directory.CreateDirectory(Path.GetDirectoryName(offlineFile));
             File.WriteAllText(offlineFile, "offline copy");
-            var data = new DatasetData { Name = "Main dataset", CurrentUser = 1 };
-            data.Locations.Add(new LocationData { Uri = 1, Name = "Test User" });
-            data.Locations.Add(new LocationData { Uri = 2, Name = "Other User" });
-            data.RecordTypes.Add(new RecordTypeData { Name = "Document" });
-            data.OfflineRecords.Add(new OfflineRecordData { FullFileName = offlineFile, Record = "R1" });
-            StoreFolder.Save("main", data);
+            NewDataset("main", new OfflineRecordData { FullFileName = offlineFile, Record = "R1" });
             AddRecord(1, "Contract", "contract v1");
             AddRecord(2, "Notes", null);
             AddRecord(3, "Report", "report", r => r.DateClosed = new DateTime(2020, 5, 1));
@@ -71,21 +66,32 @@ namespace BackEnd.Tests
                 key.SetValue("DOTNETAPI", "true");
         }
 
-        void AddRecord(long uri, string title, string content, Action<RecordData> change = null)
+        void NewDataset(string id, OfflineRecordData offline)
+        {
+            Directory.CreateDirectory(Path.Combine(store, id));
+            var data = new DatasetData { Name = id + " dataset", CurrentUser = 1 };
+            data.Locations.Add(new LocationData { Uri = 1, Name = "Test User" });
+            data.Locations.Add(new LocationData { Uri = 2, Name = "Other User" });
+            data.RecordTypes.Add(new RecordTypeData { Name = "Document" });
+            data.OfflineRecords.Add(offline);
+            StoreFolder.Save(id, data);
+        }
+
+        void AddRecord(long uri, string title, string content, Action<RecordData> change = null, string dataset = "main")
         {
             var rec = new RecordData { Uri = uri, Number = "R" + uri, Title = title, RecordType = "Document" };
             if (content != null)
             {
                 rec.Extension = "pdf";
                 rec.Revisions = 1;
-                string file = StoreFolder.DocumentFile("main", rec, 1);
+                string file = StoreFolder.DocumentFile(dataset, rec, 1);
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
                 File.WriteAllText(file, content);
             }
             change?.Invoke(rec);
-            var data = StoreFolder.Load("main");
+            var data = StoreFolder.Load(dataset);
             data.Records.Add(rec);
-            StoreFolder.Save("main", data);
+            StoreFolder.Save(dataset, data);
         }
 
         static RecordData Stored(string number)
@@ -93,9 +99,9 @@ namespace BackEnd.Tests
             return StoreFolder.Load("main").Records.Single(r => r.Number == number);
         }
 
-        static string Latest(RecordData rec)
+        static string Latest(RecordData rec, string dataset = "main")
         {
-            return File.ReadAllText(StoreFolder.DocumentFile("main", rec, rec.Revisions));
+            return File.ReadAllText(StoreFolder.DocumentFile(dataset, rec, rec.Revisions));
         }
 
         static void Input(string lines)
@@ -196,6 +202,34 @@ namespace BackEnd.Tests
             Assert.Equal(ConnectorOperationResultID.NoElectronicDocument, Connector.OperationResult.ID);
             Assert.Equal("The record has no electronic document to open.", Connector.OperationResult.ToErrorMsg());
             Assert.Null(connector.DocGetLocalFile(id));
+        }
+
+        [Fact]
+        public void RecordCheckedOutToTheUserOpensReadWriteWithoutAPrompt()
+        {
+            var data = StoreFolder.Load("main");
+            data.Records.Single(r => r.Number == "R1").CheckedOutTo = 1;
+            StoreFolder.Save("main", data);
+            string id = SelectAndOpen("contract", OpenMode.OPEN_READWRITE);
+
+            Assert.Empty(boxes.Texts);
+            Assert.Equal(OpenMode.OPEN_READWRITE, connector.DocGetOpenMode(id));
+            connector.DocClose(id, (int)DMSConnector.CloseReason.CLOSE_NORMAL);
+            Assert.Equal(0, Stored("R1").CheckedOutTo);
+        }
+
+        [Fact]
+        public void WithoutADefaultDatasetTheUserPicksOne()
+        {
+            File.Delete(Path.Combine(store, "default"));
+            NewDataset("archive", new OfflineRecordData());
+            string file = Path.Combine(store, "Memo.pdf");
+            File.WriteAllText(file, "memo");
+            Input("1\n1\n\n");
+            string id = connector.DocAddNew(file, "Memo", new string[0]);
+
+            Assert.Equal("archive", connector.GetDocumentByUniqId(id).OTDoc.DatabaseID);
+            Assert.Equal("memo", Latest(StoreFolder.Load("archive").Records.Single(r => r.Title == "Memo"), "archive"));
         }
 
         [Fact]
@@ -301,6 +335,19 @@ namespace BackEnd.Tests
             string other = Path.Combine(store, "other.pdf");
             File.WriteAllText(other, "x");
             Assert.Null(connector.FileIsFromDms(other));
+        }
+
+        [Fact]
+        public void LocalFileOfAnotherDatasetIsReadFromThatDataset()
+        {
+            string file = Path.Combine(store, "offline", "Minutes.pdf");
+            File.WriteAllText(file, "minutes");
+            NewDataset("archive", new OfflineRecordData { FullFileName = file, Record = "R7" });
+            AddRecord(7, "Minutes", "minutes", dataset: "archive");
+            string id = connector.FileIsFromDms(file);
+
+            Assert.Equal("archive", connector.GetDocumentByUniqId(id).OTDoc.DatabaseID);
+            Assert.Equal("Minutes", connector.DocGetTitle(id));
         }
 
         /// <summary>Init's steps short of its WPF ones (dispatcher, FrameworkElement language), in its order.</summary>
