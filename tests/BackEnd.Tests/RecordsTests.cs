@@ -44,6 +44,8 @@ namespace BackEnd.Tests
             AddRecord(3, "Report", "report", r => r.DateClosed = new DateTime(2020, 5, 1));
             AddRecord(4, "Plan", "plan", r => r.Denied = "3");
             AddRecord(5, "Budget", "budget", r => r.CheckedOutTo = 2);
+            AddRecord(6, "Secret", "secret", r => r.Denied = "1");
+            AddRecord(7, "Letter", "letter", r => r.Extension = "docx");
             connector = new RecordsConnector { ParentWindow = hostWindow.Handle.ToInt32() };
         }
 
@@ -84,11 +86,14 @@ namespace BackEnd.Tests
             {
                 rec.Extension = "pdf";
                 rec.Revisions = 1;
+            }
+            change?.Invoke(rec);
+            if (content != null)
+            {
                 string file = StoreFolder.DocumentFile(dataset, rec, 1);
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
                 File.WriteAllText(file, content);
             }
-            change?.Invoke(rec);
             var data = StoreFolder.Load(dataset);
             data.Records.Add(rec);
             StoreFolder.Save(dataset, data);
@@ -194,14 +199,28 @@ namespace BackEnd.Tests
             Assert.Equal(reserver, Stored(number).CheckedOutTo);
         }
 
-        [Fact]
-        public void RecordWithoutElectronicDocumentGivesTheCodesMessage()
+        [Theory]
+        [InlineData("notes", ConnectorOperationResultID.NoElectronicDocument, "The record has no electronic document to open.")]
+        [InlineData("secret", ConnectorOperationResultID.NoViewAccess, "You have no access to view this document.")]
+        public void RecordThatCannotBeOpenedGivesTheCodesMessage(string words, ConnectorOperationResultID result, string message)
         {
-            string id = SelectAndOpen("notes", OpenMode.OPEN_READWRITE);
+            string id = SelectAndOpen(words, OpenMode.OPEN_READWRITE);
 
-            Assert.Equal(ConnectorOperationResultID.NoElectronicDocument, Connector.OperationResult.ID);
-            Assert.Equal("The record has no electronic document to open.", Connector.OperationResult.ToErrorMsg());
+            Assert.Equal(result, Connector.OperationResult.ID);
+            Assert.Equal(message, Connector.OperationResult.ToErrorMsg());
             Assert.Null(connector.DocGetLocalFile(id));
+        }
+
+        [Fact]
+        public void RecordThatIsNoPdfOpensReadOnlyWithoutCheckOut()
+        {
+            string id = SelectAndOpen("letter", OpenMode.OPEN_READWRITE);
+
+            Assert.True(Connector.OperationResult.IsOK);
+            Assert.Empty(boxes.Texts);
+            Assert.Equal(OpenMode.OPEN_READONLY, connector.DocGetOpenMode(id));
+            Assert.Equal("letter", File.ReadAllText(connector.DocGetLocalFile(id)));
+            Assert.Equal(0, Stored("R7").CheckedOutTo);
         }
 
         [Fact]
@@ -259,12 +278,14 @@ namespace BackEnd.Tests
             Assert.Equal(0, rec.CheckedOutTo);
         }
 
-        [Fact]
-        public void SavingAReadOnlyDocumentMakesANewRecord()
+        [Theory]
+        [InlineData(OpenMode.OPEN_READONLY, 2)]
+        [InlineData(OpenMode.OPEN_READWRITE, -1)]
+        public void SavingReadOnlyOrSaveAsMakesANewRecord(OpenMode mode, int menuItemId)
         {
-            string id = SelectAndOpen("contract", OpenMode.OPEN_READONLY);
+            string id = SelectAndOpen("contract", mode);
             string target;
-            connector.DocPrepareSave(id, 2, new string[0], out target);
+            connector.DocPrepareSave(id, menuItemId, new string[0], out target);
             File.WriteAllText(target, "my copy");
             Input("1\nTitle=Contract copy\n\n");
             string newId;
@@ -299,7 +320,7 @@ namespace BackEnd.Tests
             Input("1\ncancel\n");
 
             Assert.Null(connector.DocAddNew(file, "Memo", new string[0]));
-            Assert.Equal(5, StoreFolder.Load("main").Records.Count);
+            Assert.Equal(7, StoreFolder.Load("main").Records.Count);
         }
 
         [Fact]
