@@ -44,11 +44,11 @@ namespace NDEConnectorCore
             menuDefinitions = new[]
             {
                 new MenuItemDefinition(
-                    ItemId.ITEMID_OPEN, "MenuOpen", "MenuOpenTooltip", true, CallbackType.CALLBACK_OPEN,
+                    ItemId.OPEN, "MenuOpen", "MenuOpenTooltip", true, CallbackType.CALLBACK_OPEN,
                     "netdocuments_open_32_100", "netdocuments_open_32_150", "netdocuments_open_32_200",
                     "netdocuments_open_16_100", "netdocuments_open_16_150", "netdocuments_open_16_200", true),
                 new MenuItemDefinition(
-                    ItemId.ITEMID_SAVE, "MenuSave", "MenuSaveTooltip", true, CallbackType.CALLBACK_SAVE,
+                    ItemId.SAVE, "MenuSave", "MenuSaveTooltip", true, CallbackType.CALLBACK_SAVE,
                     "netdocuments_save_32_100", "netdocuments_save_32_150", "netdocuments_save_32_200",
                     "netdocuments_save_16_100", "netdocuments_save_16_150", "netdocuments_save_16_200", false)
             };

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Threading;
+using ExtensibilityExample.Helpers;
 using Microsoft.Win32;
 
 namespace ElveRex
@@ -43,7 +44,18 @@ namespace ElveRex
 
             // Installation is detected by whether the ProgID is registered. If it is not,
             // InitializeComObjects returns early and initialization then fails on IsAPIAlive.
-            IsAPIInstalled = Type.GetTypeFromProgID("ndOffice.ExtensibilityService") != null;
+            IsAPIInstalled = TypeFromProgID("ndOffice.ExtensibilityService") != null;
+        }
+        /// <summary>
+        /// Mono has no COM activation (Type.GetTypeFromProgID throws there); CreateObject also
+        /// makes a class of the program whose ProgId attribute fits, and its type stands in.
+        /// </summary>
+        static Type TypeFromProgID(string progId)
+        {
+            try { return Type.GetTypeFromProgID(progId); }
+            catch (NotImplementedException) { }
+            try { return Microsoft.VisualBasic.Interaction.CreateObject(progId).GetType(); }
+            catch (Exception) { return null; }
         }
         public bool IsEchoRetentionActive { get { return isEchoRetentionActive; } private set { isEchoRetentionActive = value; } }
         private bool isEchoRetentionActive = false;
@@ -162,28 +174,28 @@ namespace ElveRex
             if (!IsAPIInstalled)
             { Log.TraceData(System.Diagnostics.TraceEventType.Error, LogID, "No ndOffice install found"); return; }
 
-            Type serverDT = Type.GetTypeFromProgID("NetDocuments.NdDocumentInfo");
+            Type serverDT = TypeFromProgID("NetDocuments.NdDocumentInfo");
             Log.TraceData(System.Diagnostics.TraceEventType.Verbose, LogID, "NetDocuments.NdDocumentInfo assembly: {0}, {1} ", serverDT.Assembly.FullName, serverDT.Assembly.Location);
 
-            Type type = Type.GetTypeFromProgID("ndOffice.ExtensibilityService");
+            Type type = TypeFromProgID("ndOffice.ExtensibilityService");
             comObject = Activator.CreateInstance(type);
             Log.TraceData(System.Diagnostics.TraceEventType.Verbose, LogID, "ndOffice.ExtensibilityService created");
 
 
-            Type comDT1 = Type.GetTypeFromProgID("NetDocuments.AuthorizationContext");
+            Type comDT1 = TypeFromProgID("NetDocuments.AuthorizationContext");
             loginComObject = Activator.CreateInstance(comDT1);
             Log.TraceData(System.Diagnostics.TraceEventType.Verbose, LogID, "NetDocuments.AuthorizationContext created");
 
 
-            Type comDT2 = Type.GetTypeFromProgID("NetDocuments.ExtensibilityInformation");
+            Type comDT2 = TypeFromProgID("NetDocuments.ExtensibilityInformation");
             infoComObject = Activator.CreateInstance(comDT2);
             Log.TraceData(System.Diagnostics.TraceEventType.Verbose, LogID, "NetDocuments.ExtensibilityInformation created");
 
-            Type comDT3 = Type.GetTypeFromProgID("NetDocuments.DocumentOpenDialog");
+            Type comDT3 = TypeFromProgID("NetDocuments.DocumentOpenDialog");
             openDialogComObject = Activator.CreateInstance(comDT3);
             Log.TraceData(System.Diagnostics.TraceEventType.Verbose, LogID, "NetDocuments.DocumentOpenDialog created");
 
-            Type comDT4 = Type.GetTypeFromProgID("NetDocuments.DocumentSaveDialog");
+            Type comDT4 = TypeFromProgID("NetDocuments.DocumentSaveDialog");
             saveDialogComObject = Activator.CreateInstance(comDT4);
             Log.TraceData(System.Diagnostics.TraceEventType.Verbose, LogID, "NetDocuments.DocumentSaveDialog created");
 

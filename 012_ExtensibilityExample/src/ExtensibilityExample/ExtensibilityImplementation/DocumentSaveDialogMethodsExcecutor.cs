@@ -116,10 +116,10 @@ namespace ExtensibilityExample.ExtensibilityImplementation
                                 // thread raising the COM event.
                                 if(mainDispatcher != null)
                                 {
-                                    mainDispatcher.Invoke(() => 
+                                    mainDispatcher.Invoke((Action)(() => 
                                     {
                                         ret = Exp_DMSConnector_Save_For_DocPrepare("NetDocuments", docId);
-                                    });
+                                    }), new object[0]);
                                 }
                                 else
                                 {

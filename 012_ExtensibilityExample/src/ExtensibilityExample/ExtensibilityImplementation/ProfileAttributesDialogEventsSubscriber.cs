@@ -1,4 +1,4 @@
-using DMSNetCommon;
+using DmsNetCommon;
 using NetDocuments.Client.COM;
 using NetDocuments.Client.COM.Interfaces;
 using System;

@@ -73,7 +73,7 @@ namespace ExtensibilityExample.Helpers
         /// </summary>
         /// <param name="res">integer value</param>
         /// <returns>returned ExtensibilityResult value</returns>
-        public static ExtensibilityResult Result(int res)
+        public static ExtensibilityResult Result(this int res)
         {
             try
             {
