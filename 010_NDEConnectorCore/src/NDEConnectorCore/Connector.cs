@@ -410,9 +410,14 @@ namespace NDEConnectorCore
             ShowMessage(cor.ToErrorMsg());
         }
 
+        // Above the host's window when it has given one.
         void ShowMessage(string text)
         {
-            MessageBox.Show(new WindowWrapper(_parentWindow), text, Resources.DialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            var owner = new WindowWrapper(_parentWindow);
+            if (owner.HasHandle)
+                MessageBox.Show(owner, text, Resources.DialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            else
+                MessageBox.Show(text, Resources.DialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         // Dialogs of the client open above the host's current window.
