@@ -299,9 +299,8 @@ namespace NetDocuments.Client.COM
         {
             if (context == null || !context.IsAuthenticated)
                 return new EventArg(ExtensibilityResult.Error);
-            string name = documentName ?? "";
-            if (!string.IsNullOrEmpty(extension) && !name.EndsWith(extension, StringComparison.OrdinalIgnoreCase))
-                name += extension;
+            Func<string, string> withExtension = n => string.IsNullOrEmpty(extension) || n.EndsWith(extension, StringComparison.OrdinalIgnoreCase) ? n : n + extension;
+            string name = withExtension(documentName ?? "");
             Console.WriteLine("NetDocuments: save " + name);
             var docs = Store.Print();
             Console.WriteLine("empty: new document " + name + "; a name: new document; + and a number or id: new version; cancel:");
@@ -312,7 +311,7 @@ namespace NetDocuments.Client.COM
             if (answer.StartsWith("+") && version == null)
                 return new EventArg(ExtensibilityResult.Error);
             if (answer != "" && version == null)
-                name = answer;
+                name = withExtension(answer);
             string destination = Path.Combine(Path.GetTempPath(), "ndOffice", Guid.NewGuid().ToString(), version != null ? version.FileName : name);
             Directory.CreateDirectory(Path.GetDirectoryName(destination));
             try
