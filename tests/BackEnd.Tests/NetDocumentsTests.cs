@@ -257,5 +257,25 @@ namespace BackEnd.Tests
             Assert.False(Directory.Exists(Path.Combine(store, "0000-0000-0002", "3")));
             Assert.False(Directory.Exists(Path.Combine(store, "0000-0000-0003")));
         }
+        [Fact]
+        public void HostNotListedInNetDocsSignsNotInAndSelectsNothing()
+        {
+            File.WriteAllText(Path.Combine(store, "account.txt"), "host=Vault.netvoyage.com\nuser=jsmith\npassword=secret\n");
+            Start("secret\n1\n");
+            string[] ids = null;
+            Assert.Empty(Shown(() => ids = Select()));
+            Assert.Null(ids);
+            Assert.Equal("secret", Console.In.ReadLine());
+        }
+
+        [Fact]
+        public void OpenOfDocumentGoneFromStoreFailsWithGeneralError()
+        {
+            Start("secret\n1\n");
+            string id = Select()[0];
+            Directory.Delete(Path.Combine(store, "0000-0000-0001"), true);
+            var shown = Shown(() => Assert.Throws<COMException>(() => connector.DocOpen(id, OpenMode.OPEN_READWRITE)));
+            Assert.Equal(new[] { "General error" }, shown);
+        }
     }
 }
