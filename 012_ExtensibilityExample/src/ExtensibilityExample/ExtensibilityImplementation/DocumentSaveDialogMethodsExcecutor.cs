@@ -116,6 +116,7 @@ namespace ExtensibilityExample.ExtensibilityImplementation
                                 // thread raising the COM event.
                                 if(mainDispatcher != null)
                                 {
+                                    // Through Invoke(Delegate, object[]): Mono's WindowsBase has no Invoke(Action).
                                     mainDispatcher.Invoke((Action)(() => 
                                     {
                                         ret = Exp_DMSConnector_Save_For_DocPrepare("NetDocuments", docId);
