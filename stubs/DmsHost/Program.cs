@@ -340,6 +340,13 @@ namespace DmsHost
                 Application.DoEvents();
                 Console.WriteLine("clicked: " + name);
             }
+            else if (sub == "pick" || sub == "open" || sub == "type" || sub == "check" || sub == "list")
+            {
+                // page pick/open/type/check/list: the same actions as in a dialog, on the page
+                Act(page, sub, parts.Length > 1 ? parts[1] : "");
+                Application.DoEvents();
+                Console.WriteLine("page: " + sub);
+            }
             else if (sub == "ok" || sub == "cancel")
             {
                 int hwnd = page.Handle.ToInt32();
@@ -357,7 +364,7 @@ namespace DmsHost
         // A modal dialog that a command opened is the user's part: its content is printed, and each
         // line of input is one action in it: click <button>, pick <item text or number> (selects a
         // list row), open <item text or number> (double-clicks it), type <control> <text>,
-        // check <control> [on|off], list; the end of input closes it.
+        // check <control> [on|off] (a check box or radio button), list; the end of input closes it.
         static void DriveDialog(object sender, EventArgs e)
         {
             Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
@@ -378,43 +385,7 @@ namespace DmsHost
                 var parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
                 string verb = parts.Length > 0 ? parts[0].ToLowerInvariant() : "";
                 string arg = parts.Length > 1 ? parts[1].Trim() : "";
-                var controls = All(dialog).ToList();
-                Func<string, Control> named = n => controls.FirstOrDefault(c => c.Name == n) ?? controls.FirstOrDefault(c => c.Text.Replace("&", "") == n);
-                switch (verb)
-                {
-                    case "click":
-                        var button = named(arg) as Button;
-                        if (button == null) { Console.WriteLine("error: dialog: no button " + arg); break; }
-                        button.PerformClick();
-                        break;
-                    case "pick":
-                    case "open":
-                        var list = controls.OfType<ListView>().FirstOrDefault();
-                        ListViewItem item = list == null ? null : list.Items.Cast<ListViewItem>()
-                            .FirstOrDefault(i => i.Text == arg || (i.Index + 1).ToString() == arg);
-                        if (item == null) { Console.WriteLine("error: dialog: no item " + arg); break; }
-                        if (!list.MultiSelect || verb == "open")
-                            list.SelectedItems.Clear();
-                        item.Selected = true;
-                        item.Focused = true;
-                        if (verb == "open")
-                            typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
-                        break;
-                    case "type":
-                        var words = arg.Split(new[] { ' ' }, 2);
-                        var box = named(words[0]);
-                        if (box == null) { Console.WriteLine("error: dialog: no control " + words[0]); break; }
-                        box.Text = words.Length > 1 ? words[1] : "";
-                        break;
-                    case "check":
-                        var words2 = arg.Split(' ');
-                        var check = named(words2[0]) as CheckBox;
-                        if (check == null) { Console.WriteLine("error: dialog: no check box " + words2[0]); break; }
-                        check.Checked = words2.Length < 2 || words2[1] != "off";
-                        break;
-                    case "list": PrintDialog(dialog); break;
-                    default: Console.WriteLine("error: dialog: unknown action " + verb); break;
-                }
+                Act(dialog, verb, arg);
                 Application.DoEvents();
                 if (dialog.Visible && verb != "list" && verb != "")
                     PrintDialog(dialog);
@@ -425,13 +396,56 @@ namespace DmsHost
             }
         }
 
-        static void PrintDialog(Form dialog)
+        // One action in a dialog or on the settings page.
+        static void Act(Control dialog, string verb, string arg)
+        {
+            var controls = All(dialog).ToList();
+            Func<string, Control> named = n => controls.FirstOrDefault(c => c.Name == n) ?? controls.FirstOrDefault(c => c.Text.Replace("&", "") == n);
+            switch (verb)
+            {
+                case "click":
+                    var button = named(arg) as Button;
+                    if (button == null) { Console.WriteLine("error: dialog: no button " + arg); break; }
+                    button.PerformClick();
+                    break;
+                case "pick":
+                case "open":
+                    var list = controls.OfType<ListView>().FirstOrDefault();
+                    ListViewItem item = list == null ? null : list.Items.Cast<ListViewItem>()
+                        .FirstOrDefault(i => i.Text == arg || (i.Index + 1).ToString() == arg);
+                    if (item == null) { Console.WriteLine("error: dialog: no item " + arg); break; }
+                    if (!list.MultiSelect || verb == "open")
+                        list.SelectedItems.Clear();
+                    item.Selected = true;
+                    item.Focused = true;
+                    if (verb == "open")
+                        typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                    break;
+                case "type":
+                    var words = arg.Split(new[] { ' ' }, 2);
+                    var box = named(words[0]);
+                    if (box == null) { Console.WriteLine("error: dialog: no control " + words[0]); break; }
+                    box.Text = words.Length > 1 ? words[1] : "";
+                    break;
+                case "check":
+                    var words2 = arg.Split(' ');
+                    var check = named(words2[0]);
+                    if (check is RadioButton) { ((RadioButton)check).Checked = true; break; }
+                    if (!(check is CheckBox)) { Console.WriteLine("error: dialog: no check box " + words2[0]); break; }
+                    ((CheckBox)check).Checked = words2.Length < 2 || words2[1] != "off";
+                    break;
+                case "list": PrintDialog(dialog); break;
+                default: Console.WriteLine("error: dialog: unknown action " + verb); break;
+            }
+        }
+
+        static void PrintDialog(Control dialog)
         {
             Console.WriteLine("dialog: \"" + dialog.Text + "\"");
             foreach (Control c in All(dialog).Where(c => c.Visible))
             {
-                if (c is Button || c is CheckBox)
-                    Console.WriteLine("  " + c.GetType().Name.ToLowerInvariant() + ": " + c.Name + " \"" + c.Text + "\"" + (c is CheckBox ? " checked=" + ((CheckBox)c).Checked : "") + " enabled=" + c.Enabled);
+                if (c is ButtonBase)
+                    Console.WriteLine("  " + c.GetType().Name.ToLowerInvariant() + ": " + c.Name + " \"" + c.Text + "\"" + (c is CheckBox ? " checked=" + ((CheckBox)c).Checked : c is RadioButton ? " checked=" + ((RadioButton)c).Checked : "") + " enabled=" + c.Enabled);
                 else if (c is TextBox || c is ComboBox)
                     Console.WriteLine("  field: " + c.Name + " = \"" + c.Text + "\"");
                 else if (c is Label && c.Text.Length > 0)

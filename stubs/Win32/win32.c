@@ -4,6 +4,7 @@
  * written for real; the rest answers as a 96 dpi desktop with no Windows libraries. */
 #include <ctype.h>
 #include <dlfcn.h>
+#include <errno.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -27,6 +28,15 @@ void *SetParent(void *child, void *parent) { return NULL; }
 
 /* kernel32: loads a shared library; Windows DLLs (e.g. msftedit.dll) are not found here. */
 void *LoadLibrary(const char *name) { return name ? dlopen(name, RTLD_NOW) : NULL; }
+
+/* kernel32: only the NTFS alternate data streams of a file ("file:stream") are opened through it,
+   and the file systems here have none: the name is refused, as on a volume without streams. */
+void *CreateFileW(const void *name, unsigned access, unsigned share, void *security,
+                  unsigned creation, unsigned flags, void *template_file)
+{
+    errno = EINVAL;
+    return (void *)(long)-1;
+}
 
 /* ---- INI files: lines of "[section]" and "key=value"; names compare without case. ---- */
 

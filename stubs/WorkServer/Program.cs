@@ -19,6 +19,8 @@ namespace WorkServer
     {
         private const int TOKEN_SECONDS = 1800;
         private static JObject _data;
+        private static string _filesFolder;
+        private static readonly ConcurrentDictionary<string, byte[]> _files = new ConcurrentDictionary<string, byte[]>();
         private static readonly ConcurrentDictionary<string, JObject> _tokens = new ConcurrentDictionary<string, JObject>();
 
         public static int Main(string[] args)
@@ -30,6 +32,7 @@ namespace WorkServer
             }
             var dataFile = args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WorkServer.json");
             _data = JObject.Parse(File.ReadAllText(dataFile));
+            _filesFolder = Path.ChangeExtension(dataFile, ".files");
 
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
@@ -48,6 +51,7 @@ namespace WorkServer
             JToken body;
             try
             {
+                if (Content(context)) return;
                 status = Handle(context.Request, out body);
             }
             catch (Exception ex)
@@ -65,7 +69,7 @@ namespace WorkServer
 
         private static int Handle(HttpListenerRequest request, out JToken body)
         {
-            var path = request.Url.AbsolutePath.TrimEnd('/');
+            var path = RestPath(request);
             var post = request.HttpMethod == "POST";
             var input = post ? new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd() : string.Empty;
             var user = UserOf(request);
@@ -142,6 +146,20 @@ namespace WorkServer
                     return Ok(doc, out body);
                 }
             }
+            if (path == "/api/config" || path == "/api/types")
+            {
+                return Ok(_data[path.Substring(5)], out body);
+            }
+            var latest = Regex.Match(path, @"^/api/documents/([^/]+)/versions/latest$");
+            if (latest.Success)
+            {
+                var doc = Document(Uri.UnescapeDataString(latest.Groups[1].Value));
+                if (doc == null) return Error(404, "no such document", out body);
+                lock (documents)
+                {
+                    return Ok(documents.Where(d => (int)d["document_number"] == (int)doc["document_number"]).OrderBy(d => (int)d["version"]).Last(), out body);
+                }
+            }
             var match = Regex.Match(path, @"^/api/documents/([^/]+)(/versions)?$");
             if (match.Success)
             {
@@ -172,6 +190,72 @@ namespace WorkServer
             _tokens[token] = user;
             body = answer(token);
             return 200;
+        }
+
+        /// <summary>A REST v2 path below a customer (and library) taken as the same path below /api.</summary>
+        private static string RestPath(HttpListenerRequest request)
+        {
+            var path = request.Url.AbsolutePath.TrimEnd('/');
+            var rest = Regex.Match(path, @"^/work/api/v\d+/customers/[^/]+(/libraries/[^/]+)?(/.*)$");
+            return rest.Success ? "/api" + rest.Groups[2].Value : path;
+        }
+
+        private static JObject Document(string id)
+        {
+            lock (_data["documents"])
+            {
+                return _data["documents"].OfType<JObject>().FirstOrDefault(d => (string)d["id"] == id);
+            }
+        }
+
+        /// <summary>
+        /// A document's content: GET .../download sends it, PUT .../file?extension=x stores it (and
+        /// the extension, size and edit date in the profile). The content of a document that no one
+        /// stored comes from the data file's "&lt;name&gt;.files" folder (file named after the id, '!' as '_').
+        /// </summary>
+        private static bool Content(HttpListenerContext context)
+        {
+            var request = context.Request;
+            var match = Regex.Match(RestPath(request), @"^/api/documents/([^/]+)/(download|file)$");
+            if (!match.Success) return false;
+            JToken body = null;
+            var doc = Document(Uri.UnescapeDataString(match.Groups[1].Value));
+            var status = UserOf(request) == null ? Error(401, "unauthorized", out body) : doc == null ? Error(404, "no such document", out body) : 200;
+            var id = (string)doc?["id"];
+            byte[] bytes = null;
+            if (status == 200 && match.Groups[2].Value == "download")
+            {
+                var file = Path.Combine(_filesFolder, id.Replace('!', '_'));
+                if (!_files.TryGetValue(id, out bytes) && File.Exists(file)) bytes = File.ReadAllBytes(file);
+                if (bytes == null) status = Error(404, "the document has no content", out body);
+                context.Response.ContentType = "application/octet-stream";
+            }
+            else if (status == 200)
+            {
+                using (var content = new MemoryStream())
+                {
+                    request.InputStream.CopyTo(content);
+                    _files[id] = content.ToArray();
+                }
+                lock (_data["documents"])
+                {
+                    var extension = request.QueryString["extension"];
+                    if (!string.IsNullOrEmpty(extension)) doc["extension"] = extension.ToUpperInvariant();
+                    doc["size"] = _files[id].Length;
+                    doc["edit_date"] = DateTime.UtcNow;
+                }
+                status = Ok(doc, out body);
+            }
+            if (bytes == null)
+            {
+                bytes = Encoding.UTF8.GetBytes(body.ToString(Newtonsoft.Json.Formatting.None));
+                context.Response.ContentType = "application/json";
+            }
+            context.Response.StatusCode = status;
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+            return true;
         }
 
         private static string TokenOf(HttpListenerRequest request)

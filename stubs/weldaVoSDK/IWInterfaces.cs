@@ -16,6 +16,7 @@ namespace weldaVo.IWInterfaces
         DateTime AuthTokenExpiry { get; set; }
         string RestBaseUri { get; }
         string UserId { get; }
+        string Domain { get; }
     }
 
     /// <summary>What the REST (v2) layer reads beside IWHttpSession.</summary>

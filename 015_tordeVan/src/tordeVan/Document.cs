@@ -195,7 +195,7 @@ namespace tordeVan
                         {
                             // The read-only attribute is cleared first, since File.Delete fails on
                             // a read-only file.
-                            DmsNetCommon.file_attributes.read_write = localFileName_;
+                            DmsNetCommon.file_attributes.set_read_write(localFileName_);
                             System.IO.File.Delete(localFileName_);
                             System.IO.File.Delete(System.IO.Path.ChangeExtension(localFileName_, ".prf"));
                             // Directory.Delete without recursion only succeeds once the folder is

@@ -3,13 +3,11 @@ using System.Dynamic;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
-using IWInterfaces;
+using weldaVo.IWInterfaces;
 
 
 using weldaVo.Work.Tools;
 
-using IManTools;
-using IManDownloader;
 using Microsoft.Web.WebView2.WinForms;
 
 namespace tordeVan

@@ -11,7 +11,7 @@ namespace tordeVan
         {
             // Item1 is the per-user connections file and Item2 the machine-wide one; both use the
             // same file name.
-            return new Tuple<string, string>(globals.appdata_folder + SERVERS_DAT, globals.programdata_folder + SERVERS_DAT);
+            return new Tuple<string, string>(globals.appdata_folder + SERVERS_DAT, globals.get_programdata_folder() + SERVERS_DAT);
         }
 
         public static string get_recent_docs_folder(string tempfolderpath)

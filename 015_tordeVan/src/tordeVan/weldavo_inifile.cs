@@ -22,17 +22,17 @@ namespace tordeVan
 
         public static bool GetForceNewDocument()
         {
-            return inifile_handler.get_int(SECTIONNAME, FORCED_NEW_DOCUMENT) != 0;
+            return inifile_handler.get_int(SECTIONNAME, FORCED_NEW_DOCUMENT, 0) != 0;
         }
 
         public static bool DeleteOnClose()
         {
-            return inifile_handler.get_int(SECTIONNAME, DELETE_ON_CLOSE) != 0;
+            return inifile_handler.get_int(SECTIONNAME, DELETE_ON_CLOSE, 0) != 0;
         }
 
         public static bool DontUseOauth2()
         {
-            return inifile_handler.get_int(SECTIONNAME, DONT_USE_OAUTH2) != 0;
+            return inifile_handler.get_int(SECTIONNAME, DONT_USE_OAUTH2, 0) != 0;
         }
 
         public static string PDFOpenFilter()
@@ -66,7 +66,7 @@ namespace tordeVan
 
         public static bool SuppressWorkAutoDetect()
         {
-            return inifile_handler.get_int(SECTIONNAME, SUPPRESS_WORK_AUTO_DETECT) != 0;
+            return inifile_handler.get_int(SECTIONNAME, SUPPRESS_WORK_AUTO_DETECT, 0) != 0;
         }
 
         public static int UploadBufferSize()
