@@ -198,6 +198,20 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void AServerCannotBeRemovedWhileADocumentOfItIsOpen()
+        {
+            string id = SelectAndOpen(1);
+            PropertySheet page = ShowPage(_connector);
+            Find<ListView>(page, "listView1").Items[0].Selected = true;
+            Assert.False(Find<Button>(page, "btnRemoveServer").Enabled);
+
+            _connector.DocClose(id, DMSConnector.CloseReason.CLOSE_NORMAL);
+            Find<ListView>(page, "listView1").Items[0].Selected = false;
+            Find<ListView>(page, "listView1").Items[0].Selected = true;
+            Assert.True(Find<Button>(page, "btnRemoveServer").Enabled);
+        }
+
+        [Fact]
         public void AServerThatCannotBeReachedGivesTheSignInError()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -279,6 +293,20 @@ namespace BackEnd.Tests
             JToken doc = Rest("GET", "/api/documents/ACTIVE!104.1");
             Assert.Equal("ACTIVE!F2", (string)doc["folder_id"]);
             Assert.Equal("PDF", (string)doc["extension"]);
+        }
+
+        [Fact]
+        public void AddingALocalFileStoresItAsANewDocumentAndLeavesTheFile()
+        {
+            string file = Path.Combine(_recent, "memo.pdf");
+            File.WriteAllText(file, "%PDF-1.4 memo");
+            Type(SignIn + "1\nMemo\n");
+            string id = _connector.DocAddNew(file, "memo", new string[0]);
+
+            Assert.Equal("Memo(104.1)", _connector.DocGetTitle(id));
+            Assert.Equal(13, (int)Rest("GET", "/api/documents/ACTIVE!104.1")["size"]);
+            _connector.DocClose(id, DMSConnector.CloseReason.CLOSE_NORMAL);
+            Assert.True(File.Exists(file));
         }
 
         [Fact]
