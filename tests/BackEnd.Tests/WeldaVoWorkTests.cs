@@ -27,13 +27,20 @@ namespace BackEnd.Tests
 
         public WeldaVoWorkTests()
         {
+            _server = StartServer("", out _url);
+        }
+
+        /// <summary>Starts the server stand-in on a free port, with the data file given or its own.</summary>
+        private static Process StartServer(string data, out string url)
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            _url = $"http://127.0.0.1:{port}";
-            _server = Mono("WorkServer.exe", port.ToString());
-            _server.StandardOutput.ReadLine(); // "WorkServer listening on ..."
+            url = $"http://127.0.0.1:{port}";
+            var server = Mono("WorkServer.exe", $"{port} {data}", true);
+            server.StandardOutput.ReadLine(); // "WorkServer listening on ..."
+            return server;
         }
 
         public void Dispose()
@@ -42,13 +49,13 @@ namespace BackEnd.Tests
             Stop(_server);
         }
 
-        private static Process Mono(string program, string args)
+        private static Process Mono(string program, string args, bool output = false)
         {
             return Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(Folder, program)}\" {args}")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
-                RedirectStandardOutput = true
+                RedirectStandardOutput = output
             });
         }
 
@@ -183,6 +190,26 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void WebUrlPrefixNeedsTheMinimumWebAppVersion()
+        {
+            var data = Path.GetTempFileName();
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(Folder, "WorkServer.json")).Replace("10.3.1 (Process 4, Build 12)", "10.2.0 (Process 4, Build 12)"));
+            var server = StartServer($"\"{data}\"", out var url);
+            try
+            {
+                var session = WHostFactory.CreateOAuth2Session(url, "client-1");
+                Type(USER);
+                Assert.True(session.Connect(), session.LastError);
+                Assert.Equal(string.Empty, session.WebUrlPrefix);
+            }
+            finally
+            {
+                Stop(server);
+                File.Delete(data);
+            }
+        }
+
+        [Fact]
         public void WrongPasswordGivesTheServersErrorAndNoToken()
         {
             var session = WHostFactory.CreateOAuth2Session(_url, "client-1");
@@ -215,6 +242,35 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void NewProfilePickerCreatesTheProfileInTheChosenFolder()
+        {
+            var session = SignedInSession();
+            using (var picker = new WNewProfilePicker2(session))
+            {
+                Type("2\nMinutes\n");
+                Assert.Equal(System.Windows.Forms.DialogResult.OK, picker.ShowModal());
+                Assert.Equal("Letters", picker.SaveLocation.Name);
+                Assert.Equal("ACTIVE!104.1", picker.NewDocument.DocumentID);
+                Assert.Equal("Minutes", picker.NewDocument.GetAttributeValueByID(WSProfileAttributeID.DocProfileNameID));
+                Assert.Equal("ALICE", picker.NewDocument.GetAttributeValueByID(WSProfileAttributeID.DocProfileAuthorID));
+            }
+        }
+
+        [Fact]
+        public void NewVersionPickerHasTheServerAddAVersionToTheOriginal()
+        {
+            var session = SignedInSession();
+            using (var picker = new WNewVersionPicker3(session, "ACTIVE!101.1"))
+            {
+                Type("1\n");
+                Assert.Equal(System.Windows.Forms.DialogResult.OK, picker.ShowModal());
+                Assert.Equal(FormAction.NewVersion, picker.SelectedAction);
+                Assert.Equal("ACTIVE!101.2", picker.NewVersionDocument.DocumentID);
+                Assert.Equal("Supply contract", picker.NewVersionDocument.GetAttributeValueByID(WSProfileAttributeID.DocProfileNameID));
+            }
+        }
+
+        [Fact]
         public void WorkConnectorHandsLinksAndSavenSyncToTheLinkHandler()
         {
             var session = SignedInSession();
@@ -239,6 +295,7 @@ namespace BackEnd.Tests
 
                 var file = Path.Combine(handlerFolder, "Supply contract.pdf");
                 File.WriteAllText(file, "%PDF-1.4");
+                Assert.Throws<ArgumentNullException>(() => connector.SavenSyncFromFile(file));
                 File.WriteAllText(file + ":weldaVo.prf", "{\"id\":\"ACTIVE!101.1\",\"database\":\"ACTIVE\",\"document_number\":101,\"version\":1}");
                 connector.SavenSyncFromFile(file);
                 Assert.True(Eventually(() => File.ReadAllLines(log).Length == 2));
@@ -291,6 +348,17 @@ namespace BackEnd.Tests
             Assert.Contains("INFO", lines[0]);
             Assert.Contains("ERROR", lines[1]);
             Assert.Contains("ERROR", lines[2]);
+        }
+
+        [Fact]
+        public void MiscUtilityRules()
+        {
+            Assert.Equal("01234567-89ab-cdef-0123-456789abcdef", MiscUtility.RestoreString("fedcba9876543210fedcba9876543210"));
+            Assert.Equal("cba", MiscUtility.RestoreString("abc"));
+            Assert.Equal(new DateTime(), MiscUtility.FromUnixTime(0));
+            Assert.Equal(1700000000L, MiscUtility.ToUnixTime(MiscUtility.FromUnixTime(1700000000)));
+            Assert.Equal(0, MiscUtility.IsSameTime(new DateTime(2024, 1, 1, 10, 0, 5), new DateTime(2024, 1, 1, 10, 0, 6)));
+            Assert.True(MiscUtility.IsSameTime(new DateTime(2024, 1, 1, 10, 0, 59), new DateTime(2024, 1, 1, 10, 1, 0)) < 0);
         }
     }
 }
