@@ -385,51 +385,7 @@ namespace DmsHost
                 var parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
                 string verb = parts.Length > 0 ? parts[0].ToLowerInvariant() : "";
                 string arg = parts.Length > 1 ? parts[1].Trim() : "";
-<<<<<<< HEAD
                 Act(dialog, verb, arg);
-                Application.DoEvents();
-=======
-                var controls = All(dialog).ToList();
-                Func<string, Control> named = n => controls.FirstOrDefault(c => c.Name == n) ?? controls.FirstOrDefault(c => c.Text.Replace("&", "") == n);
-                switch (verb)
-                {
-                    case "click":
-                        var button = named(arg) as Button;
-                        if (button == null) { Console.WriteLine("error: dialog: no button " + arg); break; }
-                        button.PerformClick();
-                        break;
-                    case "pick":
-                    case "open":
-                        var list = controls.OfType<ListView>().FirstOrDefault();
-                        ListViewItem item = list == null ? null : list.Items.Cast<ListViewItem>()
-                            .FirstOrDefault(i => i.Text == arg || (i.Index + 1).ToString() == arg);
-                        if (item == null) { Console.WriteLine("error: dialog: no item " + arg); break; }
-                        if (!list.MultiSelect || verb == "open")
-                            list.SelectedItems.Clear();
-                        item.Selected = true;
-                        item.Focused = true;
-                        if (verb == "open")
-                        {
-                            // A double-click raises both events.
-                            typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
-                            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
-                        }
-                        break;
-                    case "type":
-                        var words = arg.Split(new[] { ' ' }, 2);
-                        var box = named(words[0]);
-                        if (box == null) { Console.WriteLine("error: dialog: no control " + words[0]); break; }
-                        box.Text = words.Length > 1 ? words[1] : "";
-                        break;
-                    case "check":
-                        var words2 = arg.Split(' ');
-                        var check = named(words2[0]) as CheckBox;
-                        if (check == null) { Console.WriteLine("error: dialog: no check box " + words2[0]); break; }
-                        check.Checked = words2.Length < 2 || words2[1] != "off";
-                        break;
-                    case "list": PrintDialog(dialog); break;
-                    default: Console.WriteLine("error: dialog: unknown action " + verb); break;
-                }
                 // Let the dialog finish what the action started (a folder loading) before it is
                 // shown again.
                 for (int i = 0; i < 10; i++)
@@ -437,7 +393,6 @@ namespace DmsHost
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(30);
                 }
->>>>>>> weldavo
                 if (dialog.Visible && verb != "list" && verb != "")
                     PrintDialog(dialog);
             }
@@ -470,7 +425,11 @@ namespace DmsHost
                     item.Selected = true;
                     item.Focused = true;
                     if (verb == "open")
+                    {
+                        // A double-click raises both events.
                         typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                        typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                    }
                     break;
                 case "type":
                     var words = arg.Split(new[] { ' ' }, 2);
