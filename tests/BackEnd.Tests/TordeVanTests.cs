@@ -69,6 +69,7 @@ namespace BackEnd.Tests
             _server.WaitForExit(5000);
             File.Delete(_connections);
             Directory.Delete(_recent, true);
+            Registry.CurrentUser.OpenSubKey(@"Software\weldaVo\Work\10.0\Client", true).DeleteValue("imRecentPath", false);
             _host.Dispose();
         }
 
@@ -195,6 +196,20 @@ namespace BackEnd.Tests
             connector.UpdateData(_host.Handle.ToInt32());
             Assert.Empty(list.Items);
             Assert.DoesNotContain(_url, File.ReadAllText(_connections));
+        }
+
+        [Fact]
+        public void ActivatingAServerOnThePageSignsInToIt()
+        {
+            PropertySheet page = ShowPage(_connector);
+            var list = Find<ListView>(page, "listView1");
+            Assert.Equal(0, list.Items[0].StateImageIndex);
+            Type(SignIn);
+            list.Items[0].Selected = true;
+            typeof(ListView).GetMethod("OnItemActivate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+
+            Assert.Equal(1, list.Items[0].StateImageIndex);
+            Assert.Equal("ALICE", list.Items[0].SubItems[1].Text);
         }
 
         [Fact]

@@ -164,7 +164,7 @@ namespace tordeVan
             List<PickedProfile> picked = ui_.PickFiles(servers_, (type & SelectType.SELECT_SINGLE_FILE) == 0, !string.IsNullOrEmpty(weldavo_inifile.PDFOpenFilter()), false, out is_readonly);
             if (picked == null || picked.Count == 0)
             {
-                throw new COMException("Operation cancelled", CO_E_CANCELLED);
+                return;
             }
             bool use_doc_num = new PropertySheet.RegSet().DocId;
             var ids = new List<string>();
