@@ -180,7 +180,13 @@ namespace DmsHost
                     if (typed != null) typed.DocClose(Doc(rest), CloseReason.CLOSE_NORMAL); else core.DocClose(Doc(rest), (int)CloseReason.CLOSE_NORMAL);
                     Console.WriteLine("closed: " + Doc(rest));
                     break;
-                case "fromdms": Console.WriteLine("fromdms: " + (typed != null ? typed.FileIsFromDms(rest) : (string)core.FileIsFromDms(rest))); break;
+                case "fromdms":
+                    {
+                        string id = typed != null ? typed.FileIsFromDms(rest) : (string)core.FileIsFromDms(rest);
+                        Console.WriteLine("fromdms: " + id);
+                        if (!string.IsNullOrEmpty(id)) current = id;
+                        break;
+                    }
                 case "action":
                     {
                         var parts = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);

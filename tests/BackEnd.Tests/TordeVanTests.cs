@@ -150,6 +150,25 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void TheHostStandInOpensADocumentFromTheServerAndClosesIt()
+        {
+            var host = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(Folder, "DmsHost.exe")}\" tordeVan")
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            host.StandardInput.Write("menu\nselect\n" + SignIn + "1\nopen\nlocal\ntitle\nclose\nshutdown\nquit\n");
+            host.StandardInput.Close();
+            string output = host.StandardOutput.ReadToEnd();
+            Assert.True(host.WaitForExit(30000));
+
+            Assert.Contains("connector: tordeVan.Connector", output);
+            Assert.Contains("item: 1 CALLBACK_OPEN \"Open...\" enabled=True", output);
+            Assert.Contains("title: Supply contract(101.1)", output);
+            string local = output.Split('\n').Single(l => l.StartsWith("local: ")).Substring(7).Trim();
+            Assert.EndsWith("Supply contract(101.1).PDF", local);
+            Assert.False(File.Exists(local));
+            Assert.Contains("shutdown", output);
+        }
+
+        [Fact]
         public void InitBuildsTheMenuAndShutdownRemovesTheWorkingCopies()
         {
             int num; string title;
