@@ -45,7 +45,16 @@ namespace BrowserAuth
                 Task<HttpListenerContext> pending = listener.GetContextAsync();
 
                 string separator = url.EndsWith("&") || url.EndsWith("?") ? "" : (url.Contains("?") ? "&" : "?");
-                Process.Start(url + separator + "redirect_uri=" + Uri.EscapeDataString(RedirectUri));
+                string signInUrl = url + separator + "redirect_uri=" + Uri.EscapeDataString(RedirectUri);
+                try
+                {
+                    Process.Start(signInUrl);
+                }
+                catch (System.ComponentModel.Win32Exception) when (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    // Mono opens no URL by itself there: the desktop's opener starts the browser.
+                    Process.Start("xdg-open", "\"" + signInUrl + "\"");
+                }
 
                 using (var wait = new WaitForm(pending))
                 {

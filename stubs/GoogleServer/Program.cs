@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
@@ -310,7 +311,9 @@ namespace GoogleServer
             byte[] body;
             using (var ms = new MemoryStream())
             {
-                req.InputStream.CopyTo(ms);
+                // The client library sends compressed request bodies.
+                Stream input = req.Headers["Content-Encoding"] == "gzip" ? new GZipStream(req.InputStream, CompressionMode.Decompress) : req.InputStream;
+                input.CopyTo(ms);
                 body = ms.ToArray();
             }
             if (sessionId == null)

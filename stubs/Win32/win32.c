@@ -21,6 +21,9 @@ int GetDeviceCaps(void *hdc, int index)
 /* user32: Mono draws its own caret; there is nothing to hide, so this reports success. */
 int HideCaret(void *hwnd) { return 1; }
 
+/* user32: Mono's windows are not native ones that could be reparented; the child had no parent. */
+void *SetParent(void *child, void *parent) { return NULL; }
+
 /* kernel32: loads a shared library; Windows DLLs (e.g. msftedit.dll) are not found here. */
 void *LoadLibrary(const char *name) { return name ? dlopen(name, RTLD_NOW) : NULL; }
 

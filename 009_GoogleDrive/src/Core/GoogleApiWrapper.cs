@@ -338,7 +338,7 @@ namespace GoogleDrive.Core
                 Connector.Log.TraceData(
                     TraceEventType.Verbose,
                     "Core.AuthWithCode() launch the sevice");
-                var flow = new GoogleAuthorizationCodeFlow(new Google.Apis.Auth.OAuth2.Flows.GoogleAuthorizationCodeFlow.Initializer()
+                var flow = new GoogleAuthorizationCodeFlow(new GoogleClient.FlowInitializer()
                 {
                     ClientSecrets = GoogleClient.Get(),
                     Scopes = GoogleApiWrapper.Scopes.ScopeRequiredArray
@@ -390,7 +390,7 @@ namespace GoogleDrive.Core
 
             try
             {
-                var flow = new GoogleAuthorizationCodeFlow(new Google.Apis.Auth.OAuth2.Flows.GoogleAuthorizationCodeFlow.Initializer()
+                var flow = new GoogleAuthorizationCodeFlow(new GoogleClient.FlowInitializer()
                 {
                     ClientSecrets = GoogleClient.Get(),
                     Scopes = GoogleApiWrapper.Scopes.ScopeRequiredArray
@@ -427,7 +427,7 @@ namespace GoogleDrive.Core
         private async Task<TokenResponse> ExchangeAuthCodeToToken(string authCode, string redirectURI, string code_verifier)
         {
             UserInfo userinfo = new UserInfo();
-            var flow = new GoogleAuthorizationCodeFlow(new Google.Apis.Auth.OAuth2.Flows.GoogleAuthorizationCodeFlow.Initializer
+            var flow = new GoogleAuthorizationCodeFlow(new GoogleClient.FlowInitializer
             {
                 ClientSecrets = GoogleClient.Get(),
                 Scopes = GoogleApiWrapper.Scopes.ScopeRequiredArray,

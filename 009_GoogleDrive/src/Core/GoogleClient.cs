@@ -1,5 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using Google.Apis.Auth.OAuth2;    // for ClientSecret
+using Google.Apis.Auth.OAuth2.Flows;
 using Google.Apis.Drive.v3;
 
 namespace GoogleDrive.Core
@@ -39,6 +40,15 @@ namespace GoogleDrive.Core
                 ClientId = GoogleClient.ClientId,
                 ClientSecret = GoogleClient.ClientTest
             };
+        }
+
+        /// <summary>
+        /// The sign-in flow's settings, with the token endpoint (used for refresh) taken from the
+        /// GoogleTokenUrl setting.
+        /// </summary>
+        internal class FlowInitializer : GoogleAuthorizationCodeFlow.Initializer
+        {
+            public FlowInitializer() : base(GoogleAuthConsts.OidcAuthorizationUrl, Properties.Settings.Default.GoogleTokenUrl, GoogleAuthConsts.RevokeTokenUrl) { }
         }
     }
 }

@@ -18,6 +18,16 @@ namespace GoogleDrive.Forms
             get { return Connector.theConnector != null ? Connector.theConnector.ConnectorName : Connector.connectorName; }
         }
 
+        /// <summary>
+        /// A parent without a window (the host passed no handle) gives a box without owner.
+        /// </summary>
+        private static DialogResult Show(IWin32Window parent, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return parent != null && parent.Handle != System.IntPtr.Zero
+                ? MUI_MessageBox.Show(parent, text, caption, buttons, icon)
+                : MUI_MessageBox.Show(text, caption, buttons, icon);
+        }
+
         private static string FileLine(string fileName)
         {
             return string.IsNullOrEmpty(fileName) ? string.Empty : "\n" + string.Format(Resources.Notification_FileName, fileName);
@@ -37,38 +47,38 @@ namespace GoogleDrive.Forms
         {
             public static void DownloadError(IWin32Window parent, string fileName)
             {
-                MUI_MessageBox.Show(parent, Resources.Notification_DownloadError + FileLine(fileName), Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Show(parent, Resources.Notification_DownloadError + FileLine(fileName), Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             public static void UploadError(IWin32Window parent, string fileName)
             {
-                MUI_MessageBox.Show(parent, Resources.Notification_UploadError + FileLine(fileName), Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Show(parent, Resources.Notification_UploadError + FileLine(fileName), Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             public static void CantSaveToOpenedDoc(IWin32Window parent, string fileName)
             {
-                MUI_MessageBox.Show(parent, Resources.Notification_CantSaveToOpenedDoc + FileLine(fileName), Resources.Notification_CantSaveToOpenedDoc_Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Show(parent, Resources.Notification_CantSaveToOpenedDoc + FileLine(fileName), Resources.Notification_CantSaveToOpenedDoc_Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
             public static void NoGrantedAccess(IWin32Window parent)
             {
-                MUI_MessageBox.Show(parent, Resources.Notification_NoGrantedAccess_Message, Resources.Notification_AuthFailed_Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Show(parent, Resources.Notification_NoGrantedAccess_Message, Resources.Notification_AuthFailed_Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
             public static void AuthenticationFailed(IWin32Window parent, bool incorrectTime)
             {
-                MUI_MessageBox.Show(parent, incorrectTime ? Resources.Notification_AuthFailed_IncorrectTime : Resources.Notification_AuthFailed_Message,
+                Show(parent, incorrectTime ? Resources.Notification_AuthFailed_IncorrectTime : Resources.Notification_AuthFailed_Message,
                     Resources.Notification_AuthFailed_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             public static void ExistingAccount(IWin32Window parent, string title)
             {
-                MUI_MessageBox.Show(parent, Resources.Notification_ExistingAccount, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                Show(parent, Resources.Notification_ExistingAccount, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
 
             public static void NoDownloadRight(IWin32Window parent, string fileName, IList<User> owners)
             {
-                MUI_MessageBox.Show(parent, Resources.Notification_NoDownloadRight_Message + Fields(fileName, owners), Resources.Notification_NoDownloadRight_Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Show(parent, Resources.Notification_NoDownloadRight_Message + Fields(fileName, owners), Resources.Notification_NoDownloadRight_Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
             public static void NoModifyRightFolder(IWin32Window parent, string fileName, IList<User> owners, bool? shared, IList<ContentRestriction> restrictions)
@@ -86,17 +96,17 @@ namespace GoogleDrive.Forms
                 // A read-only restriction (a locked item) is named before sharing.
                 string reason = restrictions != null && restrictions.Any(r => r.ReadOnly__ == true) ? Resources.Notification_NoModifyRight_ReasonLocked
                     : shared == true ? Resources.Notification_NoModifyRight_ReasonShared : string.Empty;
-                MUI_MessageBox.Show(parent, string.Format(format, reason) + Fields(fileName, owners), Resources.Notification_NoModifyRight_Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Show(parent, string.Format(format, reason) + Fields(fileName, owners), Resources.Notification_NoModifyRight_Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
             public static void OriginalFile_NotFound(IWin32Window parent, string connectorName, string fileName, string location)
             {
-                MUI_MessageBox.Show(parent, string.Format(Resources.Notification_OriginalFile_NotFound, connectorName) + FileLine(fileName), connectorName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Show(parent, string.Format(Resources.Notification_OriginalFile_NotFound, connectorName) + FileLine(fileName), connectorName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
             public static void OriginalFile_LocationChanged(IWin32Window parent, string connectorName, string fileName, string newLocation)
             {
-                MUI_MessageBox.Show(parent, string.Format(Resources.Notification_OriginalFile_LocationChanged, connectorName, newLocation) + FileLine(fileName), connectorName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Show(parent, string.Format(Resources.Notification_OriginalFile_LocationChanged, connectorName, newLocation) + FileLine(fileName), connectorName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -104,12 +114,12 @@ namespace GoogleDrive.Forms
         {
             public static DialogResult OverwriteExistingFile(IWin32Window parent, string fileName)
             {
-                return MUI_MessageBox.Show(parent, Resources.Notification_OverwriteExistingDocument_Message + FileLine(fileName), Resources.Notification_OverwriteExistingDocument_Title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                return Show(parent, Resources.Notification_OverwriteExistingDocument_Message + FileLine(fileName), Resources.Notification_OverwriteExistingDocument_Title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             }
 
             public static DialogResult OverwriteModifiedFile(IWin32Window parent, string fileName)
             {
-                return MUI_MessageBox.Show(parent, string.Format(Resources.Notification_OverwriteModifiedDocument_Message, fileName), Resources.Notification_OverwriteModifiedDocument_Title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                return Show(parent, string.Format(Resources.Notification_OverwriteModifiedDocument_Message, fileName), Resources.Notification_OverwriteModifiedDocument_Title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             }
         }
     }
