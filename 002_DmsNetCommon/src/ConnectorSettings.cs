@@ -25,6 +25,7 @@ namespace DmsNetCommon
 		SAVEAS_EMBEDDED, // 8
 		CONNECT,  // 9
 		Open = OPEN, Save = SAVE, DocProps = DOCPROPS,
+		MNU_OPEN = OPEN, MNU_SAVE = SAVE, MNU_PROPERTIES = DOCPROPS, // 008's names
 	};
     #endregion
 

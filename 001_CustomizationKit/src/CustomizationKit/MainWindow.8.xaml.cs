@@ -15,7 +15,6 @@ using obraVan.Installer;
 
 using CustomizationKit.Properties;
 using System.Windows.Shell;
-using obraVan.Forms;
 using System.Windows.Threading;
 using System.Security.Policy;
 
@@ -29,8 +28,8 @@ namespace CustomizationKit
         {
             // Extra files and imported settings are not stored in a transform. The user is warned
             // that they will be lost before one is created.
-            bool bExtraFiles = this.panelExtraFiles.userControlExtraFiles.ItemFiles.Count > 0;
-            bool bSettings = this.panelSettingImport.ImportMode != UserControlImportSetting.ImportType.NoSetting;
+            bool bExtraFiles = this.panelExtraFiles.userControlExtraFiles.ItemFiles.Count > 0 || this.panelExtraApps.GetLaunchBeforeApps().Count > 0 || this.panelExtraApps.GetLaunchAfterApps().Count > 0;
+            bool bSettings = this.panelSettingImport.ImportMode != UserControlImportSetting.import_mode.NONE;
 
             if ((bExtraFiles) || (bSettings))
             {
@@ -422,6 +421,10 @@ namespace CustomizationKit
                         this.Save_ImportSettings_fromUI_toIni(oPackagePDF.GetSettingImportIniFullName(), oPackagePDF.IsReader);
                         this.Save_AdditionalFiles_Reasons(oPackagePDF.GetSecuritySettingFilesIniFullName());
                     }
+
+                    // The programs run before and after the installation belong to the media's
+                    // setup.xml, which all packages share.
+                    this.Save_AdditionalApps(sTargetLocation);
                     
                     if (WindowSave_PackageSelect.SelectedForSave_Intune)
                     {
@@ -750,6 +753,7 @@ namespace CustomizationKit
                     {
                         // Clear extra apps
                         this.panelExtraFiles.userControlExtraFiles.ClearAll();
+                        this.ClearAdditionalApps();
                     }
                     this.SetPackageLoaded(true);
                     if (bChangeActual) {
