@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -56,9 +57,16 @@ namespace BrowserAuth
                     Process.Start("xdg-open", "\"" + signInUrl + "\"");
                 }
 
-                using (var wait = new WaitForm(pending))
+                // The window waits beside the caller's, which stays responsive: it closes when the
+                // redirect arrives, or when the user cancels.
+                using (var wait = new WaitForm())
                 {
-                    wait.ShowDialog(_owner);
+                    if (_owner != null && _owner.Handle != IntPtr.Zero) wait.Show(_owner); else wait.Show();
+                    while (wait.Visible && !pending.IsCompleted)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(50);
+                    }
                 }
 
                 if (pending.Status == TaskStatus.RanToCompletion)
@@ -78,7 +86,7 @@ namespace BrowserAuth
 
         private class WaitForm : Form
         {
-            public WaitForm(Task pending)
+            public WaitForm()
             {
                 Name = "BrowserAuthWaitForm";
                 Text = "Sign in";
@@ -88,21 +96,10 @@ namespace BrowserAuth
                 ShowInTaskbar = false;
                 MinimizeBox = MaximizeBox = false;
                 var label = new Label { Text = "Sign in with your web browser. This window closes when the sign-in is done.", Location = new Point(12, 12), Size = new Size(396, 40) };
-                var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(320, 70), Size = new Size(88, 28) };
+                var cancel = new Button { Text = "Cancel", Location = new Point(320, 70), Size = new Size(88, 28) };
+                cancel.Click += (s, e) => Close();
                 Controls.Add(label);
                 Controls.Add(cancel);
-                CancelButton = cancel;
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    if (pending.IsCompleted)
-                    {
-                        timer.Stop();
-                        DialogResult = DialogResult.OK;
-                    }
-                };
-                timer.Start();
-                FormClosed += (s, e) => timer.Dispose();
             }
         }
     }
