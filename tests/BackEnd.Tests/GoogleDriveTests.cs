@@ -403,5 +403,39 @@ namespace BackEnd.Tests
             Assert.False(File.Exists(secondLocal));
             Assert.Equal("", connector.DocGetTitle(second));
         }
+
+        // ---- rules the jobs rest on ----
+
+        [Fact]
+        public void TheTopOfThePickerIsTheThreeViewsWithoutADriveCall()
+        {
+            var items = connector.GetFolderContent("no-account", "");
+            Assert.Equal(new[] { "My Drive", "Shared with me", "Starred" }, items.Values.Select(i => i.Name).ToArray());
+            Assert.True(items.Values.All(i => i.IsFolder && !i.IsFile && i.Parent == "0"));
+        }
+
+        [Fact]
+        public void SavingIntoTheTopViewIsRefusedWithOneMessageAndNoUpload()
+        {
+            SignInThroughPropertyPage();
+            string source = Path.Combine(drive, "notes.txt");
+            Assert.Throws<COMException>(() => Run(() => connector.DocAddNew(source, "Memo", new string[0]), SaveAs("..", "Memo")));
+            Assert.Equal(2, shown.Count);
+            Assert.StartsWith("You don't have enough rights to change the document on Google Drive", shown[1]);
+            Assert.Equal(new[] { "notes.txt", "Reports" }, Directory.GetFileSystemEntries(drive).Select(Path.GetFileName).OrderBy(n => n).ToArray());
+        }
+
+        [Fact]
+        public void SaveOfAFileGoneFromTheServerAsksForANewPlaceSilently()
+        {
+            SignInThroughPropertyPage();
+            string docId = SelectOne("My Drive", "notes.txt");
+            OpenDocument(docId);
+            shown.Clear();
+            File.Delete(Path.Combine(drive, "notes.txt"));
+            string target = null;
+            Assert.Throws<COMException>(() => Run(() => connector.DocPrepareSave(docId, 0, new string[0], out target)));
+            Assert.Equal(new[] { "ContentPickerForm: Save to Google Drive" }, shown);
+        }
     }
 }
