@@ -77,6 +77,10 @@ namespace BackEnd.Tests
             connector.Shutdown();
             server.Dispose();
             try { Directory.Delete(drive, true); } catch (Exception) { }
+            // The test account doesn't stay behind for the next run of the connector.
+            File.Delete(new StoredSettings().GetSettingFile());
+            if (Directory.Exists(GoogleApiWrapper.DataStoreFolder))
+                Directory.Delete(GoogleApiWrapper.DataStoreFolder, true);
         }
 
         // ---- dialogs ----
