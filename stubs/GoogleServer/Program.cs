@@ -265,8 +265,9 @@ namespace GoogleServer
                 // Nothing here is shared, starred or trashed; any other query spans the whole Drive.
                 entries = Directory.EnumerateFileSystemEntries(root, "*", SearchOption.AllDirectories);
             }
+            Match fields = Regex.Match(req.QueryString["fields"] ?? "", @"files\((.*)\)");
             foreach (string e in entries.Where(e => !Path.GetFileName(e).StartsWith(".")).OrderBy(e => e, StringComparer.Ordinal))
-                files.Add(Meta(e));
+                files.Add(Fields(Meta(e), fields.Success ? fields.Groups[1].Value : null));
             Json(res, 200, new JObject { ["kind"] = "drive#fileList", ["incompleteSearch"] = false, ["files"] = files });
         }
 
@@ -280,7 +281,7 @@ namespace GoogleServer
             }
             if (req.QueryString["alt"] != "media")
             {
-                Json(res, 200, Meta(full));
+                Json(res, 200, Fields(Meta(full), req.QueryString["fields"]));
                 return;
             }
             if (Directory.Exists(full))
@@ -405,7 +406,16 @@ namespace GoogleServer
                     target = Path.Combine(dir, Path.GetFileNameWithoutExtension(name) + " (" + n + ")" + Path.GetExtension(name));
                 File.WriteAllBytes(target, up.Data.ToArray());
             }
-            Json(res, 200, Meta(target));
+            Json(res, 200, Fields(Meta(target), req.QueryString["fields"]));
+        }
+
+        /// <summary>The properties that the request's field list names ("a, b"); all without one.</summary>
+        static JObject Fields(JObject meta, string fields)
+        {
+            if (string.IsNullOrWhiteSpace(fields) || fields.Trim() == "*")
+                return meta;
+            var names = new HashSet<string>(fields.Split(',').Select(f => f.Trim().Split('/', '(')[0]));
+            return new JObject(meta.Properties().Where(p => names.Contains(p.Name)));
         }
 
         // ---- helpers ----
