@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -45,11 +46,27 @@ namespace BrowserAuth
                 Task<HttpListenerContext> pending = listener.GetContextAsync();
 
                 string separator = url.EndsWith("&") || url.EndsWith("?") ? "" : (url.Contains("?") ? "&" : "?");
-                Process.Start(url + separator + "redirect_uri=" + Uri.EscapeDataString(RedirectUri));
-
-                using (var wait = new WaitForm(pending))
+                string signInUrl = url + separator + "redirect_uri=" + Uri.EscapeDataString(RedirectUri);
+                try
                 {
-                    wait.ShowDialog(_owner);
+                    Process.Start(signInUrl);
+                }
+                catch (System.ComponentModel.Win32Exception) when (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    // Mono opens no URL by itself there: the desktop's opener starts the browser.
+                    Process.Start("xdg-open", "\"" + signInUrl + "\"");
+                }
+
+                // The window waits beside the caller's, which stays responsive: it closes when the
+                // redirect arrives, or when the user cancels.
+                using (var wait = new WaitForm())
+                {
+                    if (_owner != null && _owner.Handle != IntPtr.Zero) wait.Show(_owner); else wait.Show();
+                    while (wait.Visible && !pending.IsCompleted)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(50);
+                    }
                 }
 
                 if (pending.Status == TaskStatus.RanToCompletion)
@@ -69,7 +86,7 @@ namespace BrowserAuth
 
         private class WaitForm : Form
         {
-            public WaitForm(Task pending)
+            public WaitForm()
             {
                 Name = "BrowserAuthWaitForm";
                 Text = "Sign in";
@@ -79,21 +96,10 @@ namespace BrowserAuth
                 ShowInTaskbar = false;
                 MinimizeBox = MaximizeBox = false;
                 var label = new Label { Text = "Sign in with your web browser. This window closes when the sign-in is done.", Location = new Point(12, 12), Size = new Size(396, 40) };
-                var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(320, 70), Size = new Size(88, 28) };
+                var cancel = new Button { Text = "Cancel", Location = new Point(320, 70), Size = new Size(88, 28) };
+                cancel.Click += (s, e) => Close();
                 Controls.Add(label);
                 Controls.Add(cancel);
-                CancelButton = cancel;
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    if (pending.IsCompleted)
-                    {
-                        timer.Stop();
-                        DialogResult = DialogResult.OK;
-                    }
-                };
-                timer.Start();
-                FormClosed += (s, e) => timer.Dispose();
             }
         }
     }
