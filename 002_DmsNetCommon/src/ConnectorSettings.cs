@@ -24,6 +24,7 @@ namespace DmsNetCommon
 		DOCPROPS, // 7
 		SAVEAS_EMBEDDED, // 8
 		CONNECT,  // 9
+		ITEM1 = OPEN, ITEM3 = SAVEAS, ITEM7 = DOCPROPS, // the Box connector's names
 		Open = OPEN, Save = SAVE, DocProps = DOCPROPS,
 	};
     #endregion

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Windows;
 using Galtarix.PowerPDF.globals;
-using Galtarix.PowerPDF.BoxAuth;
 using DmsNetCommon;
 using DmsNetCommon.GenericTypes;
 using DmsNetCommon.IconHelper;

@@ -19,7 +19,7 @@ namespace BoxConnector
     /// Keyed by connection id. AddConnection and LoadConnection throw ArgumentException on a
     /// duplicate id.
     /// </summary>
-    Dictionary<String, Connection> Map;
+    Dictionary<String, IConnection> Map;
 
     private static readonly ConnectionManager instance = new ConnectionManager();
     // Explicit static constructor to tell C# compiler
@@ -30,7 +30,7 @@ namespace BoxConnector
 
     private ConnectionManager()
     {
-      Map = new Dictionary<String, Connection>();
+      Map = new Dictionary<String, IConnection>();
     }
 
     public static ConnectionManager Instance
@@ -41,27 +41,19 @@ namespace BoxConnector
       }
     }
 
-    /// <summary>
-    /// Only connections already in the map receive the log; connections added later are not given
-    /// it here.
-    /// </summary>
     public void Init(TraceSource_decorated log)
     {
       Log = log;
-      foreach (Connection item in Map.Values)
-      {
-        item.Init(Log);
-      }
     }
 
     public void AddConnection(String connectionId)
     {
-      Map.Add(connectionId, new Connection(connectionId));
+      Map.Add(connectionId, new BoxConnection { UserId = connectionId });
     }
 
-    public void LoadConnection(Connection item)
+    public void LoadConnection(IConnection item)
     {
-      Map.Add(item.Id, item);
+      Map.Add(item.UserId, item);
     }
 
     /// <summary>
@@ -82,7 +74,7 @@ namespace BoxConnector
     /// <summary>
     /// Throws KeyNotFoundException for an unknown id.
     /// </summary>
-    public Connection this[String conectionId]
+    public IConnection this[String conectionId]
     {
       get
       {
@@ -93,10 +85,10 @@ namespace BoxConnector
     public List<ConnectionItem> GetConnections()
     {
       List<ConnectionItem> lst = new List<ConnectionItem>();
-      foreach (KeyValuePair<string, Connection> pair in Map)
+      foreach (KeyValuePair<string, IConnection> pair in Map)
       {
         ConnectionItem item = new ConnectionItem();
-        item.ConnectionId = pair.Value.Id;
+        item.ConnectionId = pair.Value.UserId;
         // The user name serves as both the label and the description.
         item.Description = pair.Value.UserName;
         item.ItemName = pair.Value.UserName;

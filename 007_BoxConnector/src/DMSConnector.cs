@@ -4,7 +4,6 @@ using DmsNetCommon;
 using DmsNetCommon.GenericTypes;
 
 using Galtarix.PowerPDF.globals;
-using Galtarix.PowerPDF.UWeldaVor.Event;
 
 
 namespace BoxConnector

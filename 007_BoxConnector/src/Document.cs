@@ -6,14 +6,6 @@ using Box.V2.Models;
 
 namespace BoxConnector
 {
-  public enum DOCSTATE
-  {
-    DEFAULT,     // no Open operation has ever happened
-    SELECTED,    // document is already part of SPUI but does not have an associated file
-    OPENED,      // document is already opened in the addin, it does have a cached file
-              // and we can execute edit or readonly operations on it
-  }
-
   /// <summary>
   /// Tracks one item opened through a connection, with its temporary local copy and its open state.
   /// </summary>
@@ -159,7 +151,7 @@ namespace BoxConnector
             // Only files under this connector's temp area are deleted. Directory.Delete throws if
             // the folder still holds other files, and that is swallowed like any delete failure.
             if(DmsNetCommon.TempFileHandler.PathBelongsToConnector(_localFileName, Connector.theConnector.ConnectorName)) {
-              DmsNetCommon.file_attributes.read_write = _localFileName;
+              DmsNetCommon.file_attributes.set_read_write(_localFileName);
               System.IO.File.Delete(_localFileName);
               string folderName = System.IO.Path.GetDirectoryName(_localFileName);
               System.IO.Directory.Delete(folderName);

@@ -10,7 +10,7 @@ namespace BoxConnector
     /// tooltip, the callback type, and six icon names: the 32 set, then the 16 set, each at 100,
     /// 150 and 200. Only the Open entry has the last flag set to true.
     /// </summary>
-    private static readonly DmsNetCommon.MenuItemDefinition[] menuDefinitions = new DmsNetCommon.MenuItemDefinition[] {
+    internal static readonly DmsNetCommon.MenuItemDefinition[] menuDefinitions = new DmsNetCommon.MenuItemDefinition[] {
       new DmsNetCommon.MenuItemDefinition(DmsNetCommon.ItemId.ITEM1,
                                           "MenuOpen",
                                           "MenuOpenTooltip",

@@ -17,7 +17,7 @@ namespace BoxConnector
   /// Singleton for every dialog the add-in shows; each one is parented to the editor window from
   /// Connector.theConnector.GetParentWindow().
   /// </summary>
-  public class UWeldaVor
+  public class UWeldaVor : IBox_UI
   {
     protected TraceSource_decorated Log = null;
     protected System.Globalization.CultureInfo CultInfo = null;

@@ -26,7 +26,7 @@ namespace DmsNetCommon.Forms
     public string FileName { get; set; }
     public string Description { get; set; }
     public List<KeyValuePair<string, string>> Properties;
-    public enum LayoutTypes {Vertical, Horizontal }
+    public enum LayoutTypes {Vertical, Horizontal, ScrollablePanel = Vertical }
     public LayoutTypes LayoutType { get; set; }
     private bool RenderingInProcess { get; set; }
 

@@ -97,6 +97,11 @@ namespace DmsNetCommon.GenericTypes
     {
       return dt.ToLocalTime().ToShortDateString();
     }
+    public static string GetFormattedSize(long size)
+    {
+      return new DmsNetCommon.DisplayFormat.Size((ulong)size).AutoFormat;
+    }
+
     public static string GetFormattedDateTime(DateTime dt)
     {
       return dt.ToLocalTime().ToString();
@@ -104,8 +109,17 @@ namespace DmsNetCommon.GenericTypes
 
   }
 
+  public enum DMSItemType { CONNECTION }
+
   public class ConnectionItem
   {
+    public ConnectionItem() { }
+
+    public string ConnectionId { get { return Id; } set { Id = value; } }
+    public string ItemName { get { return Name; } set { Name = value; } }
+    public string Description { get; set; }
+    public DMSItemType ItemType { get; set; }
+
     public ConnectionItem(string id, string name)
     {
       Id = id;

@@ -12,7 +12,10 @@ namespace DmsNetCommon.IconHelper
         Box_16,
         Box_32,
         GoogleDrive_16,
-        GoogleDrive_32, IconName_GDrive_16 = GoogleDrive_16
+        GoogleDrive_32, IconName_GDrive_16 = GoogleDrive_16,
+        file_16x16,
+        folder_16x16,
+        props_48x48
     }
     #endregion
 }
