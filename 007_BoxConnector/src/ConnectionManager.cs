@@ -103,7 +103,7 @@ namespace BoxConnector
     /// Returns null after logging a warning when the connection is unknown. Log must have been set
     /// by Init before then.
     /// </summary>
-    public Dictionary<string, DMSItem> GetFolderContent(string folderId, string connectionId)
+    public Dictionary<string, DMSItem> GetFolderContent(string connectionId, string folderId)
     {
       if (!Map.ContainsKey(connectionId))
       {

@@ -6,7 +6,7 @@
 //   items/<id>/item.txt        "key=value" lines: type (file/folder), name, parent, owner,
 //                              description, status, modified_by, modified_at, created_at,
 //                              version, lock (user id), collab (user id:role, one line each)
-//   items/<id>/v<n>            version n of a file's content
+//   items/<id>/v<n>            version n of a file's content (its version id is n)
 // Folder "0" is every user's root. The sign-in reads the user's name on the console.
 using System;
 using System.Collections.Generic;
@@ -325,7 +325,7 @@ namespace Box.V2.Utility
                 DateTime? created = this["created_at"] == null ? modified : DateTime.Parse(this["created_at"], null, DateTimeStyles.RoundtripKind);
                 model = new BoxFile
                 {
-                    FileVersion = new BoxFileVersion { Id = Id + "_v" + Version, Type = "file_version" },
+                    FileVersion = new BoxFileVersion { Id = Version.ToString(), Type = "file_version" },
                     VersionNumber = Version.ToString(),
                     Lock = this["lock"] == null ? null : new BoxFileLock { Id = "lock_" + Id, CreatedBy = BoxStore.User(this["lock"]) },
                     UploaderDisplayName = BoxStore.User(this["modified_by"]).Name,
@@ -415,7 +415,7 @@ namespace Box.V2.Managers
             {
                 string user = auth.UserId;
                 var item = File(id, user);
-                int version = versionId == null ? item.Version : int.Parse(versionId.Substring(versionId.LastIndexOf("_v") + 2));
+                int version = versionId == null ? item.Version : int.Parse(versionId);
                 if (!((BoxFile)item.ToModel(user)).Permissions.CanDownload)
                     throw new BoxException("access_denied", HttpStatusCode.Forbidden);
                 return (Stream)new MemoryStream(System.IO.File.ReadAllBytes(item.ContentPath(version)));
@@ -531,8 +531,8 @@ namespace Box.V2.Managers
             return Task.Run(() =>
             {
                 var item = File(id, auth.UserId);
-                string path = item.ContentPath(int.Parse(versionId.Substring(versionId.LastIndexOf("_v") + 2)));
-                if (versionId == id + "_v" + item.Version || !System.IO.File.Exists(path))
+                string path = item.ContentPath(int.Parse(versionId));
+                if (versionId == item.Version.ToString() || !System.IO.File.Exists(path))
                     return false;
                 System.IO.File.Delete(path);
                 return true;
