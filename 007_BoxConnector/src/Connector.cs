@@ -125,7 +125,7 @@ namespace BoxConnector
       return _documents.Values.Any(d => d.Connection == connectionId);
     }
 
-    private Document Doc(string docId)
+    public Document Doc(string docId)
     {
       Document doc;
       if (docId == null || !_documents.TryGetValue(docId, out doc))
