@@ -116,10 +116,11 @@ namespace ExtensibilityExample.ExtensibilityImplementation
                                 // thread raising the COM event.
                                 if(mainDispatcher != null)
                                 {
-                                    mainDispatcher.Invoke(() => 
+                                    // Through Invoke(Delegate, object[]): Mono's WindowsBase has no Invoke(Action).
+                                    mainDispatcher.Invoke((Action)(() => 
                                     {
                                         ret = Exp_DMSConnector_Save_For_DocPrepare("NetDocuments", docId);
-                                    });
+                                    }), new object[0]);
                                 }
                                 else
                                 {
