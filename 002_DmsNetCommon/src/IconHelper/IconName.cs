@@ -13,7 +13,7 @@ namespace DmsNetCommon.IconHelper
         Box_32,
         GoogleDrive_16,
         GoogleDrive_32, IconName_GDrive_16 = GoogleDrive_16,
-        file_16x16,
+        file_16x16 = GoogleDrive_32 + 1,
         folder_16x16,
         props_48x48
     }
