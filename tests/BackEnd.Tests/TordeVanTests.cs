@@ -152,6 +152,9 @@ namespace BackEnd.Tests
         [Fact]
         public void TheHostStandInOpensADocumentFromTheServerAndClosesIt()
         {
+            // Mono writes registry values to its folder later: the host process reads them there.
+            using (var options = Registry.CurrentUser.OpenSubKey(@"Software\Galtarix\PDF\V1\Connectors\tordeVan.Connector"))
+                options?.Flush();
             var host = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(Folder, "DmsHost.exe")}\" tordeVan")
             { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
             host.StandardInput.Write("menu\nselect\n" + SignIn + "1\nopen\nlocal\ntitle\nclose\nshutdown\nquit\n");
