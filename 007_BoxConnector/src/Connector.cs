@@ -325,13 +325,12 @@ namespace BoxConnector
         string currentName;
         if (connection.WasDocumentMovedOrRenamed(doc.DocID, doc.ItemPath, doc.Name, out currentPath, out currentName))
         {
+          // Deleted, or moved or renamed: the save goes to a new document.
           if (currentPath == null)
-          {
             UWeldaVor.Instance.DisplayFormattedWarning("MsgDocNotFound", doc.Name);
-            newVersion = false;
-          }
           else
-            doc.UpdateInfo(doc.MetaData, currentPath, currentName);
+            UWeldaVor.Instance.DisplayFormattedWarning("MsgDocLocationChanged", doc.Name);
+          newVersion = false;
         }
         if (newVersion && menuItemId != 0)
         {

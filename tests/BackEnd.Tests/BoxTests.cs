@@ -226,16 +226,21 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void SaveOfADocumentDeletedInBoxAsksForANewPlace()
+        public void SaveOfADocumentMovedOrDeletedInBoxAsksForANewPlace()
         {
             SignIn("alice");
             Document doc = SelectReport();
             connector.PrepareOpen(doc, DMSConnector.OpenMode.OPEN_READWRITE);
+            Item("1003", "type=folder", "name=Archive", "parent=0", "owner=u1");
+            var lines = File.ReadAllLines(Path.Combine(store, "items", "1002", "item.txt")).Select(l => l == "parent=1001" ? "parent=1003" : l);
+            File.WriteAllLines(Path.Combine(store, "items", "1002", "item.txt"), lines.ToArray());
+            var shown = new List<Form>();
+            Action<Form> cancelPicker = f => { shown.Add(f); Click("cancelButton")(f); };
+            WithDialogs(() => Assert.Throws<COMException>(() => connector.PrepareSave(doc, 0)), f => { shown.Add(f); Click("OK")(f); }, cancelPicker);
+
             Directory.Delete(Path.Combine(store, "items", "1002"), true);
-            bool pickerShown = false;
-            WithDialogs(() => Assert.Throws<COMException>(() => connector.PrepareSave(doc, 0)),
-                Click("OK"), f => { pickerShown = f is DmsNetCommon.Forms.ContentPickerForm; Click("cancelButton")(f); });
-            Assert.True(pickerShown);
+            WithDialogs(() => Assert.Throws<COMException>(() => connector.PrepareSave(doc, 0)), f => { shown.Add(f); Click("OK")(f); }, cancelPicker);
+            Assert.Equal(new[] { false, true, false, true }, shown.Select(f => f is DmsNetCommon.Forms.ContentPickerForm));
 
             // The lock can't be released on a deleted document: the user is told once.
             WithDialogs(() => connector.DocClose(doc.UniqueId, DMSConnector.CloseReason.CLOSE_NORMAL), Click("OK"));
