@@ -192,8 +192,28 @@ namespace BackEnd.Tests
             var plugins = (ComboBox)sheet.Controls["Plugins"];
             Assert.Contains(plugins.Items.Cast<OTPluginInfo>(), p => p.UniqID == "otcs" && p.DisplayName == "Content Server");
 
+            // Credentials... shows the stored ones; what the user types there is stored.
+            plugins.SelectedIndex = plugins.Items.Cast<OTPluginInfo>().ToList().FindIndex(p => p.UniqID == "otcs");
+            string shownUser = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<PluginCredsDlg>().FirstOrDefault(f => f.Visible);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                shownUser = dialog.User;
+                dialog.Assword = "changed";
+                dialog.Controls.OfType<Button>().Single(b => b.Name == "OK").PerformClick();
+            };
+            timer.Start();
+            var enter = sheet.Controls["buttonEnterCreds"];
+            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(enter, new object[] { EventArgs.Empty });
+            timer.Dispose();
+
+            Assert.Equal("alice", shownUser);
             var cred = new ECRegistry().GetPluginCred("otcs");
-            Assert.Equal("secret", cred.Assword);
+            Assert.Equal("changed", cred.Assword);
             Assert.Equal("http://server/otcs/cs.exe/api", cred.RESTUrl);
             using (var key = Registry.CurrentUser.OpenSubKey(@"Software\Open Text\Enterprise Connect\Solutions", true))
                 key.DeleteSubKeyTree("otcs");
