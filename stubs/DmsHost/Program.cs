@@ -458,6 +458,10 @@ namespace DmsHost
         static void PrintDialog(Control dialog)
         {
             Console.WriteLine("dialog: \"" + dialog.Text + "\"");
+            // Mono's message box draws its text itself and keeps it in a field of its own.
+            var message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (message != null)
+                Console.WriteLine("  text: " + message.GetValue(dialog));
             foreach (Control c in All(dialog).Where(c => c.Visible))
             {
                 if (c is ButtonBase)
