@@ -25,7 +25,6 @@ namespace OnBaseAPI
         public FileTypeList FileTypes { get; private set; }
 
         public bool IsConnected { get { return app != null && app.IsConnected; } }
-        public string UserName { get { return app == null ? null : app.UserName; } }
 
         private void ShowError(string message, object error)
         {

@@ -9,7 +9,7 @@ namespace OnBaseAPI
     public partial class RelationView : UserControl
     {
         /// <summary>
-        /// Empty view that only loads its XAML.
+        /// The relation (And/Or) picker of a search keyword.
         /// </summary>
         public RelationView()
         {

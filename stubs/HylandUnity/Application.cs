@@ -199,12 +199,6 @@ namespace Hyland.Unity
             Save(data);
         }
 
-        public void SetKeywords(long documentID, List<StoreKeyword> keywords)
-        {
-            StoreData data = Load();
-            Doc(data, documentID).Keywords = keywords;
-            Save(data);
-        }
         #endregion
 
         #region Check-out and locks

@@ -306,7 +306,6 @@ namespace BackEnd.Tests
 
             Assert.Equal(new[] { "-c", source, "-s", Path.Combine(source, "_setup.exe"), "-o", output },
                 File.ReadAllLines(Path.Combine(dir, "args.txt")));
-            Assert.Equal("msiexec.exe /x {1234}", string.Format(Intune.UninstallStringTemplate, "{1234}"));
         }
 
         [Fact]

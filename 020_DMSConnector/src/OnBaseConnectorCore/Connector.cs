@@ -68,7 +68,6 @@ namespace OnBaseConnectorCore
         private DocRetrieveModel retrieveModel = new DocRetrieveModel();
 
         public OnBaseApi OnBase { get; private set; }
-        public string TempRoot { get { return tempRoot; } }
 
         static Connector()
         {
@@ -254,13 +253,6 @@ namespace OnBaseConnectorCore
             };
             _documents.Add(d.UniqueId, d);
             return d.UniqueId;
-        }
-
-        public OnBaseDocument GetDocumentByUniqId(string uniqId)
-        {
-            OnBaseDocument d;
-            _documents.TryGetValue(uniqId, out d);
-            return d;
         }
 
         public void DocSelectFiles(SelectType type, int MenuIndex, out string[] docIds)
