@@ -14,7 +14,7 @@ namespace BrowserAuth
     /// <summary>
     /// Signs in through the user's default web browser: the sign-in URL opens there, and the
     /// answer (code, state, scope) comes back as the query of the redirect to a listener on the
-    /// loopback address (RedirectUri). A small modal window waits meanwhile and lets the user cancel.
+    /// loopback address (RedirectUri). A small modeless window waits meanwhile and lets the user cancel.
     /// </summary>
     public class DefaultBrowserAuthentication
     {

@@ -252,7 +252,7 @@ namespace Galtarix.Licensing
           command.Transaction = transaction;
           ThreadContext.GetContext(this.connectionString).PrepareUsageCommand(command, activation.SystemActivationId, types, dbServerDateTime);
         }
-        // If WriteVolumeLicenses throws, Commit is skipped. Disposing the connection then rolls
+        // If PrepareUsageCommand throws, Commit is skipped. Disposing the connection then rolls
         // back the pending volume writes and IsLoading stays false.
         transaction.Commit();
         IsLoading = true;

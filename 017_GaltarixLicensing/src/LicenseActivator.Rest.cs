@@ -100,7 +100,7 @@ namespace Galtarix.Licensing
 
         /// <summary>
         /// Stores an activation code with its names code (the present names when none is given)
-        /// under the serial number of its header. A code given as text must first pass the
+        /// under the serial number of its header. Every code, whoever writes it, must pass the
         /// activation checks for this machine; a refused or header-less code is not stored.
         /// </summary>
         private bool TryAddActivationFromSerialNumber(string activationCode, string namesCode, bool checkActivation)
@@ -112,17 +112,14 @@ namespace Galtarix.Licensing
                 return false;
             }
 
-            if (checkActivation)
+            try
             {
-                try
-                {
-                    newActivation.Activate(MachineId.MacAddress, DateHelper.UtcToday());
-                }
-                catch (LicenseException e)
-                {
-                    Logger.Log(e);
-                    return false;
-                }
+                newActivation.Activate(MachineId.MacAddress, DateHelper.UtcToday());
+            }
+            catch (LicenseException e)
+            {
+                Logger.Log(e);
+                return false;
             }
 
             LicenseActivationData written = CurrentContext.GetOrCreate(ConnectionString).WriteLicenseActivation(header.SerialNumber, DbServerDateTime, TenantCode,

@@ -105,8 +105,7 @@ namespace Galtarix.Licensing
                 return GetPossibleNewLines(licenseID, licenseType, secondaryLicenseType, quantity);
             }
 
-            // This path passes quantity by value with no cached lines; it relies on an overload
-            // that accepts that shape.
+            // This path passes quantity by value with no cached lines.
             return ApplyUsage(licenseType, secondaryLicenseType, quantity);
         }
 

@@ -99,7 +99,7 @@ namespace Galtarix.Licensing
             get
             {
                 // Uses ConnectionString, which is empty outside the platform, so opening fails
-                // there; the same timeout settings serve as both retry policies.
+                // there; the SQL retry policy serves as both retry policies.
                 using (var connection = new ReliableSqlConnection(ConnectionString, RetryPolicySettings.SqlRetryPolicy, RetryPolicySettings.SqlRetryPolicy))
                 {
                     connection.Open();

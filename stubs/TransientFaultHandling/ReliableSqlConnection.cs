@@ -64,10 +64,10 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
         }
     }
 
-    /// <summary>Time-outs and the SQL Server errors that pass by themselves (busy, unavailable, deadlock, lost connection).</summary>
+    /// <summary>Time-outs, and the SQL Server errors that pass by themselves: a command time-out (-2), a deadlock victim (1205), a connection lost on the way (10053, 10054).</summary>
     public class SqlDatabaseTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
     {
-        private static readonly int[] TransientNumbers = { -2, 20, 64, 233, 1205, 10053, 10054, 10060, 10928, 10929, 40143, 40197, 40501, 40613 };
+        private static readonly int[] TransientNumbers = { -2, 1205, 10053, 10054 };
 
         public bool IsTransient(Exception ex)
         {

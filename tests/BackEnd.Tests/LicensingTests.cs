@@ -149,7 +149,7 @@ namespace BackEnd.Tests
             DateTime now = DateTime.UtcNow;
             string code = Code("HEADER;TAP-100234", "SYSTEM;515", "VOLUME;120;500;100;MONTH;" + D(now.AddDays(40)) + "=50;" + D(now.AddDays(-2)) + "=20",
                 "VOLUME;121;1000;-1;NONE", "EXPIRES;7;" + D(now.AddDays(-1)), "STATION;300;5;10;2");
-            LicenseActivationData data = new LicenseActivationData(Guid.NewGuid(), "tenant" + Guid.NewGuid(), "OnPremise", "db", "kta", now,
+            LicenseActivationData data = new LicenseActivationData(Guid.NewGuid(), "tenant" + Guid.NewGuid(), "OnPremise", "db", "licensing", now,
                 LicenseActivationData.DbEngineEditionEnum.Express, LicenseActivationData.DbProductVersionEnum.SqlServer2012, "TAP-100234", now, 1, code, Guid.NewGuid(), null);
             VolumeLicense volume = (VolumeLicense)Line("VOLUME;120;500;100;MONTH", now);
             LicenseUsageDetailCollection usage = new LicenseUsageDetailCollection();
@@ -208,9 +208,9 @@ namespace BackEnd.Tests
                 Assert.Equal(0, store.Writes);
                 Assert.False(cache.Database.HasLicense(600));
 
-                // Lines that are already active are written back as they are.
-                Assert.True(cache.Database.WriteLicenseLines(cache.Database.GetLicenses()));
-                Assert.Equal(1, store.Writes);
+                // Lines written back go through the same check.
+                Assert.False(cache.Database.WriteLicenseLines(cache.Database.GetLicenses()));
+                Assert.Equal(0, store.Writes);
             });
         }
 
