@@ -27,6 +27,7 @@ namespace DmsHost
         static dynamic core;
         static string current = "";
         static Form page;
+        static int pageHandle;
         static readonly Form hostWindow = new Form { Text = "DmsHost", ShowInTaskbar = false };
         static readonly Timer dialogTimer = new Timer { Interval = 100 };
         static Form shownDialog;
@@ -316,7 +317,7 @@ namespace DmsHost
             {
                 page = new Form { Text = "Settings", Width = 640, Height = 480 };
                 page.Show();
-                int hwnd = pph.Create(page.Handle.ToInt32());
+                int hwnd = pageHandle = pph.Create(page.Handle.ToInt32());
                 Control control = Control.FromHandle(new IntPtr(hwnd));
                 // The host makes the page a child of its window (SetParent); here the page's own
                 // form is placed in the host window.
@@ -355,11 +356,11 @@ namespace DmsHost
             }
             else if (sub == "ok" || sub == "cancel")
             {
-                int hwnd = page.Handle.ToInt32();
+                // The host hands back the handle that Create gave for the page.
                 if (sub == "ok")
                 {
-                    pph.CheckData(hwnd);
-                    pph.UpdateData(hwnd);
+                    pph.CheckData(pageHandle);
+                    pph.UpdateData(pageHandle);
                 }
                 page.Close();
                 page = null;
