@@ -22,7 +22,7 @@ namespace BoxConnector
   public class Connector : DMSConnector.IDMSConnector, DMSConnector.IPropertyPageHandler
   {
     const int LogID = 1;
-    const int E_CANCELLED = unchecked((int)0x800401f4);
+    const int E_CANCELLED = -2147221492; // the cancel that 009's connector gives the host
 
     public static Connector theConnector;
     public static TraceSource_decorated Log = new TraceSource_decorated("BoxConnector", SourceLevels.Verbose);
@@ -197,7 +197,7 @@ namespace BoxConnector
     #region Documents
     public void DocSelectFiles(DMSConnector.SelectType type, int MenuIndex, out string[] docIds)
     {
-      IConnection connection = SelectedConnection();
+      SelectedConnection();
       var path = RootPath();
       List<DMSItem> items = UWeldaVor.Instance.PickDocuments((type & DMSConnector.SelectType.SELECT_SINGLE_FILE) == 0, ref path);
       var ids = new List<string>();
@@ -414,8 +414,7 @@ namespace BoxConnector
     }
 
     /// <summary>
-    /// A new version updates the document; another target becomes a new document for the host,
-    /// and the original is released.
+    /// A new version updates the document; another target becomes a new document for the host.
     /// </summary>
     public string Saved(Document doc, DMSItem item, string file)
     {

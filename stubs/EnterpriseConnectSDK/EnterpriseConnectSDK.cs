@@ -40,7 +40,6 @@ namespace EnterpriseConnectSDK
 
     public interface IPlugin
     {
-        string PluginID { get; }
         string GetItemID(ICallContext context, string pluginItemId);
     }
 

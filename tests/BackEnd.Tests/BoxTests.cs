@@ -18,7 +18,6 @@ namespace BackEnd.Tests
     public class BoxTests : IDisposable
     {
         readonly string store = Path.Combine(Path.GetTempPath(), "boxstore_" + Guid.NewGuid().ToString("N"));
-        readonly string appdata = Path.Combine(Path.GetTempPath(), "boxappdata_" + Guid.NewGuid().ToString("N"));
         readonly TextReader stdin = Console.In;
         readonly Form host = new Form();
         readonly Connector connector = new Connector();

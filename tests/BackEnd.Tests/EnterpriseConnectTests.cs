@@ -94,7 +94,7 @@ namespace BackEnd.Tests
             Assert.Equal(Environment.UserName, File.ReadAllText(Path.Combine(store, "otcs", "1", "reserved.txt")));
             Assert.True(connector.MenuGetItemState(7, id));
 
-            // Another user's reservation: a second read-write open of the same item is refused.
+            // A second read-write open of the same item is refused.
             Document again = connector.GetDocumentByUniqId(SelectFirst());
             Connector.ResetOperationResult();
             again.Open(OpenMode.OPEN_READWRITE);

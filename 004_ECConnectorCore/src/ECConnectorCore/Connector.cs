@@ -346,9 +346,9 @@ namespace ECConnectorCore
         /// </summary>
         private static void OverrideLanguage(CultureInfo culture)
         {
-                    FrameworkElement.LanguageProperty
-                        .OverrideMetadata(typeof(FrameworkElement),
-                            new FrameworkPropertyMetadata(XmlLanguage.GetLanguage(culture.IetfLanguageTag)));
+            FrameworkElement.LanguageProperty
+                .OverrideMetadata(typeof(FrameworkElement),
+                    new FrameworkPropertyMetadata(XmlLanguage.GetLanguage(culture.IetfLanguageTag)));
         }
 
         void Connector_OnPluginInitFailed(object sender, PluginInitFailedEventArgs e)

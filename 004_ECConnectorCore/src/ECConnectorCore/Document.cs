@@ -161,6 +161,11 @@ namespace ECConnectorCore
 			catch (Exception ex)
 			{
 				Fail(ConnectorOperationResultID.OpenFailed, ex);
+				if (IsReserved)
+				{
+					EnterpriseConnect.Instance.Unreserve(ECDoc);
+					IsReserved = false;
+				}
 				return;
 			}
 			_state = DOCSTATE.FROMDMS;
