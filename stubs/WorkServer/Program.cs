@@ -240,6 +240,8 @@ namespace WorkServer
                 if (bytes == null) status = Error(404, "the document has no content", out body);
                 context.Response.ContentType = "application/octet-stream";
             }
+            else if (status == 200 && request.HttpMethod != "PUT")
+                status = Error(405, "method not allowed", out body);
             else if (status == 200)
             {
                 using (var content = new MemoryStream())

@@ -178,6 +178,8 @@ namespace weldaVo.iwObjects
                 }
                 catch (Exception)
                 {
+                    if (_stopping) break;
+                    Thread.Sleep(100);
                     continue;
                 }
                 Dispatch(text);

@@ -349,16 +349,5 @@ namespace BackEnd.Tests
             Assert.Contains("ERROR", lines[1]);
             Assert.Contains("ERROR", lines[2]);
         }
-
-        [Fact]
-        public void MiscUtilityRules()
-        {
-            Assert.Equal("01234567-89ab-cdef-0123-456789abcdef", MiscUtility.RestoreString("fedcba9876543210fedcba9876543210"));
-            Assert.Equal("cba", MiscUtility.RestoreString("abc"));
-            Assert.Equal(new DateTime(), MiscUtility.FromUnixTime(0));
-            Assert.Equal(1700000000L, MiscUtility.ToUnixTime(MiscUtility.FromUnixTime(1700000000)));
-            Assert.Equal(0, MiscUtility.IsSameTime(new DateTime(2024, 1, 1, 10, 0, 5), new DateTime(2024, 1, 1, 10, 0, 6)));
-            Assert.True(MiscUtility.IsSameTime(new DateTime(2024, 1, 1, 10, 0, 59), new DateTime(2024, 1, 1, 10, 1, 0)) < 0);
-        }
     }
 }

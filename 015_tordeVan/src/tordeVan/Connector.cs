@@ -25,8 +25,8 @@ namespace tordeVan
     {
         public const string connectorName = "weldaVo 10";
         private const int LogID = 1;
-        // 0x800401F4 = CO_E_CANCELLED: the host takes it as the user's cancel
-        private const int CO_E_CANCELLED = unchecked((int)0x800401F4);
+        // The cancel that the other connectors (009, 008, 010) give the host.
+        private const int CO_E_CANCELLED = -2147221492;
 
         private static readonly MenuItemDefinition[] menuDefinitions =
         {
@@ -287,10 +287,12 @@ namespace tordeVan
                 return;
             }
             pending_saves_.Remove(docId);
+            // A new profile is made on the server that the picker had current: the default one.
+            CServer server = doc.SaveAsMode == SaveasMode.NEWDOCUMENT ? servers_.get_default_server() ?? doc.Server : doc.Server;
             PickedProfile saved;
             try
             {
-                saved = new PickedProfile(sh_.upload(doc.Server, pf.Database, pf.ID, targetFileName));
+                saved = new PickedProfile(sh_.upload(server, pf.Database, pf.ID, targetFileName));
             }
             catch (Exception e)
             {
@@ -304,7 +306,7 @@ namespace tordeVan
                 doc.Modified = false;
                 return;
             }
-            var newdoc = new Document(log_, doc.Server, DOCSTATE.OPENED, saved, new PropertySheet.RegSet().DocId, OpenMode.OPEN_READWRITE, targetFileName);
+            var newdoc = new Document(log_, server, DOCSTATE.OPENED, saved, new PropertySheet.RegSet().DocId, OpenMode.OPEN_READWRITE, targetFileName);
             newdoc.Open(log_, OpenMode.OPEN_READWRITE, targetFileName);
             documents_.Add(newdoc.UniqueId, newdoc);
             newDocId = newdoc.UniqueId;

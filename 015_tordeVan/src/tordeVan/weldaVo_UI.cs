@@ -152,6 +152,7 @@ namespace tordeVan
         /// </summary>
         public void ShowDocProperties(string server_url, string docid, string token)
         {
+            // No file names the web client's address of a document's properties: this path is a guess.
             string uri = string.Format("{0}/link/d/{1}/properties", server_url.TrimEnd('/'), Uri.EscapeDataString(docid));
             using (var dlg = new DocPropertiesDlg(Properties.Resources.MenuDocPropsTooltip, server_url, uri, token))
             {
