@@ -92,6 +92,18 @@ namespace HPTrimConnectorCore
         }
 
         /// <summary>
+        /// WPF's language for the connector's views; in a method of its own, so that a runtime
+        /// without WPF fails here, inside Init's try, and not on entering Init.
+        /// </summary>
+        private static void OverrideLanguage(CultureInfo ci)
+        {
+            FrameworkElement.LanguageProperty.OverrideMetadata(
+                typeof(FrameworkElement),
+                new FrameworkPropertyMetadata(
+                System.Windows.Markup.XmlLanguage.GetLanguage(ci.IetfLanguageTag)));
+        }
+
+        /// <summary>
         /// A null lease keeps this remote object alive for as long as its AppDomain exists.
         /// </summary>
         public override object InitializeLifetimeService()
@@ -214,10 +226,7 @@ namespace HPTrimConnectorCore
                 {
                     // OverrideMetadata throws if the metadata was already overridden in this
                     // AppDomain, for example by a second connector instance. The error is ignored.
-                    FrameworkElement.LanguageProperty.OverrideMetadata(
-                        typeof(FrameworkElement),
-                        new FrameworkPropertyMetadata(
-                        System.Windows.Markup.XmlLanguage.GetLanguage(ci.IetfLanguageTag)));
+                    OverrideLanguage(ci);
                 }
                 catch { }
 

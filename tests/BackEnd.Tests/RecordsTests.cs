@@ -16,9 +16,9 @@ using Trim = HPTrimConnectorCore.HPTrim;
 namespace BackEnd.Tests
 {
     /// <summary>
-    /// The records connector core (008) over the wrapper API (006) and the SDK stand-in. Init and
-    /// DocOpen cross WPF (dispatcher, progress window), so a test runs Init's other steps itself
-    /// (RecordsConnector) and opens through Document.Open, the step DocOpen runs behind its dialog.
+    /// The records connector core (008) over the wrapper API (006) and the SDK stand-in. DocOpen
+    /// runs its work behind a WPF progress window, so a test opens through Document.Open, the step
+    /// DocOpen runs behind its dialog.
     /// </summary>
     public class RecordsTests : IDisposable
     {
@@ -27,7 +27,7 @@ namespace BackEnd.Tests
         readonly TextReader stdin = Console.In;
         readonly Boxes boxes = new Boxes();
         readonly Form hostWindow = new Form();
-        RecordsConnector connector;
+        Connector connector;
 
         public RecordsTests()
         {
@@ -46,7 +46,8 @@ namespace BackEnd.Tests
             AddRecord(5, "Budget", "budget", r => r.CheckedOutTo = 2);
             AddRecord(6, "Secret", "secret", r => r.Denied = "1");
             AddRecord(7, "Letter", "letter", r => r.Extension = "docx");
-            connector = new RecordsConnector { ParentWindow = hostWindow.Handle.ToInt32() };
+            connector = new Connector { ParentWindow = hostWindow.Handle.ToInt32() };
+            connector.Init(null, "enu");
         }
 
         public void Dispose()
@@ -161,7 +162,7 @@ namespace BackEnd.Tests
             try
             {
                 Assert.False(Trim.CheckInstall());
-                Assert.Throws<COMException>(() => new RecordsConnector());
+                Assert.Throws<COMException>(() => new Connector().Init(null, "enu"));
             }
             finally
             {
@@ -369,22 +370,6 @@ namespace BackEnd.Tests
 
             Assert.Equal("archive", connector.GetDocumentByUniqId(id).OTDoc.DatabaseID);
             Assert.Equal("Minutes", connector.DocGetTitle(id));
-        }
-
-        /// <summary>Init's steps short of its WPF ones (dispatcher, FrameworkElement language), in its order.</summary>
-        class RecordsConnector : Connector
-        {
-            public RecordsConnector()
-            {
-                if (!Trim.CheckInstall())
-                    throw new COMException("Init failed - no hptrim client (x86) install found");
-                tempRoot = TempFileHandler.CreateUniqueTempFolder("HPTrim");
-                _languageCode = "enu";
-                Langs.initialize_culture(_languageCode);
-                _menuItems = MenuItemList.Create(HPTResourceLoader.menuDefinitions, new HPTResourceLoader());
-                registrySettings_.SetString("lang", _languageCode);
-                _initialized = true;
-            }
         }
 
         /// <summary>Answers Yes to each message box that this thread shows, and keeps its text.</summary>

@@ -330,7 +330,11 @@ namespace NDEConnectorCore
             ResetOperationResult();
             try
             {
-                _documents[docId].Close();
+                // The read-only mark that DocOpen set goes first, so that Close can delete the copy.
+                Document doc = _documents[docId];
+                if (doc.OpenMode == OpenMode.OPEN_READONLY && File.Exists(doc.LocalFileName))
+                    SetReadonly(doc.LocalFileName, false);
+                doc.Close();
                 _documents.Remove(docId);
             }
             finally
