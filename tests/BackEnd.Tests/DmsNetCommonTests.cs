@@ -214,6 +214,8 @@ namespace BackEnd.Tests
             string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Galtarix");
             string ini = Path.Combine(dir, "PDFProDMS.ini");
             Directory.CreateDirectory(dir);
+            // A machine's own file comes back afterwards.
+            string kept = File.Exists(ini) ? File.ReadAllText(ini) : null;
             File.WriteAllText(ini, "[General]\r\nTimeout = 30\r\nName = \"Box DMS\"\r\nEmpty=\r\n");
             try
             {
@@ -223,7 +225,7 @@ namespace BackEnd.Tests
                 Assert.Equal("dflt", inifile_handler.get_string("General", "Empty", "dflt"));
                 Assert.Equal("", inifile_handler.get_string("Other", "Name", null));
             }
-            finally { File.Delete(ini); }
+            finally { if (kept == null) File.Delete(ini); else File.WriteAllText(ini, kept); }
         }
 
         [Fact]

@@ -60,10 +60,9 @@ namespace BackEnd.Tests
             if (!path.StartsWith(browser))
                 Environment.SetEnvironmentVariable("PATH", browser + Path.PathSeparator + path);
 
-            // No account yet.
-            File.Delete(new StoredSettings().GetSettingFile());
-            if (Directory.Exists(GoogleApiWrapper.DataStoreFolder))
-                Directory.Delete(GoogleApiWrapper.DataStoreFolder, true);
+            // No account yet; a user's own account is put aside and comes back afterwards.
+            Keep(new StoredSettings().GetSettingFile(), true);
+            Keep(GoogleApiWrapper.DataStoreFolder, true);
 
             connector = new Connector();
             connector.Init(null, "enu");
@@ -78,9 +77,18 @@ namespace BackEnd.Tests
             server.Dispose();
             try { Directory.Delete(drive, true); } catch (Exception) { }
             // The test account doesn't stay behind for the next run of the connector.
-            File.Delete(new StoredSettings().GetSettingFile());
-            if (Directory.Exists(GoogleApiWrapper.DataStoreFolder))
-                Directory.Delete(GoogleApiWrapper.DataStoreFolder, true);
+            Keep(new StoredSettings().GetSettingFile(), false);
+            Keep(GoogleApiWrapper.DataStoreFolder, false);
+        }
+
+        // Moves a file or folder aside (aside) or deletes it and brings the one put aside back.
+        static void Keep(string path, bool aside)
+        {
+            string kept = path.TrimEnd('/', '\\') + ".kept-by-tests";
+            if (File.Exists(path)) { if (aside && !File.Exists(kept)) File.Move(path, kept); else File.Delete(path); }
+            if (Directory.Exists(path)) { if (aside && !Directory.Exists(kept)) Directory.Move(path, kept); else Directory.Delete(path, true); }
+            if (!aside && File.Exists(kept)) File.Move(kept, path);
+            if (!aside && Directory.Exists(kept)) Directory.Move(kept, path);
         }
 
         // ---- dialogs ----
