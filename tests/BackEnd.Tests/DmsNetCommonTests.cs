@@ -302,26 +302,32 @@ namespace BackEnd.Tests
             return form;
         }
 
+        static void AssertShowsProperties(DocPropertiesForm form)
+        {
+            string text = form.Controls.OfType<RichTextBoxEx>().Single().Text;
+            foreach (var part in new[] { "Report.pdf", "Quarterly report", "Author", "Ann" })
+                Assert.Contains(part, text);
+        }
+
         [Fact]
         public void DocPropertiesFormShowsPropertiesAndKeepsPlacement()
         {
-            // Mono's RTF reader drops the horizontal layout's table (its font table group holds a
-            // space), so the text is checked in the vertical layout.
+            // The horizontal layout (GoogleDrive's) is an RTF table; the vertical one (Box's
+            // scrollable panel) is appended text.
             using (var form = ShowProperties(DocPropertiesForm.LayoutTypes.Horizontal))
             {
                 Assert.Equal("Document Properties", form.Text);
                 Assert.Equal("Close", form.AcceptButton is Button b ? b.Text : null);
                 Assert.Equal(32, form.Icon.Width);
                 Assert.True(form.Controls.OfType<RichTextBoxEx>().Single().ReadOnly);
+                AssertShowsProperties(form);
                 form.Location = new Point(100, 80);
                 form.Size = new Size(420, 500);
                 form.Close();
             }
-            using (var form = ShowProperties(DocPropertiesForm.LayoutTypes.Vertical))
+            using (var form = ShowProperties(DocPropertiesForm.LayoutTypes.ScrollablePanel))
             {
-                string text = form.Controls.OfType<RichTextBoxEx>().Single().Text;
-                foreach (var part in new[] { "Report.pdf", "Quarterly report", "Author", "Ann" })
-                    Assert.Contains(part, text);
+                AssertShowsProperties(form);
                 Assert.Equal(new Point(100, 80), form.Location);
                 Assert.Equal(new Size(420, 500), form.Size);
                 form.Close();

@@ -100,7 +100,7 @@ namespace DmsNetCommon.Forms
         uint size = (uint)(2 * System.Drawing.SystemFonts.DialogFont.SizeInPoints);
         string s2 = (1.5 * size).ToString();
         string s3 = ((uint)(size + 4)).ToString();
-        string fonttbl = @"{\fonttbl{\f0\fnil\fcharset1 " + fontName + ";} }";
+        string fonttbl = @"{\fonttbl{\f0\fnil\fcharset1 " + fontName + ";}}";
         sb.Append(fonttbl);
         // Color index 0 is the default color, set by the leading ';'. \cf1 and \brdrcf1 mean
         // white, and \cf2 means GrayText.
