@@ -62,7 +62,9 @@ namespace BackEnd.Tests
             byte[] cipher = aes.Encrypt(new byte[] { 1, 2, 3 });
             Assert.Equal(new byte[] { 1, 2, 3 }, aes.Decrypt(cipher));
 
-            cipher[cipher.Length - 1] ^= 0xff;
+            // One block: the IV's last byte is XORed into the padding byte, 13 (0x0D) for three
+            // bytes; flipped, it gives 0xF2, a padding that AESEncoding never writes.
+            cipher[15] ^= 0xff;
             Assert.ThrowsAny<CryptographicException>(() => aes.Decrypt(cipher));
             Assert.ThrowsAny<CryptographicException>(() => aes.Decrypt(new byte[4]));
         }
