@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("BackEnd.Tests")]
+[assembly: InternalsVisibleTo("LicensingExample")]
