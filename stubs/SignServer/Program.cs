@@ -1,7 +1,8 @@
 // Stand-in for the signing server, which can't be had: a small HttpListener program on 127.0.0.1
 // that serves the REST paths the SignDocRest7/SignDocRest8 clients call, for one API version.
-//   mono bin/SignServer.exe <port> <7|8>
-// It signs in any user with a non-empty name and password, keeps the packages in memory, checks a
+//   mono bin/SignServer.exe <port> <7|8> <accounts.json>
+// It signs in the users of its data file ({"<account>": {"<user>": "<password>", ...}, ...}) and
+// answers any other account, user or password with 401; it keeps the packages in memory, checks a
 // package that is not a draft (documents, PDF content, signers, fields' signers) and answers with
 // the messages of that check. It stops on "quit" read from standard input, or when killed.
 using System;
@@ -21,9 +22,11 @@ namespace SignServer
         private readonly string version;
         private readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
         private readonly Dictionary<string, JObject> packages = new Dictionary<string, JObject>();
+        private readonly JObject accounts;
 
-        public Program(int apiVersion)
+        public Program(int apiVersion, JObject accounts)
         {
+            this.accounts = accounts;
             version = apiVersion + ".0.0";
             prefix = "/rest/v" + apiVersion + "/";
         }
@@ -31,15 +34,15 @@ namespace SignServer
         public static int Main(string[] args)
         {
             int port, apiVersion;
-            if (args.Length < 2 || !int.TryParse(args[0], out port) || !int.TryParse(args[1], out apiVersion) || (apiVersion != 7 && apiVersion != 8))
+            if (args.Length < 3 || !int.TryParse(args[0], out port) || !int.TryParse(args[1], out apiVersion) || (apiVersion != 7 && apiVersion != 8))
             {
-                Console.Error.WriteLine("usage: SignServer <port> <7|8>");
+                Console.Error.WriteLine("usage: SignServer <port> <7|8> <accounts.json>");
                 return 2;
             }
+            var server = new Program(apiVersion, JObject.Parse(File.ReadAllText(args[2])));
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            var server = new Program(apiVersion);
             Console.WriteLine("SignServer v" + apiVersion + " listening on http://127.0.0.1:" + port + "/");
             var loop = new System.Threading.Thread(() =>
             {
@@ -108,7 +111,9 @@ namespace SignServer
                 if (route == "POST auth/token")
                 {
                     var form = HttpUtility.ParseQueryString(body);
-                    if (string.IsNullOrEmpty(form["username"]) || string.IsNullOrEmpty(form["password"]))
+                    var users = accounts[form["accountid"] ?? ""] as JObject;
+                    string password = (string)users?[form["username"] ?? ""];
+                    if (password == null || password != form["password"])
                     {
                         Answer(context, 401, Messages(Msg("ERROR", 401, "Wrong user name or password")));
                         return;

@@ -13,7 +13,8 @@ using Xunit;
 namespace BackEnd.Tests
 {
     /// <summary>
-    /// The signing server stand-in, v7 and v8, each on a free loopback port, for the whole class.
+    /// The signing server stand-in, v7 and v8, each on a free loopback port, for the whole class,
+    /// with the accounts of data/Signing/accounts.json.
     /// </summary>
     public sealed class SignServers : IDisposable
     {
@@ -22,10 +23,14 @@ namespace BackEnd.Tests
 
         public SignServers()
         {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "data", "Signing")))
+                dir = Path.GetDirectoryName(dir);
+            string accounts = Path.Combine(dir, "data", "Signing", "accounts.json");
             foreach (int v in new[] { 7, 8 })
             {
                 int port = FreePort();
-                var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SignServer.exe") + "\" " + port + " " + v)
+                var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SignServer.exe") + "\" " + port + " " + v + " \"" + accounts + "\"")
                 { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
                 servers[v] = Process.Start(info);
                 Assert.Contains("listening", servers[v].StandardOutput.ReadLine());
@@ -68,12 +73,13 @@ namespace BackEnd.Tests
         }
 
         /// <summary>
-        /// A signed-in API object of a user of its own, so that each test sees only its packages.
+        /// A signed-in API object; each test signs in as a user of its own, so that it sees only its
+        /// packages.
         /// </summary>
-        private SDApiBase SignIn(int v)
+        private SDApiBase SignIn(int v, string user)
         {
             SDApiBase api = SDApiBase.GetLatest(servers.Url(v));
-            Assert.Equal(0, api.Login("acme", "user-" + Guid.NewGuid(), "secret"));
+            Assert.Equal(0, api.Login("acme", user, "secret"));
             return api;
         }
 
@@ -105,7 +111,7 @@ namespace BackEnd.Tests
         [Theory, InlineData(7), InlineData(8)]
         public void SendPackageFiresAndReportsTheServersMessages(int v)
         {
-            SDApiBase api = SignIn(v);
+            SDApiBase api = SignIn(v, "bob");
             string id = api.CreatePackage("Contract", "desc", "Please sign", "Body", false, false);
             string doc = api.AddDocument(id, pdf, "contract.pdf");
             string signer = api.AddRecipient(id, true, "Bob", "bob@example.org");
@@ -135,7 +141,7 @@ namespace BackEnd.Tests
         [Theory, InlineData(7), InlineData(8)]
         public void RefusedPackageGivesItsErrorAndIsDeleted(int v)
         {
-            SDApiBase api = SignIn(v);
+            SDApiBase api = SignIn(v, "carol");
             string text = pdf + ".txt";
             File.WriteAllText(text, "not a PDF");
             string id = api.CreatePackage("Notes", "", "", "", true, false);
@@ -159,7 +165,7 @@ namespace BackEnd.Tests
         [Theory, InlineData(7), InlineData(8)]
         public void TemplatesBrowseDownloadAndReplaceTheirDocument(int v)
         {
-            SDApiBase api = SignIn(v);
+            SDApiBase api = SignIn(v, "dave");
             string id = api.CreatePackage("Offer", "Offer template", "Offer", "Please sign the offer", true, false);
             string doc = api.AddDocument(id, pdf, "offer.pdf");
             string signer = api.AddRecipient(id, true, "Bob", "bob@example.org");
@@ -218,7 +224,7 @@ namespace BackEnd.Tests
             {
                 wrapper.GetLatest(servers.Url(v));
                 Assert.Equal(v, wrapper.GetSdApiVersion());
-                Assert.Equal(0, wrapper.Login("acme", "user-" + Guid.NewGuid(), "secret"));
+                Assert.Equal(0, wrapper.Login("acme", "erin", "secret"));
                 string id = wrapper.CreatePackage("Form", "", "", "", false, false);
                 string doc = wrapper.AddDocument(id, pdf, "form.pdf");
                 string signer = wrapper.AddRecipient(id, true, "Bob", "bob@example.org");
@@ -240,7 +246,7 @@ namespace BackEnd.Tests
         [Fact]
         public void ExtensionsTurnAFetchedDocumentBackIntoInput()
         {
-            SDApiBase api = SignIn(8);
+            SDApiBase api = SignIn(8, "frank");
             string id = api.CreatePackage("Again", "", "", "", false, false);
             string doc = api.AddDocument(id, pdf, "again.pdf");
             string signer = api.AddRecipient(id, true, "Bob", "bob@example.org");
