@@ -30,10 +30,14 @@ namespace weldaVo.Work.Tools.Host
                 string sVersion = version?.Data?.Version;
                 if (!String.IsNullOrEmpty(sVersion))
                 {
-                    // keep the leading version ("9.7.4 (Process 11, Build 16)" gives 9.7.4) and remove
-                    // everything could not be formatted into .net Version object
+                    // keep the leading version ("9.7.4 (Process 11, Build 16)" gives 9.7.4.0: the parts it
+                    // lacks are 0, so it compares equal to 9.7.4.0) and remove everything could not be
+                    // formatted into .net Version object
                     sVersion = Regex.Replace(sVersion.Split(' ')[0], "[^0-9/.]", "");
-                    Version.TryParse(sVersion, out ret);
+                    if (Version.TryParse(sVersion, out ret))
+                    {
+                        ret = new Version(ret.Major, ret.Minor, Math.Max(ret.Build, 0), Math.Max(ret.Revision, 0));
+                    }
                 }
             }
             Log.TraceExit(String.Format("{0}", ret));

@@ -189,18 +189,20 @@ namespace BackEnd.Tests
             Assert.True(Eventually(() => !Authenticated(token)));
         }
 
-        [Fact]
-        public void WebUrlPrefixNeedsTheMinimumWebAppVersion()
+        [Theory]
+        [InlineData("10.2.1 (Process 1, Build 3)", "/work")]
+        [InlineData("10.2.0 (Process 4, Build 12)", "")]
+        public void WebUrlPrefixNeedsTheMinimumWebAppVersion(string webVersion, string prefix)
         {
             var data = Path.GetTempFileName();
-            File.WriteAllText(data, File.ReadAllText(Path.Combine(Folder, "WorkServer.json")).Replace("10.3.1 (Process 4, Build 12)", "10.2.0 (Process 4, Build 12)"));
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(Folder, "WorkServer.json")).Replace("10.3.1 (Process 4, Build 12)", webVersion));
             var server = StartServer($"\"{data}\"", out var url);
             try
             {
                 var session = WHostFactory.CreateOAuth2Session(url, "client-1");
                 Type(USER);
                 Assert.True(session.Connect(), session.LastError);
-                Assert.Equal(string.Empty, session.WebUrlPrefix);
+                Assert.Equal(prefix, session.WebUrlPrefix);
             }
             finally
             {
