@@ -2,7 +2,7 @@
 // that answers what 011 and the SDK stand-in call: sign-in (v1 session login, OAuth2 token),
 // sign-out, the "api" entry (auth status, user, REST end points), users/me, the web app version
 // and the documents and folders that the pickers list, from its own data (WorkServer.json or the
-// file given as second argument).
+// file given as second argument). A document's profile carries its iwl: link, made per request.
 //   mono bin/WorkServer.exe <port> [data.json]
 using System;
 using System.Collections.Concurrent;
@@ -139,7 +139,7 @@ namespace WorkServer
             var documents = (JArray)_data["documents"];
             if (path == "/api/documents")
             {
-                if (!post) return Ok(documents, out body);
+                if (!post) return Ok(new JArray(documents.Select(d => Profile(request, d))), out body);
                 var create = JObject.Parse(input);
                 var folder = _data["folders"].FirstOrDefault(f => (string)f["id"] == (string)create["folder_id"]);
                 if (folder == null || string.IsNullOrEmpty((string)create["name"])) return Error(400, "name and folder_id required", out body);
@@ -152,7 +152,7 @@ namespace WorkServer
                         ["version"] = 1, ["name"] = create["name"], ["author"] = user["id"], ["folder_id"] = folder["id"]
                     };
                     documents.Add(doc);
-                    return Ok(doc, out body);
+                    return Ok(Profile(request, doc), out body);
                 }
             }
             if (path == "/api/config" || path == "/api/types")
@@ -166,7 +166,7 @@ namespace WorkServer
                 if (doc == null) return Error(404, "no such document", out body);
                 lock (documents)
                 {
-                    return Ok(documents.Where(d => (int)d["document_number"] == (int)doc["document_number"]).OrderBy(d => (int)d["version"]).Last(), out body);
+                    return Ok(Profile(request, documents.Where(d => (int)d["document_number"] == (int)doc["document_number"]).OrderBy(d => (int)d["version"]).Last()), out body);
                 }
             }
             var match = Regex.Match(path, @"^/api/documents/([^/]+)(/versions)?$");
@@ -177,14 +177,14 @@ namespace WorkServer
                 {
                     var doc = documents.OfType<JObject>().FirstOrDefault(d => (string)d["id"] == id);
                     if (doc == null) return Error(404, "no such document", out body);
-                    if (!post || !match.Groups[2].Success) return Ok(doc, out body);
+                    if (!post || !match.Groups[2].Success) return Ok(Profile(request, doc), out body);
                     var number = (int)doc["document_number"];
                     var version = documents.Where(d => (int)d["document_number"] == number).Max(d => (int)d["version"]) + 1;
                     var newVersion = (JObject)doc.DeepClone();
                     newVersion["id"] = $"{doc["database"]}!{number}.{version}";
                     newVersion["version"] = version;
                     documents.Add(newVersion);
-                    return Ok(newVersion, out body);
+                    return Ok(Profile(request, newVersion), out body);
                 }
             }
             return Error(404, "not found: " + path, out body);
@@ -208,6 +208,17 @@ namespace WorkServer
             var path = request.Url.AbsolutePath.TrimEnd('/');
             var rest = Regex.Match(path, @"^/work/api/v\d+/customers/[^/]+(/libraries/[^/]+)?(/.*)$");
             return rest.Success ? "/api" + rest.Groups[2].Value : path;
+        }
+
+        /// <summary>
+        /// A document's profile as sent, with its link (iwl) made from the address the request came
+        /// to, its library, number and version.
+        /// </summary>
+        private static JObject Profile(HttpListenerRequest request, JToken doc)
+        {
+            var profile = (JObject)doc.DeepClone();
+            profile["iwl"] = $"iwl:dms={request.Url.Authority}&&lib={doc["database"]}&&num={doc["document_number"]}&&ver={doc["version"]}";
+            return profile;
         }
 
         private static JObject Document(string id)
@@ -256,7 +267,7 @@ namespace WorkServer
                     doc["size"] = _files[id].Length;
                     doc["edit_date"] = DateTime.UtcNow;
                 }
-                status = Ok(doc, out body);
+                status = Ok(Profile(request, doc), out body);
             }
             if (bytes == null)
             {

@@ -358,7 +358,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void AFileThatWorkDownloadedIsRecognisedAndItsProfileRewrittenOnClose()
+        public void AFileThatWorkDownloadedIsRecognisedAgainAfterCloseRewritesItsProfile()
         {
             string file = Downloaded("contract.pdf", "ACTIVE!101.1", 1);
             Type(SignIn);
@@ -369,6 +369,7 @@ namespace BackEnd.Tests
             _connector.DocClose(id, DMSConnector.CloseReason.CLOSE_NORMAL);
             Assert.True(File.Exists(file));
             Assert.Equal("ACTIVE!101.1", (string)JObject.Parse(File.ReadAllText(Path.ChangeExtension(file, ".prf")))["id"]);
+            Assert.Equal("Supply contract(101.1)", _connector.DocGetTitle(_connector.FileIsFromDms(file)));
 
             Assert.Null(_connector.FileIsFromDms(Path.Combine(Folder, "WorkServer.json")));
         }
