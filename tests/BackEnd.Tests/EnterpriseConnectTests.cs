@@ -105,6 +105,17 @@ namespace BackEnd.Tests
         public void CredentialsTheSdkRefusesAreReportedOnceAndListNothing()
         {
             connector.registrySettings.SetPluginCred("otcs", new PluginCred { User = "alice", Assword = "wrong" });
+            Console.SetIn(new StringReader("1\n"));
+            string[] ids = null;
+            var shown = FormsShown(() => connector.DocSelectFiles(SelectType.SELECT_DEFAULT, 0, out ids));
+
+            Assert.Null(ids);
+            Assert.Single(shown);
+        }
+
+        // The texts of the forms (message boxes) that the action shows; each is closed.
+        static System.Collections.Generic.List<string> FormsShown(Action action)
+        {
             var shown = new System.Collections.Generic.List<string>();
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
@@ -116,13 +127,24 @@ namespace BackEnd.Tests
                 }
             };
             timer.Start();
-            Console.SetIn(new StringReader("1\n"));
-            string[] ids;
-            connector.DocSelectFiles(SelectType.SELECT_DEFAULT, 0, out ids);
+            action();
             timer.Stop();
+            return shown;
+        }
 
-            Assert.Null(ids);
-            Assert.Single(shown);
+        [Fact]
+        public void ACancelledSaveOrNewDocumentDialogGivesTheHostTheCancelCodeSilently()
+        {
+            string id = SelectFirst();
+            string target;
+            var shown = FormsShown(() =>
+            {
+                Console.SetIn(new StringReader("cancel\n"));
+                Assert.Equal(ERRORS.E_CANCELLED, Assert.Throws<COMException>(() => connector.DocPrepareSave(id, 2, null, out target)).ErrorCode);
+                Console.SetIn(new StringReader("cancel\n"));
+                Assert.Equal(ERRORS.E_CANCELLED, Assert.Throws<COMException>(() => connector.DocAddNew(Path.Combine(store, "report.pdf"), "report", null)).ErrorCode);
+            });
+            Assert.Empty(shown);
         }
 
         [Fact]

@@ -429,8 +429,8 @@ namespace ECConnectorCore
 
         #region AX_DocumentAccess Members
         /// <summary>
-        /// Returns the new document id, or null when creation produced no document; the title takes
-        /// the source file's extension when it has one.
+        /// Returns the new document id, or null when creation produced no document; a cancel becomes
+        /// E_CANCELLED. The title takes the source file's extension when it has one.
         /// </summary>
         public string DocAddNew(string sourceFile, string title, string[] docProperties)
         {
@@ -461,6 +461,10 @@ namespace ECConnectorCore
             {
                 if (!OperationResult.IsOK)
                 {
+                    if (OperationResult.IsCanceled)
+                    {
+                        throw new COMException("Adding canceled", ERRORS.E_CANCELLED);
+                    }
                     ReportError(OperationResult);
                 }
                 Log.TraceData(TraceEventType.Verbose, LogID, "DocAddNew out");
@@ -584,7 +588,7 @@ namespace ECConnectorCore
                 // remember for later, when saving
                 saveOnClose = menuItemId == 0;
 
-                if (!OperationResult.IsOK)
+                if (!OperationResult.IsOK && !OperationResult.IsCanceled)
                 {
                     ReportError(OperationResult);
                 }
