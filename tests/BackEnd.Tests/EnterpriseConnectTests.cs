@@ -169,6 +169,25 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void ForcedUnreserveReleasesTheUsersOwnEarlierReservation()
+        {
+            string reserved = Path.Combine(store, "otcs", "1", "reserved.txt");
+            File.WriteAllText(reserved, Environment.UserName);
+            string id = SelectFirst();
+            connector.GetDocumentByUniqId(id).Open(OpenMode.OPEN_READWRITE);
+            Connector.ForcedUnreserve = true;
+            try
+            {
+                connector.DocClose(id, (int)DMSConnector.CloseReason.CLOSE_NORMAL);
+            }
+            finally
+            {
+                Connector.ForcedUnreserve = false;
+            }
+            Assert.False(File.Exists(reserved));
+        }
+
+        [Fact]
         public void NewDocumentGoesToTheChosenRepository()
         {
             string source = Path.Combine(store, "report.pdf");

@@ -125,6 +125,7 @@ namespace ECConnectorCore
 			SetupProgress(Resources.ProgressOpening);
 			if (_openMode != DMSConnector.OpenMode.OPEN_READONLY)
 				_openMode = mode;
+			string reserver = null;
 
 			if (_openMode == DMSConnector.OpenMode.OPEN_READWRITE)
 			{
@@ -133,13 +134,15 @@ namespace ECConnectorCore
 					Connector.OperationResult = new COR_GeneralError(ConnectorOperationResultID.AlreadyOpened);
 					return;
 				}
-				string reserver = EnterpriseConnect.Instance.GetReserver(ECDoc);
-				if (reserver == null)
+				reserver = EnterpriseConnect.Instance.GetReserver(ECDoc);
+				// The user's own earlier reservation counts as this one's, for Close.
+				if (reserver == null || reserver == Environment.UserName)
 				{
-					EnterpriseConnect.Instance.Reserve(ECDoc);
+					if (reserver == null)
+						EnterpriseConnect.Instance.Reserve(ECDoc);
 					IsReserved = true;
 				}
-				else if (reserver != Environment.UserName)
+				else
 				{
 					if (MessageBox.Show(new WindowWrapper(Connector.theConnector.ParentWindowToGet), string.Format(Resources.OpenReadOnlyP1, Title),
 						Resources.DialogTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
@@ -161,7 +164,8 @@ namespace ECConnectorCore
 			catch (Exception ex)
 			{
 				Fail(ConnectorOperationResultID.OpenFailed, ex);
-				if (IsReserved)
+				// Only a reservation that this open took is given back.
+				if (IsReserved && reserver == null)
 				{
 					EnterpriseConnect.Instance.Unreserve(ECDoc);
 					IsReserved = false;
