@@ -1,6 +1,6 @@
 // Stand-in for the host PDF application's part of the connector contract: creates the connector
 // class named on the command line (an assembly in the program's folder, or a ProgId), calls
-// Init(application, "enu"), then reads one typed command a line from standard input, calls the
+// Init(application, "eng"), then reads one typed command a line from standard input, calls the
 // connector for it and prints what it returns. A class that implements IDMSConnector is called
 // through it; a connector core is called through its same-named members.
 using System;
@@ -27,10 +27,12 @@ namespace DmsHost
         static dynamic core;
         static string current = "";
         static Form page;
+        static Control sheet;
         static int pageHandle;
         static readonly Form hostWindow = new Form { Text = "DmsHost", ShowInTaskbar = false };
         static readonly Timer dialogTimer = new Timer { Interval = 100 };
         static Form shownDialog;
+        static readonly System.Collections.Generic.HashSet<Form> acting = new System.Collections.Generic.HashSet<Form>(), boxes = new System.Collections.Generic.HashSet<Form>();
 
         [STAThread]
         public static int Main(string[] args)
@@ -52,7 +54,7 @@ namespace DmsHost
             Console.WriteLine("connector: " + type.FullName);
             if (!Run("init", () =>
             {
-                if (typed != null) typed.Init(new HostApplication(), "enu"); else core.Init(new HostApplication(), "enu");
+                if (typed != null) typed.Init(new HostApplication(), "eng"); else core.Init(new HostApplication(), "eng");
                 Console.WriteLine("name: " + (typed != null ? typed.ConnectorName : (string)core.ConnectorName));
                 // The host's main window, which the connector's dialogs take as their owner.
                 int hwnd = hostWindow.Handle.ToInt32();
@@ -318,16 +320,13 @@ namespace DmsHost
                 page = new Form { Text = "Settings", Width = 640, Height = 480 };
                 page.Show();
                 int hwnd = pageHandle = pph.Create(page.Handle.ToInt32());
-                Control control = Control.FromHandle(new IntPtr(hwnd));
-                // The host makes the page a child of its window (SetParent); here the page's own
-                // form is placed in the host window.
-                if (control is Form)
-                    ((Form)control).TopLevel = false;
+                Control control = sheet = Control.FromHandle(new IntPtr(hwnd));
+                // The host makes the page a child of its window (SetParent). Here a page that the
+                // connector didn't place in the host window stays a window of its own: moving a
+                // form into another under Mono gives it a new handle, and the connector knows its
+                // page by the handle that Create gave.
                 if (control != null && control.Parent == null)
-                {
-                    control.Parent = page;
                     control.Show();
-                }
                 Application.DoEvents();
                 foreach (Button b in Buttons(page).Concat(control != null ? Buttons(control) : new Button[0]).Distinct())
                     Console.WriteLine("button: " + b.Name + " \"" + b.Text + "\" enabled=" + b.Enabled);
@@ -336,7 +335,7 @@ namespace DmsHost
             else if (sub == "click")
             {
                 string name = parts.Length > 1 ? parts[1] : "";
-                var button = Application.OpenForms.Cast<Form>().SelectMany(Buttons)
+                var button = Application.OpenForms.Cast<Control>().Concat(new[] { sheet }.Where(c => c != null)).SelectMany(Buttons)
                     .FirstOrDefault(b => b.Name == name || b.Text.Replace("&", "") == name);
                 if (button == null)
                 {
@@ -350,7 +349,7 @@ namespace DmsHost
             else if (sub == "pick" || sub == "open" || sub == "type" || sub == "check" || sub == "list")
             {
                 // page pick/open/type/check/list: the same actions as in a dialog, on the page
-                Act(page, sub, parts.Length > 1 ? parts[1] : "");
+                Act(sheet ?? page, sub, parts.Length > 1 ? parts[1] : "");
                 Application.DoEvents();
                 Console.WriteLine("page: " + sub);
             }
@@ -362,8 +361,11 @@ namespace DmsHost
                     pph.CheckData(pageHandle);
                     pph.UpdateData(pageHandle);
                 }
+                if (sheet != null)
+                    sheet.Dispose();
                 page.Close();
                 page = null;
+                sheet = null;
                 Console.WriteLine("page: " + sub);
             }
         }
@@ -372,17 +374,25 @@ namespace DmsHost
         // line of input is one action in it: click <button>, pick <item text or number> (selects a
         // list row), open <item text or number> (double-clicks it), type <control> <text>,
         // check <control> [on|off] (a check box or radio button), list; the end of input closes it.
+        // A dialog that an action opens (a message box) is driven by a timer of its own, since Mono
+        // fires no timer while its own Tick runs.
         static void DriveDialog(object sender, EventArgs e)
         {
             Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
-            if (dialog == null)
+            if (dialog == null || acting.Contains(dialog))
                 return;
-            dialogTimer.Stop();
+            var timer = (Timer)sender;
+            timer.Stop();
+            var nested = new Timer { Interval = 100 };
+            nested.Tick += DriveDialog;
+            acting.Add(dialog);
             try
             {
                 if (dialog != shownDialog)
                     PrintDialog(dialog);
                 shownDialog = dialog;
+                if (dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance) != null)
+                    boxes.Add(dialog);
                 string line = Console.ReadLine();
                 if (line == null)
                 {
@@ -392,6 +402,7 @@ namespace DmsHost
                 var parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
                 string verb = parts.Length > 0 ? parts[0].ToLowerInvariant() : "";
                 string arg = parts.Length > 1 ? parts[1].Trim() : "";
+                nested.Start();
                 Act(dialog, verb, arg);
                 // Let the dialog finish what the action started (a folder loading) before it is
                 // shown again.
@@ -402,10 +413,20 @@ namespace DmsHost
                 }
                 if (dialog.Visible && verb != "list" && verb != "")
                     PrintDialog(dialog);
+                shownDialog = dialog;
             }
             finally
             {
-                dialogTimer.Start();
+                nested.Dispose();
+                acting.Remove(dialog);
+                // Mono leaves a closed message box to its finalizer, which takes it from its owner
+                // (a picker) on the wrong thread: one closed inside the action is disposed here.
+                foreach (Form box in boxes.Where(b => !b.Visible && b != dialog).ToList())
+                {
+                    box.Dispose();
+                    boxes.Remove(box);
+                }
+                timer.Start();
             }
         }
 

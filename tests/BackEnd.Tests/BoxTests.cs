@@ -33,6 +33,7 @@ namespace BackEnd.Tests
                 ConnectionManager.Instance.RemoveConnection(id);
             var settings = new BoxSettings();
             settings.ClearAccounts();
+            settings.SetSyncSave(false);
             settings.Save();
             connector.Init(null, "enu");
             connector.ParentWindow = host.Handle.ToInt32();
@@ -141,9 +142,17 @@ namespace BackEnd.Tests
             string token = ConnectionManager.Instance.GetSelectedConnection().AccessToken;
             Assert.DoesNotContain(token, xml);
 
-            ConnectionManager.Instance.RemoveConnection("u1");
-            ConnectionManager.Instance.SaveConnections();
+            // On the page as DmsHost shows it, the account is removed and sync save checked; OK
+            // with the handle that Create gave stores both.
+            int hwnd = connector.Create(host.Handle.ToInt32());
+            var sheet = PropertySheet.GetSheet(hwnd);
+            sheet.Show();
+            All(sheet).OfType<ListView>().Single().Items[0].Selected = true;
+            All(sheet).OfType<Button>().Single(b => b.Name == "btnRemove").PerformClick();
+            All(sheet).OfType<CheckBox>().Single().Checked = true;
+            connector.UpdateData(hwnd);
             Assert.Empty(new BoxSettings().GetAccounts());
+            Assert.True(new BoxSettings().IsSyncSave());
         }
 
         [Fact]

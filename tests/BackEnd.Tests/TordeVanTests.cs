@@ -37,6 +37,7 @@ namespace BackEnd.Tests
         private readonly HashSet<Form> _answered = new HashSet<Form>();
         private readonly Timer _timer = new Timer { Interval = 100 };
         private readonly Form _host = new Form { ShowInTaskbar = false };
+        private int _page;
 
         public TordeVanTests()
         {
@@ -127,12 +128,11 @@ namespace BackEnd.Tests
             }
         }
 
+        /// <summary>Shows the page as DmsHost does; the host hands back the handle that Create gave.</summary>
         private PropertySheet ShowPage(Connector connector)
         {
             _host.Show();
-            var page = (PropertySheet)Control.FromHandle(new IntPtr(connector.Create(_host.Handle.ToInt32())));
-            page.TopLevel = false;
-            page.Parent = _host;
+            var page = (PropertySheet)Control.FromHandle(new IntPtr(_page = connector.Create(_host.Handle.ToInt32())));
             page.Show();
             return page;
         }
@@ -206,8 +206,8 @@ namespace BackEnd.Tests
             Assert.Equal("127.0.0.1", list.Items.Cast<ListViewItem>().Single().Text);
             Assert.Equal("ALICE", list.Items[0].SubItems[1].Text);
             Find<CheckBox>(page, "docid_in_title").Checked = true;
-            connector.CheckData(_host.Handle.ToInt32());
-            connector.UpdateData(_host.Handle.ToInt32());
+            connector.CheckData(_page);
+            connector.UpdateData(_page);
             Assert.True(new PropertySheet.RegSet().DocId);
             Assert.Contains("<server url=\"" + _url + "\" oauth2=\"true\"", File.ReadAllText(_connections));
             Assert.Contains("default=\"127.0.0.1\"", File.ReadAllText(_connections));
@@ -215,7 +215,7 @@ namespace BackEnd.Tests
             list.Items[0].Selected = true;
             Assert.True(Find<Button>(page, "btnRemoveServer").Enabled);
             Find<Button>(page, "btnRemoveServer").PerformClick();
-            connector.UpdateData(_host.Handle.ToInt32());
+            connector.UpdateData(_page);
             Assert.Empty(list.Items);
             Assert.DoesNotContain(_url, File.ReadAllText(_connections));
         }
