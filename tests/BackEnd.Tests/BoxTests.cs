@@ -153,6 +153,7 @@ namespace BackEnd.Tests
             connector.UpdateData(hwnd);
             Assert.Empty(new BoxSettings().GetAccounts());
             Assert.True(new BoxSettings().IsSyncSave());
+            sheet.Dispose();
         }
 
         [Fact]
