@@ -151,6 +151,7 @@ namespace BackEnd.Tests
             All(sheet).OfType<Button>().Single(b => b.Name == "btnRemove").PerformClick();
             All(sheet).OfType<CheckBox>().Single().Checked = true;
             connector.UpdateData(hwnd);
+            sheet.Dispose();
             Assert.Empty(new BoxSettings().GetAccounts());
             Assert.True(new BoxSettings().IsSyncSave());
         }

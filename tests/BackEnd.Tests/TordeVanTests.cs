@@ -71,6 +71,7 @@ namespace BackEnd.Tests
             File.Delete(_connections);
             Directory.Delete(_recent, true);
             Registry.CurrentUser.OpenSubKey(@"Software\weldaVo\Work\10.0\Client", true).DeleteValue("imRecentPath", false);
+            Control.FromHandle(new IntPtr(_page))?.Dispose();
             _host.Dispose();
         }
 
