@@ -19,7 +19,7 @@ namespace BoxConnector
   [Guid("6C3E2B7A-0D7B-4F5E-9A43-5B0D7E2C1B07")]
   [ProgId("BoxConnector.Connector")]
   [ClassInterface(ClassInterfaceType.None)]
-  public class Connector : DMSConnector.IDMSConnector, DMSConnector.IPropertyPageHandler
+  public class Connector : DMSConnector.IDMSConnector, DMSConnector.IDMSConnector2, DMSConnector.IPropertyPageHandler
   {
     const int LogID = 1;
     const int E_CANCELLED = -2147221492; // the cancel that 009's connector gives the host
@@ -420,7 +420,7 @@ namespace BoxConnector
     {
       if (doc.SaveAs_Params.Mode == SaveasMode.NEWVERSION)
       {
-        doc.UpdateItemData(item);
+        doc.UpdateInfo(item, doc.ItemPath, doc.Name);
         doc.Modified = false;
         return null;
       }
@@ -470,6 +470,97 @@ namespace BoxConnector
     public string FileIsFromDms(string localFile)
     {
       return null;
+    }
+    #endregion
+
+    #region Sync save (IDMSConnector2)
+    /// <summary>
+    /// With sync save on, a save of a document opened read-write becomes a new version in Box:
+    /// cancelled when the user may not upload to it, or when it changed in Box and the user
+    /// doesn't want to overwrite that.
+    /// </summary>
+    public void CancelDocSave(string docId, string saveFileName, out bool bCancel)
+    {
+      bCancel = false;
+      Document doc;
+      if (!ApplySyncOnSave || docId == null || !_documents.TryGetValue(docId, out doc) || doc.OpenMode != DMSConnector.OpenMode.OPEN_READWRITE)
+        return;
+      IConnection connection = ConnectionManager.Instance[doc.Connection];
+      if (!connection.CanUploadToDocument(doc.DocID))
+      {
+        UWeldaVor.Instance.DisplayFormattedWarning("MsgCantUpload", doc.Name);
+        bCancel = true;
+      }
+      else if (connection.HasDocumentChanged(doc.DocID, doc.MetaData.ModifiedAt) && !UWeldaVor.Instance.DoUpdateModifiedDoc(doc.Name))
+        bCancel = true;
+      else
+      {
+        doc.SaveAs_Params.Set(SaveasMode.NEWVERSION, doc.Connection, doc.DocID, doc.Name, doc.ItemPath);
+        doc.SyncSaveFile = saveFileName;
+      }
+    }
+
+    /// <summary>
+    /// The file the host saves to is the one a sync save uploads.
+    /// </summary>
+    public void DocWillSave(string docId, string saveFileName)
+    {
+      Document doc;
+      if (docId != null && _documents.TryGetValue(docId, out doc) && doc.SyncSaveFile != null)
+        doc.SyncSaveFile = saveFileName;
+    }
+
+    /// <summary>
+    /// Uploads the saved file as save does; a failed upload (the connector's message is shown)
+    /// leaves the document dirty.
+    /// </summary>
+    public void DocDidSave(string docId, out bool bClearDirty)
+    {
+      bClearDirty = false;
+      Document doc;
+      if (docId == null || !_documents.TryGetValue(docId, out doc) || doc.SyncSaveFile == null)
+        return;
+      string file = doc.SyncSaveFile;
+      doc.SyncSaveFile = null;
+      try
+      {
+        string newDocId;
+        DocSave(docId, file, out newDocId);
+        bClearDirty = true;
+      }
+      catch (COMException)
+      {
+      }
+    }
+
+    public string DocAddNew2(int menuItemId, string sourceFile, string title, string[] docProperties)
+    {
+      throw new COMException("Not implemented", -2147467263); // E_NOTIMPL
+    }
+
+    public void HandleDocumentLink(string link, out string docId)
+    {
+      throw new COMException("Not implemented", -2147467263);
+    }
+
+    public void IsConnector64Bit(out bool bIs64Bit)
+    {
+      bIs64Bit = false; // as 009's connector reports
+    }
+
+    public void FileIsToDms(string localFile, out string docId)
+    {
+      throw new COMException("Not implemented", -2147467263);
+    }
+
+    public void FindAndUpdate(string fileName, out string docId)
+    {
+      throw new COMException("Not implemented", -2147467263);
+    }
+
+    public void test_connection(string host, string username, string password, out string user_id)
+    {
+      throw new COMException("Not implemented", -2147467263);
     }
     #endregion
 

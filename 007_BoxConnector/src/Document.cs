@@ -106,6 +106,13 @@ namespace BoxConnector
     {
       get; set;
     }
+    /// <summary>
+    /// The file that the host is saving to, for a sync save (DocWillSave to DocDidSave).
+    /// </summary>
+    public string SyncSaveFile
+    {
+      get; set;
+    }
     public Document(string connectionId, DMSItem dmsItem, PathItemCollection path)
     {
       _connectionId = connectionId;

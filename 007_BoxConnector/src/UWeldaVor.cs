@@ -133,8 +133,12 @@ namespace BoxConnector
         Properties.Settings.Default.ContentPicker_Size = picker.Size;
         Properties.Settings.Default.Save();
 
+        // The account chosen in the picker is the one used, and stays the selected one.
         if (res == DialogResult.OK)
+        {
           items = picker.SelectedItems;
+          ConnectionManager.Instance.SelectConnection(picker.CurrentConnection);
+        }
         else
           items = new List<DMSItem>();
       }
@@ -171,9 +175,12 @@ namespace BoxConnector
         Properties.Settings.Default.Save();
 
         // OK is taken to mean at least one item is selected; multi-select is off, so only the
-        // first item is used.
+        // first item is used. The account chosen in the picker stays the selected one.
         if (res == DialogResult.OK)
+        {
           item = picker.SelectedItems[0];
+          ConnectionManager.Instance.SelectConnection(picker.CurrentConnection);
+        }
       }
       return item;
     }

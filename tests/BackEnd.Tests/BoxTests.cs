@@ -203,12 +203,51 @@ namespace BackEnd.Tests
             DMSItem saved = connector.Upload(doc, target);
             Assert.Null(connector.Saved(doc, saved, target));
             Assert.Equal("2", Stored("1002", "version"));
+            Assert.Equal("report.pdf (v 2)", connector.DocGetTitle(doc.UniqueId));
             Assert.Equal("%PDF-1.4 signed", File.ReadAllText(Path.Combine(store, "items", "1002", "v2")));
 
             // Someone else saved meanwhile: the user is asked, and cancels.
             var lines = File.ReadAllLines(Path.Combine(store, "items", "1002", "item.txt")).Where(l => !l.StartsWith("modified_at=")).Concat(new[] { "modified_at=2026-12-13T10:00:00.0000000Z" });
             File.WriteAllLines(Path.Combine(store, "items", "1002", "item.txt"), lines);
             WithDialogs(() => Assert.Throws<COMException>(() => connector.PrepareSave(doc, 0)), Click("Cancel"));
+        }
+
+        [Fact]
+        public void SyncSaveStoresANewVersionOnlyWithTheOptionOn()
+        {
+            SignIn("alice");
+            Document doc = SelectReport();
+            connector.PrepareOpen(doc, DMSConnector.OpenMode.OPEN_READWRITE);
+            connector.Download(doc);
+            bool cancel, clearDirty;
+            connector.CancelDocSave(doc.UniqueId, doc.LocalFileName, out cancel);
+            connector.DocWillSave(doc.UniqueId, doc.LocalFileName);
+            connector.DocDidSave(doc.UniqueId, out clearDirty);
+            Assert.False(clearDirty);
+            Assert.Equal("1", Stored("1002", "version"));
+
+            connector.ApplySyncOnSave = true;
+            connector.CancelDocSave(doc.UniqueId, doc.LocalFileName, out cancel);
+            Assert.False(cancel);
+            connector.DocWillSave(doc.UniqueId, doc.LocalFileName);
+            File.WriteAllText(doc.LocalFileName, "%PDF-1.4 synced");
+            // DocDidSave runs this upload in the WPF progress window, as save does.
+            connector.Saved(doc, connector.Upload(doc, doc.SyncSaveFile), doc.SyncSaveFile);
+            Assert.Equal("2", Stored("1002", "version"));
+            Assert.Equal("%PDF-1.4 synced", File.ReadAllText(Path.Combine(store, "items", "1002", "v2")));
+        }
+
+        [Fact]
+        public void TheAccountChosenInThePickerIsUsedAndStaysSelected()
+        {
+            SignIn("alice");
+            SignIn("bob");
+            string[] ids = null;
+            WithDialogs(() => connector.DocSelectFiles(DMSConnector.SelectType.SELECT_DEFAULT, 0, out ids),
+                f => { All(f).OfType<ComboBox>().Single().Text = "alice"; Pick("Documents")(f); Pick("report.pdf")(f); });
+            connector.PrepareOpen(connector.Doc(ids.Single()), DMSConnector.OpenMode.OPEN_READWRITE);
+            Assert.Equal("u1", Stored("1002", "lock"));
+            Assert.Equal("u1", ConnectionManager.Instance.GetSelectedConnectionId());
         }
 
         [Fact]
