@@ -154,7 +154,6 @@ namespace BackEnd.Tests
             sheet.Dispose();
             Assert.Empty(new BoxSettings().GetAccounts());
             Assert.True(new BoxSettings().IsSyncSave());
-            sheet.Dispose();
         }
 
         [Fact]
