@@ -54,6 +54,7 @@ public static class Program
                 var messages = new ResultMsgList();
                 sd.DownloadTemplateDocument(first.id, doc.id, file, messages);
                 Console.WriteLine(messages.Count == 0 ? "downloaded " + doc.name + " to " + file : "download failed");
+                messages = new ResultMsgList();
                 string newId = sd.UsePackageWithReplacedDocument(first.id, doc.id, first.name + " for " + args[2], args[4], false, messages);
                 foreach (var msg in messages)
                     Console.WriteLine("message " + msg.msgtype + " " + msg.code + ": " + msg.message);
