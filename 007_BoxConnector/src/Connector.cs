@@ -518,7 +518,7 @@ namespace BoxConnector
     {
       bClearDirty = false;
       Document doc;
-      if (docId == null || !_documents.TryGetValue(docId, out doc) || doc.SyncSaveFile == null)
+      if (!ApplySyncOnSave || docId == null || !_documents.TryGetValue(docId, out doc) || doc.SyncSaveFile == null)
         return;
       string file = doc.SyncSaveFile;
       doc.SyncSaveFile = null;

@@ -138,6 +138,7 @@ namespace BoxConnector
         {
           items = picker.SelectedItems;
           ConnectionManager.Instance.SelectConnection(picker.CurrentConnection);
+          ConnectionManager.Instance.SaveConnections();
         }
         else
           items = new List<DMSItem>();
@@ -180,6 +181,7 @@ namespace BoxConnector
         {
           item = picker.SelectedItems[0];
           ConnectionManager.Instance.SelectConnection(picker.CurrentConnection);
+          ConnectionManager.Instance.SaveConnections();
         }
       }
       return item;

@@ -248,6 +248,7 @@ namespace BackEnd.Tests
             connector.PrepareOpen(connector.Doc(ids.Single()), DMSConnector.OpenMode.OPEN_READWRITE);
             Assert.Equal("u1", Stored("1002", "lock"));
             Assert.Equal("u1", ConnectionManager.Instance.GetSelectedConnectionId());
+            Assert.Equal("u1", new BoxSettings().Settings.DefaultAccount);
         }
 
         [Fact]
