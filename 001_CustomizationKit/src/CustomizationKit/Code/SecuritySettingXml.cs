@@ -52,9 +52,8 @@ namespace CustomizationKit.Code
 
             foreach (var folder in folders)
             {
-                // Passes the full folder path while LoadReasons passes only the folder name, so
-                // the two may recognise different folders.
-                int langID = langTool.GetLanguageID(folder, LanguageTool.DictionaryType.ZEONFOLDER);
+                // Passes only the folder name, as LoadReasons does.
+                int langID = langTool.GetLanguageID(System.IO.Path.GetFileName(folder), LanguageTool.DictionaryType.ZEONFOLDER);
                 // -1 marks a folder that is not a known language; such folders are skipped.
                 if (langID != -1)
                 {
