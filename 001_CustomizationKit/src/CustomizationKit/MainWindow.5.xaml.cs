@@ -67,8 +67,9 @@ namespace CustomizationKit
 
         /// <summary>
         /// Applies every "hide" checkbox from the panels to the package file in place. Steps run in
-        /// the order listed. If one step throws, the remaining steps are skipped without any
-        /// message, but changes already written by earlier steps stay in the file.
+        /// the order listed. If one step throws, the remaining steps are skipped and the exception
+        /// goes to CreateTransform, which shows it; changes already written by earlier steps stay
+        /// in the file.
         /// </summary>
         private void SaveControlVisibility(string packageFile)
         {
@@ -220,6 +221,7 @@ namespace CustomizationKit
             }
             catch
             {
+                throw;
             }
             finally
             {
