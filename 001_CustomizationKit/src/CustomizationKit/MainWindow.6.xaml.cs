@@ -303,7 +303,7 @@ namespace CustomizationKit
             bool isEnabled = IsFeatureEnabled(record);
             // The result is true when all languages are hidden or this feature is hidden. For
             // example, IsAllInvisible=false with isEnabled=true gives false, which means visible.
-            bool result = !(IsAllInvisible | isEnabled);
+            bool result = IsAllInvisible | !isEnabled;
             // The log label says IsAllVisible, but the value logged is IsAllInvisible.
             Log.WriteInfo("IsLanguageFeatureInvisible end. IsAllVisible:{0}. IsEnabled:{1}. Return:{2}",
                 IsAllInvisible, isEnabled, result);
@@ -650,13 +650,13 @@ namespace CustomizationKit
                                 string multipartValue = item.Split('=')[1].Trim(';');
                                 if (multipartValue == "")
                                 {
-                                    // The bare name is always appended here, even when
-                                    // transformFile is still a full path.
-                                    transform = "TRANSFORMS=" + transformName;
+                                    // transformFile is a bare name only when it sits in
+                                    // the ini folder; otherwise its full path is appended.
+                                    transform = "TRANSFORMS=" + transformFile;
                                 }
                                 else
                                 {
-                                    transform = "TRANSFORMS=" + multipartValue + ";" + transformName;
+                                    transform = "TRANSFORMS=" + multipartValue + ";" + transformFile;
                                 }
                                 value = value.Replace(item, transform);
                             }
