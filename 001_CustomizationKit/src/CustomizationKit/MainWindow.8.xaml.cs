@@ -72,7 +72,7 @@ namespace CustomizationKit
 
         }
 
-        private void CreateTransform(string packageFile, string transformFile)
+        private bool CreateTransform(string packageFile, string transformFile)
         {
             try
             {
@@ -103,7 +103,10 @@ namespace CustomizationKit
                 MsiTool oMsiTool = new MsiTool();
 
                 // Create transform
-                oMsiTool.CreateTransform(packageFile, sTempFile ,transformFile);
+                if (!oMsiTool.CreateTransform(packageFile, sTempFile ,transformFile))
+                {
+                    return false;
+                }
 
                 
                 // The temp copy is only needed as the "after" side of the diff. It is deleted once
@@ -118,7 +121,9 @@ namespace CustomizationKit
             catch(Exception Ex)
             {
                 MessageBox.Show(string.Format("{0} {1}", Properties.Resources.String_Error_TransformCreate, Ex.Message), this.m_AppTitle.MessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Warning);
+                return false;
             }
+            return true;
         }
 
         private void RibbonButtonLoadTransform_Click(object sender, RoutedEventArgs e)
@@ -411,7 +416,15 @@ namespace CustomizationKit
                         // The transform is built against the exported package, and its path is
                         // written to that package's setup.ini. Installing from the exported folder
                         // then applies it.
-                        this.CreateTransform(sSelectedPackageFile, sTransformFile);
+                        if (File.Exists(sTransformFile))
+                        {
+                            FileTool.RemoveReadOnly(sTransformFile);
+                            File.Delete(sTransformFile);
+                        }
+                        if (!this.CreateTransform(sSelectedPackageFile, sTransformFile))
+                        {
+                            throw new Exception(Properties.Resources.String_Error_TransformCreate);
+                        }
                         this.Write_Transform_To_SetupIni(oPackagePDF.GetSetupIniFullName(), sTransformFile);
 
                         // Extra files, imported settings and reasons are not part of the
@@ -467,7 +480,8 @@ namespace CustomizationKit
                             }
                             catch
                             {
-
+                                PathTool.DeleteRecursive(sTargetLocation);
+                                throw;
                             }
                         }
                         
