@@ -369,7 +369,12 @@ namespace myUserControl
                 form.ShowDialog();
                 dialogResult = (System.Windows.Forms.DialogResult)form.Result;
                 if (dialogResult == System.Windows.Forms.DialogResult.OK)
-                    temp.ReasonName = form.Answer;
+                {
+                    if (temp == null)
+                        _ItemReasons[current] = new Reason(form.Answer);
+                    else
+                        temp.ReasonName = form.Answer;
+                }
             }
             // The same index is reselected, so the edited row stays highlighted after the refresh.
             if (dialogResult == System.Windows.Forms.DialogResult.OK)
