@@ -11,6 +11,7 @@ using CustomizationKit.Code;
 using System.Windows.Data;
 using System.Threading;
 using System.Resources;
+using System.Linq;
 
 namespace CustomizationKit
 {
@@ -197,7 +198,7 @@ namespace CustomizationKit
                 // A null setting leaves the recent list empty.
                 if (CustomizationKit.Properties.Settings.Default._recentFileList != null)
                 {
-                    foreach (string s in CustomizationKit.Properties.Settings.Default._recentFileList)
+                    foreach (string s in CustomizationKit.Properties.Settings.Default._recentFileList.Cast<string>().Reverse())
                     {
                         // the strings can be null - at least we want to make sure they're valid.
                         bool lastTimeNotValid = false;

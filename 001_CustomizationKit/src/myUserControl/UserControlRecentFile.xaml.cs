@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows;
 using System;
+using System.Linq;
 
 namespace myUserControl
 {
@@ -118,7 +119,7 @@ namespace myUserControl
         }
         public void Add(Dictionary<KeyValuePair<String, String>, bool> recentFileList)
         {
-            foreach (var recentFile in recentFileList)
+            foreach (var recentFile in recentFileList.Reverse())
             {
                 Add(recentFile.Key.Key, recentFile.Key.Value, recentFile.Value);
             }
