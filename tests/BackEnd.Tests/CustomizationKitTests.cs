@@ -76,6 +76,8 @@ namespace BackEnd.Tests
             Assert.True(MsiTool.IsControlEnabled("3"));
             Assert.False(MsiTool.IsControlEnabled("1"));
             Assert.True(MsiTool.IsControlEnabled("abc"));
+            // Attributes is a 32-bit column: 65537 (visible, transparent) has bit 2 off.
+            Assert.False(MsiTool.IsControlEnabled("65537"));
             // Feature Display: "0" or empty hides the feature.
             Assert.False(MsiTool.IsFeatureEnabled("0"));
             Assert.False(MsiTool.IsFeatureEnabled(""));

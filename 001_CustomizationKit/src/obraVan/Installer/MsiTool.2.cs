@@ -821,21 +821,26 @@ namespace obraVan.Installer
 						//
 						//get data db
 						StringBuilder buffer = new StringBuilder(256);
-						// buffer_size is an in/out length. It is reset after each successful read
-						// so the next field can use the full 256 characters again.
+						// buffer_size is an in/out length. It is reset before each read
+						// so every field can use the full 256 characters again.
 						int buffer_size = buffer.Capacity;
 
 						for (int i = 1; i <= columnNames.Length; i++)
 						{
+							buffer_size = buffer.Capacity;
 							// A field that fails to read, for example one longer than the buffer,
-							// is skipped without any placeholder. Later values in that row then
-							// shift to earlier positions.
+							// is stored as an empty string so later values in that row keep
+							// their positions.
 							if (MsiRecordGetString(record, i, buffer, ref buffer_size) == WINDOWS_ERROR_CODES.ERROR_SUCCESS)
 							{
 								string val = buffer.ToString();
 								columns.Add(val);
 								
 								buffer_size = buffer.Capacity;
+							}
+							else
+							{
+								columns.Add("");
 							}
 						}
 						//
@@ -888,8 +893,8 @@ namespace obraVan.Installer
 			try
 			{
 				// Bit value 2 of the control Attributes column is the flag tested. Text that does
-				// not parse as a 16-bit integer, including an empty string, counts as enabled.
-				retValue = BinaryTool.IsFlagTurnedOn(Convert.ToInt16(attribute), 2);
+				// not parse as a 32-bit integer, including an empty string, counts as enabled.
+				retValue = BinaryTool.IsFlagTurnedOn(Convert.ToInt32(attribute), 2);
 			}
 			catch
 			{
@@ -930,9 +935,9 @@ namespace obraVan.Installer
 
 			try
 			{
-				// A value that does not fit a 16-bit integer, or visibility Collapsed, falls
+				// A value that does not fit a 32-bit integer, or visibility Collapsed, falls
 				// through to the catch and returns param unchanged.
-				int value = Convert.ToInt16(param);
+				int value = Convert.ToInt32(param);
 
 				if (visibility == Visibility.Visible)
 				{
