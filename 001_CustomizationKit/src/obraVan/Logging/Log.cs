@@ -57,9 +57,9 @@ namespace obraVan.Logging
 		public static void WriteError(Exception ex)
         {
             // Line breaks are replaced with spaces so each entry stays on one log line. A null
-            // Source would throw here, outside WriteLine's catch.
+            // Source is written as an empty string.
             WriteError("Exception source: '{0}'. Exception message: '{1}'. Inner Exception: '{2}'",
-                ex.Source.Replace("\r", " ").Replace("\n", " "),
+                (ex.Source ?? "").Replace("\r", " ").Replace("\n", " "),
                 ex.Message.Replace("\r", " ").Replace("\n", " "),
                 ex.InnerException == null ? "" : ex.InnerException.Message.Replace("\r", " ").Replace("\n", " "));
         }
