@@ -246,6 +246,7 @@ namespace DmsNetCommon
                 }
                 catch
                 {
+                    throw;
                 }
             }
             return strUniqueFolderName;
