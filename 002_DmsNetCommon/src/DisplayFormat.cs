@@ -214,7 +214,7 @@ namespace DmsNetCommon
                     {
                         char c = text[i];
                         if (char.IsDigit(c))
-                            sb.Append(numbers[int.Parse(c.ToString())]);
+                            sb.Append(numbers[(int)char.GetNumericValue(c)]);
                         else
                             sb.Append(c);
                     }
