@@ -204,17 +204,17 @@ namespace DmsNetCommon.Forms.ContentPicker
             if (CheckInvalidCharacters && InvalidCharacters.Count == 0)
                 InvalidCharacters.AddRange(Path.GetInvalidFileNameChars());
 
+            // Filters must come first. Selecting Filters[0] raises
+            // FileTypeCombo_SelectionChanged, which runs the first RefreshItems, and
+            // IsItemIsFilteredOut needs that selection. InitializeConnections then sets the
+            // connection while ItemsAreLoading is true, so no second listing follows.
+            InitializeFilters();
+            InitializeConnections();
+
             if (string.IsNullOrEmpty(CurrentConnection) == false &&
                 CurrentPath != null &&
                 CurrentPath.FolderId != null)
             {
-                // Filters must come first. Selecting Filters[0] raises
-                // FileTypeCombo_SelectionChanged, which runs the first RefreshItems, and
-                // IsItemIsFilteredOut needs that selection. InitializeConnections then sets the
-                // connection while ItemsAreLoading is true, so no second listing follows.
-                InitializeFilters();
-                InitializeConnections();
-
                 if (SelectSaveLocation && !string.IsNullOrEmpty(CurrentDocName))
                     SelectedItemsTextBox.Text = CurrentDocName;
 
@@ -537,9 +537,8 @@ namespace DmsNetCommon.Forms.ContentPicker
             ConnectionsCombo.DisplayMemberPath = "Name";
             foreach (var item in Connections)
             {
-                // Loaded only calls this with a non-empty CurrentConnection, which this comparison
-                // needs.
-                if (CurrentConnection.CompareTo(item.Id) == 0)
+                // With no current connection, nothing is preselected.
+                if (CurrentConnection != null && CurrentConnection.CompareTo(item.Id) == 0)
                 {
                     ConnectionsCombo.SelectedItem = item;
                 }
@@ -684,6 +683,7 @@ namespace DmsNetCommon.Forms.ContentPicker
             {
                 var newItem = new PickerItem(item.Name, item.ModifiedAt, item.ModifiedBy, item.Size, ConvertToType(item), item.IsLocked, item.IsShorcut)
                 {
+                    CheckOutTo = item.CheckOutedBy,
                     Tag = item
                 };
                 return newItem;
