@@ -296,6 +296,8 @@ namespace BackEnd.Tests
             form.FileName = "Report.pdf";
             form.Description = "Quarterly report";
             form.Properties.Add(new KeyValuePair<string, string>("Author", "Ann"));
+            // "\" and braces are RTF's own characters; they show as written.
+            form.Properties.Add(new KeyValuePair<string, string>("Location", @"C:\Reports\{2024}"));
             form.LayoutType = layout;
             form.Show();
             Application.DoEvents();
@@ -305,7 +307,7 @@ namespace BackEnd.Tests
         static void AssertShowsProperties(DocPropertiesForm form)
         {
             string text = form.Controls.OfType<RichTextBoxEx>().Single().Text;
-            foreach (var part in new[] { "Report.pdf", "Quarterly report", "Author", "Ann" })
+            foreach (var part in new[] { "Report.pdf", "Quarterly report", "Author", "Ann", @"C:\Reports\{2024}" })
                 Assert.Contains(part, text);
         }
 

@@ -73,6 +73,12 @@ namespace DmsNetCommon.Forms
       RenderProperties();
     }
 
+    private static string EscapeRtf(string text)
+    {
+      if (text == null) return text;
+      return text.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
+    }
+
     private void RenderProperties()
     {
       // SizeChanged calls back into this method; the flag ignores calls made while a render is
@@ -115,7 +121,7 @@ namespace DmsNetCommon.Forms
           sb.Append(@"\trowd\trgaph150\trrh900 \trbrdrl\brdrs\brdrw10\brdrcf1 \trbrdrt\brdrs\brdrw10\brdrcf1 \trbrdrr\brdrs\brdrw15\brdrcf1 \trbrdrb\brdrs\brdrw10\brdrcf1");
           string sbrdr = string.Format(@"\clbrdrl\brdrw10\brdrs\brdrcf1\clbrdrt\brdrw15\brdrs\brdrcf1\clbrdrr\brdrw15\brdrs\brdrcf1\clbrdrb\brdrw15\brdrs\brdrcf1 \clvertalc \cellx{0}", w2);
           sb.Append(sbrdr);
-          string content = @"\intbl \f0\fs" + s2 + " " + FileName + @" \cell \row";
+          string content = @"\intbl \f0\fs" + s2 + " " + EscapeRtf(FileName) + @" \cell \row";
           sb.Append(content);
         }
 
@@ -124,7 +130,7 @@ namespace DmsNetCommon.Forms
           sb.Append(@"\trowd\trgaph150\trrh450 \trbrdrl\brdrs\brdrw10\brdrcf1 \trbrdrt\brdrs\brdrw10\brdrcf1 \trbrdrr\brdrs\brdrw15\brdrcf1 \trbrdrb\brdrs\brdrw10\brdrcf1");
           string sbrdr = string.Format(@"\clbrdrl\brdrw10\brdrs\brdrcf1\clbrdrt\brdrw15\brdrs\brdrcf1\clbrdrr\brdrw15\brdrs\brdrcf1\clbrdrb\brdrw15\brdrs\brdrcf1 \clvertalc \cellx{0}", w2);
           sb.Append(sbrdr);
-          string content = @"\intbl \f0\fs" + s3 + " " + Description + @"\n \cell \row";
+          string content = @"\intbl \f0\fs" + s3 + " " + EscapeRtf(Description) + @"\n \cell \row";
           sb.Append(content);
         }
 
@@ -148,9 +154,9 @@ namespace DmsNetCommon.Forms
           // In a right-to-left UI the two cells swap, so the gray key is written in the second
           // cell.
           if (CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft)
-            content = @"\intbl \f0\fs" + s3 + @"\cf2 " + kvp.Value + @" \cell \f0\fs" + s3 + @"\cf0 " + kvp.Key + @" \cell \row";
+            content = @"\intbl \f0\fs" + s3 + @"\cf2 " + EscapeRtf(kvp.Value) + @" \cell \f0\fs" + s3 + @"\cf0 " + EscapeRtf(kvp.Key) + @" \cell \row";
           else
-            content = @"\intbl \f0\fs" + s3 + @"\cf2 " + kvp.Key + @" \cell \f0\fs" + s3 + @"\cf0 " + kvp.Value + @" \cell \row";
+            content = @"\intbl \f0\fs" + s3 + @"\cf2 " + EscapeRtf(kvp.Key) + @" \cell \f0\fs" + s3 + @"\cf0 " + EscapeRtf(kvp.Value) + @" \cell \row";
           sb.Append(content);
         }
 
