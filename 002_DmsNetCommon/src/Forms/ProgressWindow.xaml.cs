@@ -119,8 +119,10 @@ namespace DmsNetCommon.Forms
         void RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             Close();
-            DoWorkResult = e.Result;
             if (Completed != null) Completed?.Invoke(this, e);
+            // A failed job throws here, out of ShowDialog and ProgressLauncher.Start, whose
+            // callers catch it and report the error.
+            DoWorkResult = e.Result;
         }
     }
 }
