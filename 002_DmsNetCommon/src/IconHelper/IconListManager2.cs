@@ -33,7 +33,7 @@ namespace DmsNetCommon.IconHelper
     /// Only the two-list constructor sets ManageBothSizes; this one keeps one entry in _imageLists
     /// and sizes new icons from iconSize.
     /// </summary>
-    public IconListManager2(BitmapImage imageList, IconReader.IconSize iconSize)
+    public IconListManager2(List<BitmapImage> imageList, IconReader.IconSize iconSize)
     {
       _imageLists.Add(imageList);
       _iconSize = iconSize;
@@ -81,7 +81,7 @@ namespace DmsNetCommon.IconHelper
       else
       {
         (_imageLists[0] as List<BitmapImage>).Add(ImageToBitmapImage(IconReader.GetFileIcon(filePath, _iconSize, false), null));
-        (_imageLists[1] as List<BitmapImage>).Add(ImageToBitmapImage(IconReader.GetFileIcon(filePath, _iconSize, true), null));
+        (_imageLists[0] as List<BitmapImage>).Add(ImageToBitmapImage(IconReader.GetFileIcon(filePath, _iconSize, true), null));
       }
       // The key is registered only after all icons are added, so if reading an icon throws,
       // nothing is cached for that extension.
