@@ -39,7 +39,7 @@ namespace DmsNetCommon
         public new void TraceData(TraceEventType eventType, int id, object[] data, 
             [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
         {
-            base.TraceData(eventType, id, DateTime.Now + " " + Path.GetFileName(file) + "(" + line + ") " + data);
+            base.TraceData(eventType, id, DateTime.Now + " " + Path.GetFileName(file) + "(" + line + ") " + (data == null ? "" : string.Join(", ", data)));
         }
 
         /// <summary>
