@@ -169,6 +169,24 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void SaveOfTheSdksOwnLocalCopyIsWrittenIntoThatCopy()
+        {
+            string id = SelectFirst();
+            connector.GetDocumentByUniqId(id).Open(OpenMode.OPEN_READWRITE);
+            string local = connector.DocGetLocalFile(id);
+            string fromDms = connector.FileIsFromDms(local);
+            selected.Add(fromDms);
+
+            string target, newId;
+            connector.DocPrepareSave(fromDms, 0, null, out target);
+            File.WriteAllText(target, "%PDF-1.4 signed");
+            connector.DocSave(fromDms, target, out newId);
+
+            Assert.Null(newId);
+            Assert.Equal("%PDF-1.4 signed", File.ReadAllText(local));
+        }
+
+        [Fact]
         public void ForcedUnreserveReleasesTheUsersOwnEarlierReservation()
         {
             string reserved = Path.Combine(store, "otcs", "1", "reserved.txt");

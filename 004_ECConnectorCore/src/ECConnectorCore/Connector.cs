@@ -550,8 +550,9 @@ namespace ECConnectorCore
         }
 
         /// <summary>
-        /// Both branches return a fresh unique temp name under TempRoot; only the non-local branch
-        /// asks the user via PrepareSave and throws E_CANCELLED when that is declined.
+        /// The local branch returns the SDK's own local copy, which the host overwrites in place; the
+        /// other returns a fresh unique temp name under TempRoot, asks the user via PrepareSave and
+        /// throws E_CANCELLED when that is declined.
         /// </summary>
         public void DocPrepareSave(String docId, int menuItemId, String[] docProperties,
         out String targetFileName)
@@ -567,8 +568,7 @@ namespace ECConnectorCore
                 {
                     // we work with local file directly
                     doc.PrepareSilentOverwrite(false);
-                    targetFileName = TempFileHandler.GenerateUniqueTempFileNameInFolder(TempRoot,
-                        Path.GetFileName(doc.LocalFileName));            
+                    targetFileName = doc.LocalFileName;
                 }
                 else
                 {
