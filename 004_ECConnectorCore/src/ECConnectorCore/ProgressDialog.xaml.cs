@@ -41,7 +41,10 @@ namespace ECConnectorCore
 		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			var viewModel = DataContext as ProgressViewModel;
-			viewModel.Result = e.Result;
+			if (e.Error != null)
+				Connector.OperationResult = new COR_GeneralError(ConnectorOperationResultID.UnknownError, e.Error.Message);
+			else if (!e.Cancelled)
+				viewModel.Result = e.Result;
 			Close();
 		}
 
