@@ -369,7 +369,8 @@ namespace HPTrim
                 return null;
 
             // Both the title and the file name come from SuggestedFileName.
-            return dataBase.GetRecord(docId.ItemID).SuggestedFileName;
+            Record titleRec = dataBase.GetRecord(docId.ItemID);
+            return titleRec == null ? null : titleRec.SuggestedFileName;
         }
 
         public string GetFileName(DocId docId)
@@ -378,7 +379,8 @@ namespace HPTrim
             if (!EnsureDB(docId.DatabaseID))
                 return null;
 
-            return dataBase.GetRecord(docId.ItemID).SuggestedFileName;
+            Record fileRec = dataBase.GetRecord(docId.ItemID);
+            return fileRec == null ? null : fileRec.SuggestedFileName;
         }
 
         public bool IsFinalized(DocId docId)
@@ -389,7 +391,7 @@ namespace HPTrim
             var rec = dataBase.GetRecord(docId.ItemID);
             // Treats any date from 1900-01-01 onward as finalized; dates before that count as not
             // finalized.
-            return (rec.DateFinalized >= new DateTime(1900,1,1));
+            return rec != null && (rec.DateFinalized >= new DateTime(1900,1,1));
 
         }
 
