@@ -653,8 +653,8 @@ namespace HPTrim
         }
 
         /// <summary>
-        /// Replaces the record's content with contentFile and saves. Any failure is ignored, and
-        /// the caller gets no result.
+        /// Replaces the record's content with contentFile and saves. A failure is logged and
+        /// rethrown.
         /// </summary>
         public void UpdateLastRevision(DocId docId, string contentFile)
         {
@@ -670,9 +670,10 @@ namespace HPTrim
                     rec.SetDocument(inputDoc, false, false, "");
                     rec.Save();
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    Log.TraceData(TraceEventType.Error, LogID, ex);
+                    throw;
                 }
             }
         }

@@ -665,8 +665,8 @@ namespace HPTrim
                         evidenceDBase.Connect();
                         Location currentUser = evidenceDBase.CurrentUser;
                         TrimMainObjectSearch tms = new TrimMainObjectSearch(evidenceDBase, BaseObjectTypes.Record);
-                        TrimSearchClause tsc = new TrimSearchClause(dataBase, BaseObjectTypes.Record, SearchClauseIds.IsCheckedOutTo);
-                        tsc.SetCriteriaFromObject(dataBase.CurrentUser);
+                        TrimSearchClause tsc = new TrimSearchClause(evidenceDBase, BaseObjectTypes.Record, SearchClauseIds.IsCheckedOutTo);
+                        tsc.SetCriteriaFromObject(currentUser);
                         tms.AddSearchClause(tsc);
                         // get all the records checked out to current user
                         foreach (HP.HPTRIM.SDK.Record rec in tms)
@@ -773,7 +773,11 @@ namespace HPTrim
                         rec.SetDocument(newDocument, false, false, null);
                         rec.Save();
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        Log.TraceData(TraceEventType.Error, LogID, ex);
+                        throw;
+                    }
                 }
             }
         }
