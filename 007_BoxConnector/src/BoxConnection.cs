@@ -108,6 +108,10 @@ namespace BoxConnector
 			{
 				UWeldaVor.Instance.DisplayMessage(ex.Message);
 			}
+			catch (AggregateException ex) when (ex.InnerException is BoxException)
+			{
+				UWeldaVor.Instance.DisplayMessage(ex.InnerException.Message);
+			}
 			return false;
 		}
 
@@ -126,6 +130,11 @@ namespace BoxConnector
 			catch (BoxException ex)
 			{
 				UWeldaVor.Instance.DisplayMessage(ex.Message);
+				return false;
+			}
+			catch (AggregateException ex) when (ex.InnerException is BoxException)
+			{
+				UWeldaVor.Instance.DisplayMessage(ex.InnerException.Message);
 				return false;
 			}
 			// Success means a user id was obtained; a null user leaves the previous id, which is
@@ -157,7 +166,7 @@ namespace BoxConnector
 				bool continue_loading = false;
 				do
 				{
-					BoxCollection<BoxItem> all_items = Task.Run(() => _Client.FoldersManager.GetFolderItemsAsync(folderId, limit, offset, fields)).Result;
+					BoxCollection<BoxItem> all_items = Task.Run(() => _Client.FoldersManager.GetFolderItemsAsync(folderId, limit, offset, fields)).GetAwaiter().GetResult();
 
 					if ((all_items != null) && (all_items.Entries != null))
 					{

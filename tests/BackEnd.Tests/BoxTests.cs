@@ -157,6 +157,16 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void AFailedFirstSignInIsShownAndCancelsTheSelection()
+        {
+            Console.SetIn(new StringReader("nobody\n"));
+            string[] ids = null;
+            WithDialogs(() => Assert.Throws<COMException>(() => connector.DocSelectFiles(DMSConnector.SelectType.SELECT_DEFAULT, 0, out ids)),
+                Click("OK"));
+            Assert.Null(ConnectionManager.Instance.GetSelectedConnection());
+        }
+
+        [Fact]
         public void OpenReadWriteLocksAndDownloads_CloseUnlocksAndRemovesTheCopy()
         {
             SignIn("alice");
