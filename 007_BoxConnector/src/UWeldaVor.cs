@@ -414,14 +414,15 @@ namespace BoxConnector
       object workResult = null;
 
       // Raised on the UI thread that runs the dialog loop. Closing the window ends ShowDialog, and
-      // workResult is read after that. If doWork threw, reading e.Result throws
-      // TargetInvocationException here, after the window is already closed.
+      // workResult is read after that. If doWork threw, e.Result is not read and workResult stays
+      // null; doCompleted still receives the error in e.Error.
       RunWorkerCompletedEventHandler workerCompleted = (sender, e) =>
       {
         if (progressWindow != null)
           progressWindow.Close();
 
-        workResult = e.Result;
+        if (e.Error == null)
+          workResult = e.Result;
 
         if (doCompleted != null)
           doCompleted(sender, e);
