@@ -219,7 +219,11 @@ namespace HPTrimConnectorCore
                 OpenMode mode =  (OpenMode)e.Argument;
                 Open(mode);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Connector.OperationResult = new COR_GeneralError(ConnectorOperationResultID.OpenFailed, "");
+                Document.Log.TraceData(TraceEventType.Error, LogID, "Exception while Open: " + ex.Message);
+            }
         }
 
         /// <summary>

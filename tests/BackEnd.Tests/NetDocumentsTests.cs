@@ -185,6 +185,14 @@ namespace BackEnd.Tests
             string folder = Path.GetDirectoryName(connector.DocGetLocalFile(ro));
             connector.DocClose(ro, CloseReason.CLOSE_NORMAL);
             Assert.False(Directory.Exists(folder));
+
+            // Opened read-only, then read-write: Close checks the edits in.
+            string both = OpenFirst("1\n", OpenMode.OPEN_READONLY);
+            connector.DocOpen(both, OpenMode.OPEN_READWRITE);
+            File.WriteAllText(connector.DocGetLocalFile(both), "report edited again");
+            connector.DocClose(both, CloseReason.CLOSE_NORMAL);
+            Assert.DoesNotContain("checkedout", Profile("0000-0000-0001"));
+            Assert.Equal("report edited again", File.ReadAllText(Path.Combine(store, "0000-0000-0001", "3", "Report.pdf")));
         }
 
         [Fact]
