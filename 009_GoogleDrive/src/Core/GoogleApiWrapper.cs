@@ -469,8 +469,8 @@ namespace GoogleDrive.Core
                 fields = "id, name, parents, permissions, trashed, shared, mimeType, shortcutDetails, modifiedTime, lastModifyingUser, size, version";
             }
 
-            // Any failure, including one partway through paging, ends the listing and returns the
-            // items gathered so far, so a partial list can look like a complete one.
+            // Any failure, including one partway through paging, ends the listing and is passed on
+            // to the caller, so a partial list is never returned as a complete one.
             try
             {
                 FileList result = null;
@@ -509,6 +509,7 @@ namespace GoogleDrive.Core
             }
             catch
             {
+                throw;
             }
             return files;
         }
