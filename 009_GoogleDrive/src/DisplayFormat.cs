@@ -287,13 +287,13 @@ namespace GoogleDrive
 			private const string DefaultSeparator = ", ";
 
 			/// <summary>
-			/// The separator passed in is replaced by the default whenever it is non-empty. No
+			/// The separator passed in is replaced by the default whenever it is null or empty. No
 			/// separator follows the last item.
 			/// </summary>
 			public static string FormatList(List<string> list, string separator, bool bAddNewLine) {
 				StringBuilder sb = new StringBuilder();
 
-				if (!string.IsNullOrEmpty(separator)) {
+				if (string.IsNullOrEmpty(separator)) {
 					separator = DefaultSeparator;
 				}
 
