@@ -24,7 +24,7 @@ namespace GoogleDrive.Forms
         /// </summary>
         public NameValueCollection ResponseQuery
         {
-            get { return HttpUtility.ParseQueryString(_response); }
+            get { return HttpUtility.ParseQueryString(_response ?? ""); }
         }        
 
         [DllImport("cef_dialog.dll", CharSet = CharSet.Unicode, EntryPoint = "GetAuthenticationResultFromCEFDialog")]
