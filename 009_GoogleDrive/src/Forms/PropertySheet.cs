@@ -113,6 +113,7 @@ namespace GoogleDrive.Forms
         /// <param name="e">The EventArgs.</param>
         protected override void OnHandleDestroyed(EventArgs e)
         {
+            ClearSheet();
             base.OnHandleDestroyed(e);
         }
 
