@@ -157,6 +157,7 @@ namespace NDEConnectorCore
                 {
                     _localFileName = checkoutResult.FilePath;
                     _fileName = Path.GetFileName(_localFileName);
+                    _notNDOfficeFile = false;
 
                     // A read-only file stays read-only only if the checkout itself says so.
                     // Otherwise the attribute is cleared so the application can write to the file.
