@@ -40,7 +40,8 @@ namespace NDEConnectorCore
         /// </summary>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            (Tag as ProgressViewModel).Result = e.Result;
+            if (e.Error == null && !e.Cancelled)
+                (Tag as ProgressViewModel).Result = e.Result;
             Close();
         }
 

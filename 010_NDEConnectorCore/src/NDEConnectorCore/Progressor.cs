@@ -35,7 +35,7 @@ namespace NDEConnectorCore
 
         /// <summary>
         /// Blocks until the dialog closes. Result then holds the job's result, or null if the
-        /// dialog closed without running the job.
+        /// dialog closed without running the job or the job failed.
         /// </summary>
         public void ProgressAction(DoWorkEventHandler job, object parameters, string label)
         {
