@@ -43,7 +43,7 @@ namespace ElveRex
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
 
             // Installation is detected by whether the ProgID is registered. If it is not,
-            // InitializeComObjects returns early and initialization then fails on IsAPIAlive.
+            // InitializeComObjects throws before creating anything, so initialization fails.
             IsAPIInstalled = TypeFromProgID("ndOffice.ExtensibilityService") != null;
         }
         /// <summary>
@@ -172,7 +172,7 @@ namespace ElveRex
             Log.TraceData(System.Diagnostics.TraceEventType.Verbose, LogID, "InitializeComObjects in");
 
             if (!IsAPIInstalled)
-            { Log.TraceData(System.Diagnostics.TraceEventType.Error, LogID, "No ndOffice install found"); return; }
+            { Log.TraceData(System.Diagnostics.TraceEventType.Error, LogID, "No ndOffice install found"); throw new System.Runtime.InteropServices.COMException("NDE Init failed"); }
 
             Type serverDT = TypeFromProgID("NetDocuments.NdDocumentInfo");
             Log.TraceData(System.Diagnostics.TraceEventType.Verbose, LogID, "NetDocuments.NdDocumentInfo assembly: {0}, {1} ", serverDT.Assembly.FullName, serverDT.Assembly.Location);
