@@ -147,6 +147,7 @@ namespace ExtensibilityExample
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message, EXTENSIBILITY_ERROR_MESSAGE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    if (selectReadyEvent != null) selectReadyEvent.Set();
                 }
             }
 
@@ -242,7 +243,7 @@ namespace ExtensibilityExample
                 ElveRex.NetDocs.Log.TraceData(System.Diagnostics.TraceEventType.Verbose, ElveRex.NetDocs.LogID, "SendSelectRequest called");
                 // Blocks until SelectResultEvent sets selectReadyEvent; if the dialog never raises
                 // the event, this call does not return, and if Select throws, the error box is
-                // shown and the wait still follows.
+                // shown and the wait is released with a null result.
                 Waiter.Wait(selectReadyEvent);
                 ElveRex.NetDocs.Log.TraceData(System.Diagnostics.TraceEventType.Verbose, ElveRex.NetDocs.LogID, "WaitAndSleep returned");
                 result = selectRes;
