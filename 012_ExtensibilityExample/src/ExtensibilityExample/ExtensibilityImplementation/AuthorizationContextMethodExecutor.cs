@@ -66,6 +66,7 @@ namespace ExtensibilityExample.ExtensibilityImplementation
             // this one.
             this.wait = new ManualResetEvent(false);
             result = null;
+            this.loginResult = null;
 
             var activeProcess = Process.GetCurrentProcess();
 

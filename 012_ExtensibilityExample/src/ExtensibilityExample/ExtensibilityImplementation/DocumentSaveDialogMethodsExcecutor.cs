@@ -259,6 +259,7 @@ namespace ExtensibilityExample.ExtensibilityImplementation
         {
             // State for the event handlers is set before the request is sent, because the dialog
             // may raise its events while SaveAs is still running.
+            saveResult = null;
             saveAsEvent = new ManualResetEvent(false);
             contentFilePath = content;
             docId = _docId;
@@ -272,8 +273,6 @@ namespace ExtensibilityExample.ExtensibilityImplementation
             saveAsEvent = null;
             docId = null;
             contentFilePath = null;
-            // saveResult is never reset, so this may return the result of an earlier save if no
-            // new one arrived.
             return saveResult;
         }
 

@@ -125,8 +125,9 @@ namespace ExtensibilityExample.ExtensibilityImplementation
         public void SyncCheckIn(string filePath, out ICheckInEventArg checkInResult)
         {
             checkInResult = null;
-            // Only the wait handle is replaced here and the result field is not cleared. If no
-            // event arrives, the result from an earlier check-in is returned.
+            this.checkInResult = null;
+            // The result field is cleared and the wait handle replaced, so a result from an
+            // earlier check-in is never returned.
             this.checkInEvent = new System.Threading.ManualResetEvent(false);
 
             this.SendCheckinRequest(filePath);
@@ -152,8 +153,9 @@ namespace ExtensibilityExample.ExtensibilityImplementation
         public void SyncCheckOut(string id, int? version, bool addToRecents, out IProcessDocumentEventArg result)
         {
             result = null;
-            // As with check-in, the previous check-out result field stays as it was until the
-            // event overwrites it.
+            this.checkOutResult = null;
+            // As with check-in, the previous check-out result field is cleared before the
+            // request is sent.
             this.checkOutEvent = new System.Threading.ManualResetEvent(false);
 
             this.SendCheckoutRequest(id, version, addToRecents);
