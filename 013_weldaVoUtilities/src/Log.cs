@@ -38,8 +38,8 @@ namespace weldaVo.Utilities
 
             #region properties
             /// <summary>
-            /// This is a plain Dictionary with no lock, so threads that trace at the same time can
-            /// corrupt it. The try/catch blocks below only hide such failures.
+            /// This is a plain Dictionary, so every access below takes a lock on it to keep threads
+            /// that trace at the same time from corrupting it.
             /// </summary>
             private Dictionary<int, Stack<int>> Cache { get; set; }
             public Indentation()
@@ -65,6 +65,7 @@ namespace weldaVo.Utilities
             /// </summary>
             public void Push(int callerFrameCount)
             {
+                lock (Cache)
                 try
                 {
                     var tid = GetCallingThreadId();
@@ -92,6 +93,7 @@ namespace weldaVo.Utilities
             /// </summary>
             public void Pop(int callerFrameCount)
             {
+                lock (Cache)
                 try
                 {
                     var tid = GetCallingThreadId();
@@ -124,6 +126,7 @@ namespace weldaVo.Utilities
                 {
                     string str = "";
 
+                    lock (Cache)
                     try
                     {
                         var tid = GetCallingThreadId();
