@@ -29,8 +29,14 @@ namespace iwSessionCache
 
             if (fail == true)
             {
-                Application.Exit();
+                Application.Idle += ExitOnIdle;
             }
+        }
+
+        private void ExitOnIdle(object sender, EventArgs e)
+        {
+            Application.Idle -= ExitOnIdle;
+            Application.Exit();
         }
 
         protected void Application_ApplicationExit(object sender, EventArgs e)
