@@ -73,7 +73,7 @@ namespace tordeVan
                 else if (DesktopBounds.Right > boundWorkingArea.Right)
                 {
                     // move it inside the right side
-                    var tempLeft = Left - (DesktopBounds.Right - boundWorkingArea.Right);
+                    var tempLeft = Left - Math.Min(DesktopBounds.Right - boundWorkingArea.Right, DesktopBounds.Left - boundWorkingArea.Left);
                     Left = tempLeft;
                     Width = DesktopBounds.Width;
                 }
@@ -82,7 +82,7 @@ namespace tordeVan
                 if (DesktopBounds.Bottom > boundWorkingArea.Bottom)
                 {
                     // move it inside the bottom side
-                    var tempTop = Top - (DesktopBounds.Bottom - boundWorkingArea.Bottom);
+                    var tempTop = Top - Math.Min(DesktopBounds.Bottom - boundWorkingArea.Bottom, DesktopBounds.Top - boundWorkingArea.Top);
                     Top = tempTop;
                     Height = DesktopBounds.Height;
                 }
@@ -108,7 +108,10 @@ namespace tordeVan
                 }
             }
 
-            webView21.Source = dialogURI;
+            if (webView21.CoreWebView2 != null)
+            {
+                webView21.Source = dialogURI;
+            }
         }
 
         private void DocPropertiesDlg_FormClosing(object sender, FormClosingEventArgs e)
