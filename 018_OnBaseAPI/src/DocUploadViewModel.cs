@@ -460,7 +460,10 @@ namespace OnBaseAPI
                 
                 // The conflict dialog may have edited the comment; copying it back first keeps
                 // StoreToModel from writing the old text.
-                Comment = Model.ConflictModel.Comment;
+                if (queryResult.Count > 0)
+                {
+                    Comment = Model.ConflictModel.Comment;
+                }
                 StoreToModel();
 
                 if (CloseView != null)
