@@ -26,12 +26,13 @@ namespace OnBaseAPI
 
         public override int Compare(T x, T y)
         {
-            // A null x sorts first; a null y with a non-null x still reads y's property, which
-            // throws.
+            // A null item sorts first, whether it is x or y.
             if (x == null && y == null)
                 return 0;
             else if (x == null)
                 return -1;
+            else if (y == null)
+                return 1;
             else
             {
                 IComparable ix = m_propertyInfo.GetValue(x, null) as IComparable;
