@@ -562,9 +562,9 @@ namespace SD
                     recipient.SignatureFields = new List<SignatureField>();
                 else
                 {
-                    // Unlike the text and checkbox filters, this one has no empty check, so a
-                    // signature field with a null SignerId throws here.
-                    var signatures = template.Document.SignatureFields.Where(field => field.SignerId.CompareTo(signer.Id) == 0)
+                    // Like the text and checkbox filters, this one skips a signature field with
+                    // an empty SignerId.
+                    var signatures = template.Document.SignatureFields.Where(field => !String.IsNullOrEmpty(field.SignerId) && field.SignerId.CompareTo(signer.Id) == 0)
                     .Select(field => new SignatureField() {
                         Label = field.AlternateName,
                         Left = field.Widgets[0].Left ?? 0,

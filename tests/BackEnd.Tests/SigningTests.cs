@@ -170,6 +170,8 @@ namespace BackEnd.Tests
             string doc = api.AddDocument(id, pdf, "offer.pdf");
             string signer = api.AddRecipient(id, true, "Bob", "bob@example.org");
             api.AddField(id, doc, signer, "Sign", true, 2, 10, 20, 30, 40, true, false, true, false);
+            // A signature field that no signer holds is left out of the recipients' fields.
+            api.AddField(id, doc, null, "Witness", false, 1, 5, 6, 7, 8, false, false, true, false);
             api.AddTextbox(id, doc, signer, "Name", false, 1, 1, 2, 3, 4, true, true, "Bob");
             api.AddCheckbox(id, doc, signer, "Agree", true, 1, 5, 6, 7, 8, false, true);
             api.SetPackageType(id, 0);
