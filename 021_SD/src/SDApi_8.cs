@@ -655,9 +655,9 @@ namespace SD
                 }
                 else
                 {
-                    // Unlike the text and checkbox filters, this one does not check SignerId for
-                    // null or empty, so a signature field without a signer throws here.
-                    var res = info.Document.SignatureFields.Where(field => { return (field.SignerId.CompareTo(signer.Id) == 0); }).Select(field => new SignatureField
+                    // Like the text and checkbox filters, this one skips fields whose SignerId is
+                    // null or empty.
+                    var res = info.Document.SignatureFields.Where(field => { return (!string.IsNullOrEmpty(field.SignerId) && field.SignerId.CompareTo(signer.Id) == 0); }).Select(field => new SignatureField
                     {
                         Label = field.AlternateName,
                         Left = field.Widgets[0].Left ?? 0.0,
