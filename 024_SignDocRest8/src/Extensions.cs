@@ -187,7 +187,7 @@ namespace SignDocRest8
 				RelatedUser = signer.RelatedUser,
 				Role = (RestSignerInput.RoleEnum?) signer.Role,
 				Stage = signer.Stage,
-				TspSignerInfo = ToInput(signer.TspSignerInfo)
+				TspSignerInfo = signer.TspSignerInfo == null ? null : ToInput(signer.TspSignerInfo)
 			};
 
 			return input;
