@@ -34,68 +34,68 @@ internal class PRF_handler
                     {
                         // A top-level "doc_profile" wrapper is unwrapped, so both wrapped and bare
                         // profiles read the same.
-                        jObject = JObject.Parse(((JToken)jObject).SelectToken("doc_profile").ToString());
+                        jObject = JObject.Parse(jObject.SelectToken("doc_profile").ToString());
                     }
 
-                    string text = string.Empty;
-                    if (((JToken)jObject).SelectToken("type") != null)
+                    string docType = string.Empty;
+                    if (jObject.SelectToken("type") != null)
                     {
-                        text = ((JToken)jObject).SelectToken("type").ToString();
+                        docType = jObject.SelectToken("type").ToString();
                         // The match is exact and case-sensitive. Any other type, or a missing
                         // type, leaves is_pdf_ at its default.
-                        prf_content.is_pdf_ = text.CompareTo("ACROBAT") == 0 || text.CompareTo("PDF") == 0 || text.CompareTo("NUANCE") == 0;
+                        prf_content.is_pdf_ = docType.CompareTo("ACROBAT") == 0 || docType.CompareTo("PDF") == 0 || docType.CompareTo("NUANCE") == 0;
                     }
 
-                    if (((JToken)jObject).SelectToken("internal_id") != null)
+                    if (jObject.SelectToken("internal_id") != null)
                     {
-                        string text2 = ((JToken)jObject).SelectToken("internal_id").ToString();
-                        int num = text2.IndexOf(':');
-                        if (num > 0)
+                        string internalId = jObject.SelectToken("internal_id").ToString();
+                        int colonIndex = internalId.IndexOf(':');
+                        if (colonIndex > 0)
                         {
-                            string text3 = text2.Substring(0, num);
-                            prf_content.url_ = new Uri(("https://" + text3).ToLower());
+                            string host = internalId.Substring(0, colonIndex);
+                            prf_content.url_ = new Uri(("https://" + host).ToLower());
                         }
                     }
-                    else if (((JToken)jObject).SelectToken("iwl") != null)
+                    else if (jObject.SelectToken("iwl") != null)
                     {
-                        string text4 = ((JToken)jObject).SelectToken("iwl").ToString();
-                        int num2 = text4.IndexOf("dms=");
-                        int num3 = num2 >= 0 ? text4.IndexOf("&&", num2) : -1;
-                        if (num2 > 0 && num3 > 0)
+                        string iwl = jObject.SelectToken("iwl").ToString();
+                        int dmsStart = iwl.IndexOf("dms=");
+                        int dmsEnd = dmsStart >= 0 ? iwl.IndexOf("&&", dmsStart) : -1;
+                        if (dmsStart > 0 && dmsEnd > 0)
                         {
-                            string arg = text4.Substring(num2 + 4, num3 - num2 - 4);
-                            prf_content.url_ = new Uri(("https://" + arg).ToLower());
+                            string server = iwl.Substring(dmsStart + 4, dmsEnd - dmsStart - 4);
+                            prf_content.url_ = new Uri(("https://" + server).ToLower());
                         }
                     }
 
-                    if (((JToken)jObject).SelectToken("operator") != null)
+                    if (jObject.SelectToken("operator") != null)
                     {
-                        prf_content.userID_ = ((JToken)jObject).SelectToken("operator").ToString();
+                        prf_content.userID_ = jObject.SelectToken("operator").ToString();
                     }
 
-                    if (((JToken)jObject).SelectToken("id") != null)
+                    if (jObject.SelectToken("id") != null)
                     {
-                        prf_content.docID_ = ((JToken)jObject).SelectToken("id").ToString();
+                        prf_content.docID_ = jObject.SelectToken("id").ToString();
                     }
 
-                    if (((JToken)jObject).SelectToken("database") != null)
+                    if (jObject.SelectToken("database") != null)
                     {
-                        prf_content.libraryID_ = ((JToken)jObject).SelectToken("database").ToString();
+                        prf_content.libraryID_ = jObject.SelectToken("database").ToString();
                     }
 
-                    if (((JToken)jObject).SelectToken("version") != null)
+                    if (jObject.SelectToken("version") != null)
                     {
-                        prf_content.version_ = int.Parse(((JToken)jObject).SelectToken("version").ToString());
+                        prf_content.version_ = int.Parse(jObject.SelectToken("version").ToString());
                     }
 
-                    if (((JToken)jObject).SelectToken("edit_date") != null)
+                    if (jObject.SelectToken("edit_date") != null)
                     {
-                        prf_content.editdate_ = (DateTime)((JToken)jObject).SelectToken("edit_date");
+                        prf_content.editdate_ = (DateTime)jObject.SelectToken("edit_date");
                     }
 
-                    if (((JToken)jObject).SelectToken("name") != null)
+                    if (jObject.SelectToken("name") != null)
                     {
-                        prf_content.name_ = ((JToken)jObject).SelectToken("name").ToString();
+                        prf_content.name_ = jObject.SelectToken("name").ToString();
                     }
 
                     return prf_content;
@@ -114,13 +114,13 @@ internal class PRF_handler
         System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
         // The value is "!"-separated "key:value" pairs. Only the text between the first and second
         // colon is kept, so "session:host:443" stores "host". A repeated key keeps its last value.
-        string[] array = s.Split('!');
-        foreach (string text in array)
+        string[] pairs = s.Split('!');
+        foreach (string pair in pairs)
         {
-            string[] array2 = text.Split(':');
-            if (array2.Length > 1)
+            string[] parts = pair.Split(':');
+            if (parts.Length > 1)
             {
-                dictionary[array2[0]] = array2[1];
+                dictionary[parts[0]] = parts[1];
             }
         }
 
@@ -132,8 +132,8 @@ internal class PRF_handler
         prf_content prf_content = new prf_content();
         IniFile iniFile = new IniFile(filename);
         prf_content.userID_ = iniFile.Read("USERID", "DOCPROF");
-        string s = iniFile.Read("DOCID", "DOCPROF");
-        System.Collections.Generic.Dictionary<string, string> dictionary = split_value(s);
+        string docIdValue = iniFile.Read("DOCID", "DOCPROF");
+        System.Collections.Generic.Dictionary<string, string> dictionary = split_value(docIdValue);
         if (dictionary.Count == 0)
         {
             return null;
@@ -141,25 +141,25 @@ internal class PRF_handler
 
         // session, database and document must all be present. Otherwise the indexer throws
         // KeyNotFoundException to the caller.
-        string text = dictionary["session"];
-        if (!text.ToLower().StartsWith("https"))
+        string server = dictionary["session"];
+        if (!server.ToLower().StartsWith("https"))
         {
-            text = "https://" + text;
+            server = "https://" + server;
         }
 
         try
         {
-            prf_content.url_ = new Uri(text);
+            prf_content.url_ = new Uri(server);
         }
         catch (UriFormatException ex)
         {
-            log_.TraceEvent(TraceEventType.Error, 1, "UriFormatException exception at GetPRFInfoFrom_PrfFile(\"" + (string.IsNullOrEmpty(text) ? "string.empty" : text) + "\") -> " + ex.Message);
+            log_.TraceEvent(TraceEventType.Error, LogID, "UriFormatException exception at GetPRFInfoFrom_PrfFile(\"" + (string.IsNullOrEmpty(server) ? "string.empty" : server) + "\") -> " + ex.Message);
             // Rethrown after logging, so a bad server value never yields a profile without a URL.
             throw;
         }
-        catch (ArgumentNullException ex2)
+        catch (ArgumentNullException ex)
         {
-            log_.TraceEvent(TraceEventType.Error, 1, "ArgumentNullException exception at GetPRFInfoFrom_PrfFile(\"" + (string.IsNullOrEmpty(text) ? "string.empty" : text) + "\") -> " + ex2.Message);
+            log_.TraceEvent(TraceEventType.Error, LogID, "ArgumentNullException exception at GetPRFInfoFrom_PrfFile(\"" + (string.IsNullOrEmpty(server) ? "string.empty" : server) + "\") -> " + ex.Message);
             throw;
         }
 
@@ -172,15 +172,15 @@ internal class PRF_handler
             prf_content.docID_ = prf_content.libraryID_ + "!" + prf_content.docID_;
         }
 
-        string text2 = iniFile.Read("TYPE", "DOCPROF");
-        prf_content.is_pdf_ = text2.CompareTo("ACROBAT") == 0 || text2.CompareTo("PDF") == 0 || text2.CompareTo("NUANCE") == 0;
-        string[] array = iniFile.Read("EDITDATE", "DOCPROF").Split('/');
-        string[] array2 = iniFile.Read("EDITTIME", "DOCPROF").Split(':');
+        string docType = iniFile.Read("TYPE", "DOCPROF");
+        prf_content.is_pdf_ = docType.CompareTo("ACROBAT") == 0 || docType.CompareTo("PDF") == 0 || docType.CompareTo("NUANCE") == 0;
+        string[] dateParts = iniFile.Read("EDITDATE", "DOCPROF").Split('/');
+        string[] timeParts = iniFile.Read("EDITTIME", "DOCPROF").Split(':');
         // EDITDATE is read as month/day/year and EDITTIME as hour:minute:second. The value is
         // taken as local time and stored as UTC. Any other shape leaves editdate_ unset.
-        if (array.Length == 3 && array2.Length == 3)
+        if (dateParts.Length == 3 && timeParts.Length == 3)
         {
-            prf_content.editdate_ = new DateTime(int.Parse(array[2]), int.Parse(array[0]), int.Parse(array[1]), int.Parse(array2[0]), int.Parse(array2[1]), int.Parse(array2[2])).ToUniversalTime();
+            prf_content.editdate_ = new DateTime(int.Parse(dateParts[2]), int.Parse(dateParts[0]), int.Parse(dateParts[1]), int.Parse(timeParts[0]), int.Parse(timeParts[1]), int.Parse(timeParts[2])).ToUniversalTime();
         }
 
         prf_content.name_ = iniFile.Read("DESCRIPTION", "DOCPROF");
@@ -212,10 +212,10 @@ internal class PRF_handler
             // The sidecar is parsed as an INI profile first, even if neither candidate file
             // exists. If the DOCID value holds no "key:value" pairs, null comes back and the same
             // file is then tried as JSON below.
-            prf_content pRFInfoFrom_PrfFile = GetPRFInfoFrom_PrfFile(filename);
-            if (pRFInfoFrom_PrfFile != null)
+            prf_content profile = GetPRFInfoFrom_PrfFile(filename);
+            if (profile != null)
             {
-                return pRFInfoFrom_PrfFile;
+                return profile;
             }
 
             if (File.Exists(filename))
@@ -244,18 +244,18 @@ internal class PRF_handler
             return;
         }
 
-        string arg = server.Handler.get_docproperties_plusstate(doc);
+        string properties = server.Handler.get_docproperties_plusstate(doc);
         // Nothing is written unless the server returns properties and the document is modified or
         // managed.
-        if (!string.IsNullOrEmpty(arg) && (doc.Modified || doc.Managed))
+        if (!string.IsNullOrEmpty(properties) && (doc.Modified || doc.Managed))
         {
-            if (AlternateStreamHandler.PInvokeWin32Api.WriteAlternateStream(doc.LocalFileName, "weldaVo.prf", arg))
+            if (AlternateStreamHandler.PInvokeWin32Api.WriteAlternateStream(doc.LocalFileName, "weldaVo.prf", properties))
             {
-                log_.TraceEvent(TraceEventType.Warning, 1, $"Added PRF-ADS to downloaded doc:  {doc.LocalFileName}:weldaVo.prf:$DATA");
+                log_.TraceEvent(TraceEventType.Warning, LogID, $"Added PRF-ADS to downloaded doc:  {doc.LocalFileName}:weldaVo.prf:$DATA");
             }
             else
             {
-                log_.TraceEvent(TraceEventType.Error, 1, $"Failed to add PRF-ADS to downloaded doc:  {doc.LocalFileName}:weldaVo.prf:$DATA");
+                log_.TraceEvent(TraceEventType.Error, LogID, $"Failed to add PRF-ADS to downloaded doc:  {doc.LocalFileName}:weldaVo.prf:$DATA");
             }
         }
     }
@@ -276,9 +276,8 @@ internal class PRF_handler
             return true;
         }
 
-        string defValue = "";
-        defValue = get_weldavo_entry("imRecentPath", defValue);
-        if (!string.IsNullOrEmpty(defValue) && fname.StartsWith(defValue))
+        string recentPath = get_weldavo_entry("imRecentPath", "");
+        if (!string.IsNullOrEmpty(recentPath) && fname.StartsWith(recentPath))
         {
             return true;
         }
@@ -298,18 +297,18 @@ internal class PRF_handler
             return null;
         }
 
-        string text = null;
+        string value = null;
         RegistryKey registryKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64);
         if (registryKey != null)
         {
             registryKey = registryKey.OpenSubKey("Software\\weldaVo\\Work\\10.0\\Client");
             if (registryKey != null)
             {
-                text = registryKey.GetValue(subkey) as string;
+                value = registryKey.GetValue(subkey) as string;
             }
         }
 
-        if (string.IsNullOrEmpty(text))
+        if (string.IsNullOrEmpty(value))
         {
             RegistryKey registryKey2 = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64);
             if (registryKey2 != null)
@@ -319,11 +318,11 @@ internal class PRF_handler
 
             if (registryKey2 != null)
             {
-                text = registryKey2.GetValue(subkey) as string;
+                value = registryKey2.GetValue(subkey) as string;
             }
         }
 
-        if (string.IsNullOrEmpty(text))
+        if (string.IsNullOrEmpty(value))
         {
             RegistryKey registryKey3 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
             if (registryKey3 != null)
@@ -333,11 +332,11 @@ internal class PRF_handler
 
             if (registryKey3 != null)
             {
-                text = registryKey3.GetValue(subkey) as string;
+                value = registryKey3.GetValue(subkey) as string;
             }
         }
 
-        if (string.IsNullOrEmpty(text))
+        if (string.IsNullOrEmpty(value))
         {
             RegistryKey registryKey4 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
             if (registryKey4 != null)
@@ -347,13 +346,13 @@ internal class PRF_handler
 
             if (registryKey4 != null)
             {
-                text = registryKey4.GetValue(subkey) as string;
+                value = registryKey4.GetValue(subkey) as string;
             }
         }
 
-        if (!string.IsNullOrEmpty(text))
+        if (!string.IsNullOrEmpty(value))
         {
-            return text;
+            return value;
         }
 
         return defValue;
