@@ -307,14 +307,14 @@ namespace tordeVan
             {
                 // Each try makes a new GUID subfolder, so a clash only means another pass of the
                 // loop.
-                string p1 = Path.Combine(weldavo_globals.get_recent_docs_folder(weldavo_inifile.TempFolderPath()), Guid.NewGuid().ToString());
-                string p2 = Path.Combine(p1, name);
+                string folder = Path.Combine(weldavo_globals.get_recent_docs_folder(weldavo_inifile.TempFolderPath()), Guid.NewGuid().ToString());
+                string path = Path.Combine(folder, name);
                 try
                 {
-                    Directory.CreateDirectory(p1);
-                    if (!File.Exists(p2))
+                    Directory.CreateDirectory(folder);
+                    if (!File.Exists(path))
                     {
-                        fp = p2;
+                        fp = path;
                     }
                 }
                 catch
