@@ -233,19 +233,17 @@ namespace DmsNetCommon
                 }
                 // Quotes are removed. Literal tokens are joined with a space unless they start
                 // with ".", so "ini_path proc_name .log" gives "<ini folder>\<process>.log".
-                string str2 = str.Replace("\"", "");
-                if (!str2.StartsWith("."))
+                string token = str.Replace("\"", "");
+                if (!token.StartsWith("."))
                     logPath += " ";
-                logPath += str2;
+                logPath += token;
             }
 
 
             // The file name gets "net_" in front and the connector name appended. For example,
             // "App.log" with connector "Foo" becomes "net_App_Foo.log" in the same folder.
-            string str3 = "net_" + Path.GetFileNameWithoutExtension(logPath) + "_" + connectorName;
-            string path = Path.Combine(Path.GetDirectoryName(logPath), str3 + Path.GetExtension(logPath));
-
-            return path;
+            string baseName = "net_" + Path.GetFileNameWithoutExtension(logPath) + "_" + connectorName;
+            return Path.Combine(Path.GetDirectoryName(logPath), baseName + Path.GetExtension(logPath));
         }
 
         /// <summary>
@@ -258,32 +256,32 @@ namespace DmsNetCommon
             // Entries are keyed name, name~2, name~3 and so on. The scan stops at the first
             // missing name, so a gap hides every later entry.
             DNCLogModuleInfo result = new DNCLogModuleInfo("", false, DNCLogLevel.LL_Trace);
-            int num = 1;
+            int index = 1;
             for (; ; )
             {
-                string text = "name";
-                string text2 = "state";
-                string text3 = "loglevel";
-                if (num > 1)
+                string nameKey = "name";
+                string stateKey = "state";
+                string levelKey = "loglevel";
+                if (index > 1)
                 {
-                    text = text + "~" + num;
-                    text2 = text2 + "~" + num;
-                    text3 = text3 + "~" + num;
+                    nameKey = nameKey + "~" + index;
+                    stateKey = stateKey + "~" + index;
+                    levelKey = levelKey + "~" + index;
                 }
-                string text4 = GetValue("", text, "");
-                if (text4.Length == 0)
+                string name = GetValue("", nameKey, "");
+                if (name.Length == 0)
                     break;
                 // Module names match case-insensitively, and the first matching entry wins.
-                if (string.Compare(text4, module, true) == 0)
+                if (string.Compare(name, module, true) == 0)
                 {
-                    result.name = text4;
+                    result.name = name;
                     // A missing state counts as inactive.
-                    result.active = (string.Compare(GetValue("", text2, "inactive"), "active", true) == 0);
+                    result.active = (string.Compare(GetValue("", stateKey, "inactive"), "active", true) == 0);
                     // A missing loglevel is "" and maps to LL_Trace.
-                    result.logLevel = LogHelper.LogLevelFromString(GetValue("", text3, ""));
+                    result.logLevel = LogHelper.LogLevelFromString(GetValue("", levelKey, ""));
                     break;
                 }
-                num++;
+                index++;
             }
 
             return result;
