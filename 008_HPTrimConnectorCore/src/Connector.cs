@@ -165,7 +165,7 @@ namespace HPTrimConnectorCore
         {
             switch (menuItemId)
             {
-                case 7:     // Dokumenteigenschaften anzeigen
+                case (int)ItemId.MNU_PROPERTIES:     // Dokumenteigenschaften anzeigen
                     // Properties can be shown only for a document this connector tracks.
                     return docId != null && _documents.ContainsKey(docId);
 
@@ -180,7 +180,7 @@ namespace HPTrimConnectorCore
         {
             switch (menuItemId)
             {
-                case 7:     // Dokumenteigenschaften anzeigen
+                case (int)ItemId.MNU_PROPERTIES:     // Dokumenteigenschaften anzeigen
                     ShowDocProperties(docId);
                     break;
             }
@@ -189,10 +189,7 @@ namespace HPTrimConnectorCore
 
         public static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
-            string name = args.Name;
-
-            Assembly blub = null;
-            return blub;
+            return null;
         }
 
         // this is called after the DLL is loaded by DMS
