@@ -1100,7 +1100,7 @@ namespace GoogleDrive
                     return true;
 
                 // Show doc properties...
-                case 7:
+                case (int)DmsNetCommon.ItemId.DocProps:
                     return IsValidDocument(docId);
 
                 default:
@@ -1113,7 +1113,7 @@ namespace GoogleDrive
 
             switch (menuItemId)
             {
-                case 7:
+                case (int)DmsNetCommon.ItemId.DocProps:
                     if (IsValidDocument(docId))
                     {
                         GetDocumentProperties(docId);
