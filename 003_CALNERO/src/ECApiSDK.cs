@@ -143,19 +143,19 @@ namespace CALNERO
             Log.TraceData(TraceEventType.Information, LogID, "link: " + link);
             // The lowered, trimmed link is what gets matched and passed to the SDK. The patterns
             // also use IgnoreCase, so "objId" still matches "objid".
-            string tmp = link.Trim().ToLower();
+            string normalizedLink = link.Trim().ToLower();
 
-            string pluginId = sdk.GetPluginIDByURL(tmp);
+            string pluginId = sdk.GetPluginIDByURL(normalizedLink);
             if (!string.IsNullOrEmpty(pluginId))
             {
                 Log.TraceData(TraceEventType.Verbose, LogID, "pluginId: " + pluginId);
 
                 Regex regex = new Regex(@"^(?<htp>(.)+)://(?<srv>[^/]+)(.)*livelink.exe(.)*/(?<id>[0-9]+)", RegexOptions.IgnoreCase);
-                Match r = regex.Match(tmp);
+                Match r = regex.Match(normalizedLink);
                 if (!r.Success)
                 {
                     Regex regex1 = new Regex(@"^(?<htp>(.)+)://(?<srv>[^/]+)(.)*livelink.exe(.)*\&objId=(?<id>[0-9]+)", RegexOptions.IgnoreCase);
-                    r = regex1.Match(tmp);
+                    r = regex1.Match(normalizedLink);
                 }
 
                 if (!r.Success)
