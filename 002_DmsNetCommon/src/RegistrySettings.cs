@@ -90,8 +90,8 @@ namespace DmsNetCommon
         protected void EnsureRegistryHome()
         {
             var path = get_full_name();
-            RegistryKey test = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(path);
-            if (test == null)
+            RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(path);
+            if (key == null)
             {
                 string[] splitted;
 
@@ -112,8 +112,7 @@ namespace DmsNetCommon
         protected RegistryKey RegistryHome()
         {
             EnsureRegistryHome();
-            RegistryKey test = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(get_full_name(), true);
-            return test;
+            return Microsoft.Win32.Registry.CurrentUser.OpenSubKey(get_full_name(), true);
         }
 
         /// <summary>
@@ -121,8 +120,7 @@ namespace DmsNetCommon
         /// </summary>
         protected RegistryKey LMRegistryHome()
         {
-            RegistryKey test = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(get_full_name(), false);
-            return test;
+            return Microsoft.Win32.Registry.LocalMachine.OpenSubKey(get_full_name(), false);
         }
 
         /// <summary>
@@ -130,8 +128,7 @@ namespace DmsNetCommon
         /// </summary>
         protected RegistryKey CURegistryHome()
         {
-            RegistryKey test = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(vBase, false);
-            return test;
+            return Microsoft.Win32.Registry.CurrentUser.OpenSubKey(vBase, false);
         }
 
         /// <summary>
@@ -139,8 +136,7 @@ namespace DmsNetCommon
         /// </summary>
         protected RegistryKey LMVRegistryHome()
         {
-            RegistryKey test = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(vBase, false);
-            return test;
+            return Microsoft.Win32.Registry.LocalMachine.OpenSubKey(vBase, false);
         }
 
         /// <summary>
