@@ -25,7 +25,7 @@ namespace weldaVo.Work.Tools.Host
         {
             Log.TraceEnter();
             // return 200 - don't bother to check result
-            int ret = 200;
+            int ret = SUCCESS;
             if (IsNullOrExpiredToken())
             {
                 Log.TraceExit(String.Format("return: {0} (null or expired auth token)", ret));
@@ -33,7 +33,7 @@ namespace weldaVo.Work.Tools.Host
             }
             string err = String.Empty;
             ret = Requester.GetRequest(OP_LOGOUT, ref err);
-            if (ret != 200)
+            if (ret != SUCCESS)
             {
                 LastError = err;
             }

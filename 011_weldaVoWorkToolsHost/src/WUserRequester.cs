@@ -27,7 +27,7 @@ namespace weldaVo.Work.Tools.Host
                 return ret;
             }
             string content = String.Empty;
-            if (200 == Requester.GetRequest(OP_GET_ME, ref content))
+            if (SUCCESS == Requester.GetRequest(OP_GET_ME, ref content))
             {
                 WJsonDataLoginUser jsonData = JsonSerialize<WJsonDataLoginUser>(content);
                 ret = jsonData?.Data?.UserId;

@@ -23,7 +23,7 @@ namespace weldaVo.Work.Tools.Host
             Log.TraceEnter();
             Version ret = null;
             string content = String.Empty;
-            if (200 == Requester.GetRequest(FormRestEndPointFromHost(OP_WEB_VERSION), ref content))
+            if (SUCCESS == Requester.GetRequest(FormRestEndPointFromHost(OP_WEB_VERSION), ref content))
             {
                 WJsonDataWebAppVersion version = JsonSerialize<WJsonDataWebAppVersion>(content);
                 // if failed to parse, return null
