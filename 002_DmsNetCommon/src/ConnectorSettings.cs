@@ -26,7 +26,7 @@ namespace DmsNetCommon
 		CONNECT,  // 9
 		ITEM1 = OPEN, ITEM3 = SAVEAS, ITEM7 = DOCPROPS, // the Box connector's names
 		Open = OPEN, Save = SAVE, DocProps = DOCPROPS,
-		MNU_OPEN = OPEN, MNU_SAVE = SAVE, MNU_PROPERTIES = DOCPROPS, // 008's names
+		MNU_OPEN = OPEN, MNU_SAVE = SAVE, MNU_PROPERTIES = DOCPROPS, // the HPTrim connector's names
 	};
     #endregion
 

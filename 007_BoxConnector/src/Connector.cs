@@ -22,7 +22,7 @@ namespace BoxConnector
   public class Connector : DMSConnector.IDMSConnector, DMSConnector.IDMSConnector2, DMSConnector.IPropertyPageHandler
   {
     const int LogID = 1;
-    const int E_CANCELLED = -2147221492; // the cancel that 009's connector gives the host
+    const int E_CANCELLED = -2147221492; // the cancel that the GoogleDrive connector gives the host
 
     public static Connector theConnector;
     public static TraceSource_decorated Log = new TraceSource_decorated("BoxConnector", SourceLevels.Verbose);
@@ -545,7 +545,7 @@ namespace BoxConnector
 
     public void IsConnector64Bit(out bool bIs64Bit)
     {
-      bIs64Bit = false; // as 009's connector reports
+      bIs64Bit = false; // as the GoogleDrive connector reports
     }
 
     public void FileIsToDms(string localFile, out string docId)

@@ -1,4 +1,4 @@
-// Example of the host's part, through 022's SDAPIWrapper (the facade the host calls the SD library
+// Example of the host's part, through the SDAPIWrapper (the facade the host calls the SD library
 // through): finds the server's API version, signs in, sends a PDF to the signers given (each with a
 // signature field on the last page), prints the server's messages and the package id, lists the
 // templates and, where there is one, downloads its first document and makes a package from the

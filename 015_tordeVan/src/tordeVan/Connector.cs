@@ -25,7 +25,7 @@ namespace tordeVan
     {
         public const string connectorName = "weldaVo 10";
         private const int LogID = 1;
-        // The cancel that the other connectors (009, 008, 010) give the host.
+        // The cancel that the other connectors (GoogleDrive, HPTrim, NetDocuments) give the host.
         private const int CO_E_CANCELLED = -2147221492;
 
         private static readonly MenuItemDefinition[] menuDefinitions =

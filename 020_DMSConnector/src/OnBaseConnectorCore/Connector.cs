@@ -43,7 +43,7 @@ namespace OnBaseConnectorCore
     }
 
     /// <summary>
-    /// The OnBase connector core that 019's ConnectorWrapper forwards to: it signs in with the
+    /// The OnBase connector core that OnBaseConnector forwards to: it signs in with the
     /// settings under RegKey, opens the retrieve dialog to select documents, the upload dialogs to
     /// save and add new ones, and keeps the documents the host works with.
     /// </summary>
