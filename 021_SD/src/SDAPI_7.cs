@@ -372,7 +372,7 @@ namespace SD
                         {
                             ourPackagesApi.DeletePackageUsingDELETE1(package1.Id);
                         }
-                        catch (Exception exx)
+                        catch (Exception)
                         {
                         }
                     }
@@ -383,7 +383,7 @@ namespace SD
                 }
                 return ex.ErrorCode;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
