@@ -236,7 +236,7 @@ namespace weldaVo.Utilities
 
             // key names used in xml file
             log4net.GlobalContext.Properties["ExeName"] = exeName + assemblyFileVer;
-            log4net.GlobalContext.Properties["ProcId"] = procId.ToString();
+            log4net.GlobalContext.Properties["ProcId"] = procId;
             log4net.GlobalContext.Properties["ProcFileVer"] = procFileVer;
 
             // Lookup order: the downloaded config under LocalApplicationData wins, then the one in

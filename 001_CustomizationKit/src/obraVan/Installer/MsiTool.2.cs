@@ -1090,17 +1090,17 @@ namespace obraVan.Installer
 
 
 			// Any of these three platform names anywhere in the template string means 64-bit.
-			if (ret.ToString().IndexOf("Intel64") != -1)
+			if (ret.IndexOf("Intel64") != -1)
 			{
 				return PROCESSOR_TYPE.x64;
 			}
 
-			if (ret.ToString().IndexOf("AMD64") != -1)
+			if (ret.IndexOf("AMD64") != -1)
 			{
 				return PROCESSOR_TYPE.x64;
 			}
 
-			if (ret.ToString().IndexOf("x64") != -1)
+			if (ret.IndexOf("x64") != -1)
 			{
 				return PROCESSOR_TYPE.x64;
 			}
