@@ -1,81 +1,1217 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
+using System.Text;
+using System.Windows;
 using obraVan.Logging;
+
 
 namespace obraVan.Installer
 {
-	public class ExceptionMsi : ApplicationException {
-		public ExceptionMsi(string message) : base(message){
-        }
+	/// <summary>
+	/// Wraps msi.dll calls for reading and editing package databases. Every method that opens a
+	/// view or record tracks the handle in an MsiHandles list and releases it in a finally block,
+	/// so a thrown ExceptionMsi never leaves a handle open. Methods that take an msiHandle do not
+	/// own it and never close it.
+	/// </summary>
+	internal class MsiTool
+	{
+		#region Native methods from MSI.DLL
+
+		/// <summary>
+		/// This function returns a handle to the opened database for further manipulation by other APIs.
+		/// </summary>
+		/// <param name="szDatabasePath"></param>
+		/// <param name="phPersist"></param>
+		/// <param name="phDatabase"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", SetLastError = true)]
+		static extern uint MsiOpenDatabase(string szDatabasePath, IntPtr phPersist, out IntPtr phDatabase);
+		/// <summary>
+		/// This function executes a database query that will modify the database. Uses the SQL language.
+		/// </summary>
+		/// <param name="hDatabase"></param>
+		/// <param name="szQuery"></param>
+		/// <param name="phView"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", CharSet = CharSet.Unicode)]
+		static extern uint MsiDatabaseOpenView(IntPtr hDatabase, [MarshalAs(UnmanagedType.LPWStr)] string szQuery, out IntPtr phView);
+		/// <summary>
+		/// This function closes the database view object created by MsiDatabaseOpenView.
+		/// </summary>
+		/// <param name="phView"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll")]
+		static extern int MsiViewClose(IntPtr phView);
+		/// <summary>
+		/// This function fetches the next sequential record resulting from the database query.
+		/// </summary>
+		/// <param name="hView"></param>
+		/// <param name="hRecord"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", CharSet = CharSet.Unicode)]
+		static extern uint MsiViewFetch(IntPtr hView, out IntPtr hRecord);
+		/// <summary>
+		/// Parameter hRecord is NULL for SELECT statements, but can be for UPDATE, INSERT, and DELETE statements.
+		/// </summary>
+		/// <param name="hView"></param>
+		/// <param name="hRecord"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", CharSet = CharSet.Unicode)]
+		static extern uint MsiViewExecute(IntPtr hView, IntPtr hRecord);
+		/// <summary>
+		/// This function returns the string value of the selected field.
+		/// </summary>
+		/// <param name="hRecord"></param>
+		/// <param name="iField"></param>
+		/// <param name="szValueBuf"></param>
+		/// <param name="pcchValueBuf"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", CharSet = CharSet.Unicode)]
+		static extern uint MsiRecordGetString(IntPtr hRecord, int iField, StringBuilder szValueBuf, ref int pcchValueBuf);
+		/// <summary>
+		/// This function assigns a string value to the specified field of an MSIHANDLE to a record object.
+		/// </summary>
+		/// <param name="hRecord"></param>
+		/// <param name="iField"></param>
+		/// <param name="szValue"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", CharSet = CharSet.Unicode)]
+		static extern uint MsiRecordSetString(IntPtr hRecord, int iField, string szValue);
+		/// <summary>
+		/// This function creates an MSIHANDLE to a record object with a specified number of fields.
+		/// </summary>
+		/// <param name="cParams"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", ExactSpelling = true)]
+		static extern IntPtr MsiCreateRecord(uint cParams);
+		/// <summary>
+		/// This function performs the specified function on a record for a database view that include updates of the tables.
+		/// </summary>
+		/// <param name="hView"></param>
+		/// <param name="eModifyMode"></param>
+		/// <param name="hRecord"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", ExactSpelling = true)]
+		static extern uint MsiViewModify(IntPtr hView, uint eModifyMode, IntPtr hRecord);
+		/// <summary>
+		/// An IDT file can be translated into a transform that represents modifications requested within the database. 
+		/// The actual table names begin with an exclamation point, i.e. the table "Property" is in the IDT file under table name "!Property.idt".
+		/// </summary>
+		/// <param name="hDatabase"></param>
+		/// <param name="hDatabaseReference"></param>
+		/// <param name="szTransformFile"></param>
+		/// <param name="iReserved1"></param>
+		/// <param name="iReserved2"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", SetLastError = true)]
+		static extern uint MsiDatabaseGenerateTransform(IntPtr hDatabase, IntPtr hDatabaseReference, string szTransformFile, uint iReserved1, uint iReserved2);
+		/// <summary>
+		/// After generating the file, the transform can be applied to the database and any errors or conflicts can be promptly handled. 
+		/// If the transform.mst is generated by MsiDatabaseGenerateTransform, no error shows up while given different conditions. 
+		/// For example, if the sample.mst is generated based on the row Feature_ = 'Color', there should be an error since the record individual color is not present with the package.
+		/// </summary>
+		/// <param name="hDatabase"></param>
+		/// <param name="szTransformFile"></param>
+		/// <param name="iErrorConditions"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", SetLastError = true)]
+		static extern uint MsiDatabaseApplyTransform(IntPtr hDatabase, string szTransformFile, uint iErrorConditions);
+		/// <summary>
+		/// Function for storing version information in the output of the MsiDatabaseGenerateTransform function.
+		/// </summary>
+		/// <param name="hDatabase"></param>
+		/// <param name="hDatabaseReference"></param>
+		/// <param name="szTransformFile"></param>
+		/// <param name="iReserved1"></param>
+		/// <param name="iReserved2"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", SetLastError = true)]
+		static extern uint MsiCreateTransformSummaryInfo(IntPtr hDatabase, IntPtr hDatabaseReference, string szTransformFile, uint iReserved1, uint iReserved2);
+		/// <summary>
+		/// This function destroys the handle to an installer object that was returned by the MsiGetSummaryInformation, MsiOpenDatabase, MsiOpenProduct, MsiOpenPackage, or MsiCreateRecord function.
+		/// </summary>
+		/// <param name="hAny"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", ExactSpelling = true)]
+		static extern uint MsiCloseHandle(IntPtr hAny);
+		/// <summary>
+		/// Saves all changes made to an open database.
+		/// </summary>
+		/// <param name="phDatabase"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", ExactSpelling = true)]
+		static extern uint MsiDatabaseCommit(IntPtr phDatabase);
+		/// <summary>
+		/// Returns a handle to a new summary information catalog object.
+		/// </summary>
+		/// <param name="hDatabase"></param>
+		/// <param name="szDatabasePath"></param>
+		/// <param name="uiUpdateCount"></param>
+		/// <param name="phSummaryDatabase"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", ExactSpelling = true)]
+		static extern uint MsiGetSummaryInformationA(IntPtr hDatabase, string szDatabasePath, uint uiUpdateCount, out IntPtr phSummaryDatabase);
+		/// <summary>
+		/// Retrieves a designated property from the summary information stream.
+		/// </summary>
+		/// <param name="phSummaryDatabase"></param>
+		/// <param name="uiProperty"></param>
+		/// <param name="uiDataType"></param>
+		/// <param name="iValue"></param>
+		/// <param name="ftValue"></param>
+		/// <param name="sValue"></param>
+		/// <param name="pcchValueBuf"></param>
+		/// <returns></returns>
+		[DllImport("msi.dll", ExactSpelling = true)]
+		static extern uint MsiSummaryInfoGetPropertyA(IntPtr phSummaryDatabase, uint uiProperty, out uint uiDataType, out int iValue, out IntPtr ftValue, StringBuilder sValue, ref int pcchValueBuf);
+
+		#endregion
+
+
+		#region public methods - "tool" level.
+
+		/// <summary>
+		/// This function generates the transform that is the difference of two databases, the reference database and altered database. 
+		/// Both of the databases must be open, and the altered database must have been opened with write privileges. 
+		/// Typically, the reference database is the original database and the altered database contains the modifications. 
+		/// You can perform database changes using the database view function on the altered database. 
+		/// Modifications may include updating tables, inserting the missing row of Individual_Control, or assigning different Feature and Component table values.
+		/// </summary>
+		/// <param name="msiInputPath"></param>
+		/// <param name="msiAlteredPath"></param>
+		/// <param name="mstPath"></param>
+		/// <returns></returns>
+		public bool CreateTransform(string msiInputPath, string msiAlteredPath, string mstPath)
+		{
+			// Handle to the reference package, opened read-only because the transform is only read
+			// against it.
+			IntPtr hInput = IntPtr.Zero;
+			IntPtr hAltered = IntPtr.Zero;
+			uint result = WINDOWS_ERROR_CODES.ERROR_SUCCESS;
+			bool success = true;
+			MsiHandles handles = new MsiHandles();
+
+			try
+			{
+				//
+				//msiHandle
+				if ((result = MsiOpenDatabase(msiInputPath, (IntPtr)(MSI_DEFINES.MSIDBOPEN_READONLY), out hInput)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					// Failures surface as ExceptionMsi so the catch below can log the native
+					// result code kept in result.
+					throw new ExceptionMsi("MsiOpenDatabase (input) error.");
+				}
+
+				// Registered right after a successful open so the finally block closes it even
+				// when a later step throws.
+				handles.Add(hInput);
+
+				//
+				//msiAltered
+				if ((result = MsiOpenDatabase(msiAlteredPath, (IntPtr)(MSI_DEFINES.MSIDBOPEN_DIRECT), out hAltered)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					// The altered package is opened with MSIDBOPEN_DIRECT, since
+					// MsiDatabaseGenerateTransform needs the altered database open for writing.
+					throw new ExceptionMsi("MsiOpenDatabase (altered) error.");
+				}
+
+				handles.Add(hAltered);
+
+				//
+				//Create transform
+				result = MsiDatabaseGenerateTransform(hAltered, hInput, mstPath, 0, 0);
+				// ERROR_NO_DATA means the two packages are identical and no transform file is
+				// written. That case still counts as success.
+				if (result != WINDOWS_ERROR_CODES.ERROR_SUCCESS && result != WINDOWS_ERROR_CODES.ERROR_NO_DATA)
+				{
+					throw new ExceptionMsi("MsiDatabaseGenerateTransform error.");
+				}
+
+				//
+				//Add summary info
+				if (result != WINDOWS_ERROR_CODES.ERROR_NO_DATA)
+				{
+					// Summary info can only be added to a transform file that exists, so this step
+					// is skipped when nothing was generated.
+					if ((result = MsiCreateTransformSummaryInfo(hAltered, hInput, mstPath, 0, 0)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+					{
+						throw new ExceptionMsi("MsiCreateTransformSummaryInfo error.");
+					}
+				}
+			}
+			catch (ExceptionMsi exc)
+			{
+				// Logged at info level, but the method still returns false to the caller.
+				obraVan.Logging.Log.WriteInfo(string.Format("CreateTransform - {0}. Error code: {1}.", exc, result));
+				success = false;
+			}
+			catch
+			{
+				// Other exceptions carry no native code, so only a generic line is logged.
+				obraVan.Logging.Log.WriteInfo(string.Format("CreateTransform - Unknown error"));
+				success = false;
+			}
+			finally
+			{
+				//close handles
+				handles.CleanAll();
+			}
+
+			return success;
+		}
+		//-----------------------------------------------------------------------
+		public bool ApplyTransform(string msiPath, string szTransformFile)
+		{
+			// Despite its name, this holds the handle of the target database, not of the transform
+			// file.
+			IntPtr hTransform = IntPtr.Zero;
+			uint result = WINDOWS_ERROR_CODES.ERROR_SUCCESS;
+			bool success = true;
+			MsiHandles handles = new MsiHandles();
+
+			try
+			{
+				//
+				//Open database
+				if ((result = MsiOpenDatabase(msiPath, (IntPtr)(MSI_DEFINES.MSIDBOPEN_DIRECT), out hTransform)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					// The target is opened with MSIDBOPEN_DIRECT so the applied transform can be
+					// committed back into the same file.
+					throw new ExceptionMsi("MsiOpenDatabase (input) error.");
+				}
+
+				handles.Add(hTransform);
+
+				//
+				//Apply transform
+				if ((result = MsiDatabaseApplyTransform(hTransform, szTransformFile, 0)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					// An error-conditions value of 0 means any conflict between the transform and
+					// the package fails the call, and nothing is committed.
+					throw new ExceptionMsi("MsiDatabaseApplyTransform error.");
+				}
+
+				//
+				//Commit database
+				if ((result = MsiDatabaseCommit(hTransform)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					// Without this commit, the applied transform would be lost when the handle
+					// closes.
+					throw new ExceptionMsi("MsiDatabaseCommit error.");
+				}
+			}
+			catch (ExceptionMsi exc)
+			{
+				obraVan.Logging.Log.WriteError(string.Format("ApplyTransform - {0}. Error code: {1}.", exc, result));
+				success = false;
+			}
+			catch (Exception exc)
+			{
+				obraVan.Logging.Log.WriteError(exc.Message);
+				success = false;
+			}
+			finally
+			{
+				// Closes only the handle opened here. The package file stays changed when the
+				// commit succeeded.
+				handles.CleanAll();
+			}
+
+			return success;
+		}
+		//-----------------------------------------------------------------------
+		/// <summary>
+		/// Forces the change of a property (like ProductCode)
+		/// </summary>
+		/// <param name="msiHandle"></param>
+		/// <param name="value"></param>
+		/// <returns></returns>
+		public bool ForceUpdateProperty(IntPtr msiHandle, string name, string value)
+		{
+			//normal, to return to caller
+			bool success = true;
+			// The two views are opened one after the other into this same variable. The first is
+			// released before the second is opened.
+			IntPtr hView = IntPtr.Zero;
+			uint result = WINDOWS_ERROR_CODES.ERROR_SUCCESS;
+			MsiHandles handles = new MsiHandles();
+			string sql;
+
+			try
+			{
+				// DELETE existing entry
+				sql = "DELETE FROM Property WHERE Property=?";
+				// The delete comes first so the later INSERT cannot collide with an existing row
+				// for the same property name. If no row matches, the delete succeeds without
+				// changing anything.
+				if ((result = MsiDatabaseOpenView(msiHandle, sql, out hView)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiDatabaseOpenView (delete) error.");
+				}
+
+				handles.Add(hView);
+
+				// Record field 1 binds the "?" in the WHERE clause.
+				IntPtr deleteParams = MsiCreateRecord(1);
+				handles.Add(deleteParams);
+				MsiRecordSetString(deleteParams, 1, name);
+
+				if ((result = MsiViewExecute(hView, deleteParams)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiViewExecute (delete) error.");
+				}
+
+				// Releases the delete view and its parameter record before hView is reused for the
+				// insert, so handles from the two statements never mix.
+				handles.CleanAll();
+
+				// INSERT new entry
+				sql = "INSERT INTO Property (Property, Value) Values (?, ?)";
+				if ((result = MsiDatabaseOpenView(msiHandle, sql, out hView)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiDatabaseOpenView (insert) error.");
+				}
+
+				handles.Add(hView);
+
+				IntPtr insertParams = MsiCreateRecord(2);
+				handles.Add(insertParams);
+				// Fields 1 and 2 bind the two "?" markers in order: Property, then Value.
+				MsiRecordSetString(insertParams, 1, name);
+				MsiRecordSetString(insertParams, 2, value);
+
+				if ((result = MsiViewExecute(hView, insertParams)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiViewExecute (insert) error.");
+				}
+
+				// Delete and insert are committed together, so the database never holds a
+				// committed state where the property is missing.
+				if ((result = MsiDatabaseCommit(msiHandle)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiDatabaseCommit (insert) error.");
+				}
+			}
+			catch (ExceptionMsi exc)
+			{
+				obraVan.Logging.Log.WriteError(string.Format("ForceUpdateProperty - {0}. Error code: {1}.", exc, result));
+				success = false;
+			}
+			catch (Exception exc)
+			{
+				obraVan.Logging.Log.WriteError(exc.Message);
+				success = false;
+			}
+			finally
+			{
+				//close handles
+				handles.CleanAll();
+			}
+
+			return success;
+		}
+		//-----------------------------------------------------------------------
+		public IntPtr OpenDatabase(string msiPath, uint persist)
+		{
+			// persist is passed straight through as the MsiOpenDatabase open-mode value, for
+			// example MSIDBOPEN_READONLY or MSIDBOPEN_DIRECT.
+			Log.WriteInfo("MsiTool.MsiOpenDatabase start. (Open persist='{0}')", persist);
+			IntPtr msiHandle = IntPtr.Zero;
+			try
+			{
+				if (MsiOpenDatabase(msiPath, new IntPtr(persist), out msiHandle) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					// Thrown only to reach the shared catch, which turns any failure into a return
+					// value of IntPtr.Zero.
+					throw new SystemException();
+				}
+
+				obraVan.Logging.Log.WriteInfo("MsiTool.MsiOpenDatabase: Database '{0}' opend. (handle={1})", msiPath, msiHandle);
+			}
+			catch (Exception exc)
+			{
+				obraVan.Logging.Log.WriteError(exc.Message);
+				// Callers treat IntPtr.Zero as failure, as GetLanguageFeatures and
+				// GetTempleateSummaryInformation do.
+				msiHandle = IntPtr.Zero;
+			}
+
+			return msiHandle;
+		}
+		//-----------------------------------------------------------------------
+		public void CloseDatabase(IntPtr msiHandle)
+		{
+			obraVan.Logging.Log.WriteInfo("MsiTool.CloseDatabase. MsiCloseHandle (handle={0})", msiHandle);
+
+			// The caller owns the handle and must not use it after this call.
+			MsiCloseHandle(msiHandle);
+		}
+		//-----------------------------------------------------------------------
+		public bool SetProperty(IntPtr msiHandle, string name, string value)
+		{
+			IntPtr hView = IntPtr.Zero;
+			uint result = WINDOWS_ERROR_CODES.ERROR_SUCCESS;
+			bool success = true;
+			// Becomes true once an existing row has been updated. While it stays false, a new row
+			// is inserted after the fetch loop.
+			bool needEdit = false;
+			IntPtr record;
+			bool moreToFetch = true;
+			MsiHandles handles = new MsiHandles();
+
+			try
+			{
+				//
+				//Set
+				if (value != "")
+				{
+					//
+					//Search property
+					string sql = "SELECT Property, Value FROM Property WHERE Property=?";
+					if ((result = MsiDatabaseOpenView(msiHandle, sql, out hView)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+					{
+						throw new ExceptionMsi("MsiDatabaseOpenView (select) error.");
+					}
+					handles.Add(hView);
+					IntPtr queryParams = MsiCreateRecord(1);
+					handles.Add(queryParams);
+					MsiRecordSetString(queryParams, 1, name);
+					//
+					//Execute
+					if ((result = MsiViewExecute(hView, queryParams)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+					{
+						throw new ExceptionMsi("MsiViewExecute (select) error.");
+					}
+					//
+					//Results
+					while (moreToFetch)
+					{
+						//fetch next row
+						result = MsiViewFetch(hView, out record);
+						if (result == WINDOWS_ERROR_CODES.ERROR_NO_MORE_ITEMS)
+						{
+							moreToFetch = false;
+						}
+						else if (result == WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+						{
+							//Add handle.
+							handles.Add(record);
+							//
+							//Get property
+							if (value != "")
+							{
+								// At most 255 characters fit. A longer property name makes
+								// MsiRecordGetString fail, and the method then returns false.
+								StringBuilder buffer = new StringBuilder(256);
+								int buffer_size = buffer.Capacity;
+
+								if ((result = MsiRecordGetString(record, 1, buffer, ref buffer_size)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+								{
+									throw new ExceptionMsi("MsiRecordGetString error.");
+								}
+								else
+								{
+									string propertyName = buffer.ToString().Trim();
+									// The WHERE clause has already filtered by name, but the names
+									// are compared again after trimming as a second check.
+									if (name == propertyName)
+									{
+										//
+										//Set old property
+										needEdit = true;
+										//
+										//Set new value
+										if ((result = MsiRecordSetString(record, 2, value)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+										{
+											throw new ExceptionMsi("MsiRecordSetString (update) error.");
+										}
+
+										//
+										//Update the table
+										if ((result = MsiViewModify(hView, 2, record)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+										{
+											throw new ExceptionMsi("MsiViewModify (update) error.");
+										}
+									}
+								}
+							}
+
+							// Released as soon as the row is done, so the handle list does not
+							// grow with each row fetched.
+							handles.Clean(record);
+						}
+						else
+						{
+							throw new ExceptionMsi("MsiViewFetch error.");
+						}
+					}
+					//
+					//Set new
+					if (needEdit == false)
+					{
+						IntPtr record2 = MsiCreateRecord(2);
+						handles.Add(record2);
+
+						if ((result = MsiRecordSetString(record2, 1, name)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+						{
+							throw new ExceptionMsi("MsiRecordSetString (new 1) error.");
+						}
+
+						if ((result = MsiRecordSetString(record2, 2, value)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+						{
+							throw new ExceptionMsi("MsiRecordSetString (new 2) error.");
+						}
+
+						// Modify mode 1 inserts the record through the SELECT view. This only
+						// works because the view selects both Property columns in table order.
+						if ((result = MsiViewModify(hView, 1, record2)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+						{
+							throw new ExceptionMsi("MsiViewModify (new) error.");
+						}
+
+						handles.Clean(record2);
+
+						needEdit = true;
+					}
+					//
+					//Commit to database
+					if ((result = MsiDatabaseCommit(msiHandle)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+					{
+						throw new ExceptionMsi("MsiDatabaseCommit (update) error.");
+					}
+				}
+				//
+				//Delete
+				else
+				{
+					//
+					//Search property
+					string sql = "DELETE FROM Property WHERE Property=?";
+					if ((result = MsiDatabaseOpenView(msiHandle, sql, out hView)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+					{
+						throw new ExceptionMsi("MsiDatabaseOpenView (delete) error.");
+					}
+
+					handles.Add(hView);
+
+					// Reaching this line means MsiDatabaseOpenView succeeded. The check only skips
+					// the delete if it returned a zero handle.
+					if (hView != IntPtr.Zero)
+					{
+						IntPtr queryParams = MsiCreateRecord(1);
+						handles.Add(queryParams);
+						MsiRecordSetString(queryParams, 1, name);
+						//
+						//Execute
+						if ((result = MsiViewExecute(hView, queryParams)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+						{
+							throw new ExceptionMsi("MsiViewExecute (delete) error.");
+						}
+						//
+						//Commit to database
+						if ((result = MsiDatabaseCommit(msiHandle)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+						{
+							throw new ExceptionMsi("MsiDatabaseCommit (delete) error.");
+						}
+					}
+				}
+			}
+			catch (ExceptionMsi exc)
+			{
+				obraVan.Logging.Log.WriteError(string.Format("SetProperty - {0}. Error code: {1}.", exc, result));
+				success = false;
+			}
+			catch (Exception exc)
+			{
+				obraVan.Logging.Log.WriteError(exc.Message);
+				success = false;
+			}
+			finally
+			{
+				//close handles
+				handles.CleanAll();
+			}
+
+			return success;
+		}
+		//-----------------------------------------------------------------------
+		public string GetProperty(IntPtr msiHandle, string property)
+		{
+			IntPtr hView = IntPtr.Zero;
+			uint result = WINDOWS_ERROR_CODES.ERROR_SUCCESS;
+			MsiHandles handles = new MsiHandles();
+			IntPtr record;
+			// A capacity of 256 caps the value at 255 characters. On any failure an empty string
+			// is returned, so callers cannot tell a missing property from an empty one.
+			StringBuilder retValue = new StringBuilder(256);
+
+			try
+			{
+				//
+				//Search property
+				string sql = "SELECT * FROM Property WHERE Property=?";
+				if ((result = MsiDatabaseOpenView(msiHandle, sql, out hView)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiDatabaseOpenView (select) error.");
+				}
+
+				handles.Add(hView);
+				IntPtr queryParams = MsiCreateRecord(1);
+				handles.Add(queryParams);
+				MsiRecordSetString(queryParams, 1, property);
+				//
+				//Execute
+				if ((result = MsiViewExecute(hView, queryParams)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiViewExecute (select) error.");
+				}
+
+
+				//fetch next row
+				if ((result = MsiViewFetch(hView, out record)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiViewFetch error.");
+				}
+
+				//Add handle.
+				handles.Add(record);
+				//
+				//Get value property
+				int buffer_size = retValue.Capacity;
+				if ((result = MsiRecordGetString(record, 2, retValue, ref buffer_size)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiRecordGetString error.");
+				}
+			}
+			catch (ExceptionMsi exc)
+			{
+				obraVan.Logging.Log.WriteError(string.Format("GetProperty - {0}. Error code: {1}.", exc, result));
+			}
+			catch (Exception exc)
+			{
+				obraVan.Logging.Log.WriteError(exc.Message);
+			}
+			finally
+			{
+				//close handles
+				handles.CleanAll();
+			}
+
+			return retValue.ToString();
+		}
+		//-----------------------------------------------------------------------
+		public void RunUpdateQuery(IntPtr msiHandle, string query)
+		{
+			IntPtr hView;
+			MsiHandles handles = new MsiHandles();
+
+			try
+			{
+				if (MsiDatabaseOpenView(msiHandle, query, out hView) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiDatabaseOpenView (update) error.");
+				}
+
+				handles.Add(hView);
+
+				// A null parameter record is passed, so the query text must not contain "?"
+				// markers.
+				if (MsiViewExecute(hView, IntPtr.Zero) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiViewExecute (update) error.");
+				}
+
+				// The view is closed explicitly before its handle is released in finally. Changes
+				// are not committed here, so the caller must commit them.
+				if (MsiViewClose(hView) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiViewExecute (update) error.");
+				}
+			}
+			catch (ExceptionMsi exc)
+			{
+				// Failures are only logged. The caller gets no signal that the query failed.
+				obraVan.Logging.Log.WriteError(string.Format("GetRecord - {0}.", exc));
+			}
+			catch (Exception exc)
+			{
+				obraVan.Logging.Log.WriteError(exc.Message);
+			}
+			finally
+			{
+				//close handles
+				handles.CleanAll();
+			}
+		}
+		//-----------------------------------------------------------------------
+		/// <summary>
+		/// Multi line result list get.
+		/// </summary>
+		/// <param name="tableName"></param>
+		/// <param name="columnNames"></param>
+		/// <param name="condition"></param>
+		/// <returns></returns>
+		public List<List<string>> GetRecord(IntPtr msiHandle, string tableName, string[] columnNames, string condition)
+		{
+			// Builds a SELECT from the given column names, table name and condition. The condition
+			// is inserted as raw query text.
+			IntPtr hView;
+			bool moreToFetch = true;
+			MsiHandles handles = new MsiHandles();
+			List<List<string>> retValue = new List<List<string>>();
+
+			try
+			{
+				string getColumns = "";
+
+				//
+				//	collect column names
+				if (columnNames.Length == 0)
+				{
+					throw new ArgumentException();
+				}
+
+				foreach (string name in columnNames)
+				{
+					// Example: {"Feature", "Display"} gives "Feature, Display".
+					getColumns = (getColumns == "" ? name : string.Format("{0}, {1}", getColumns, name));
+				}
+
+				//
+				//	add WHERE conditions
+				condition = (condition == "" ? "" : string.Format(" WHERE {0}", condition));
+				//
+				//	create query - session
+				string retrieveSession = string.Format("SELECT {0} FROM {1}{2}", getColumns, tableName, condition);
+
+				//
+				//
+				if (MsiDatabaseOpenView(msiHandle, retrieveSession, out hView) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiDatabaseOpenView (select) error.");
+				}
+
+				handles.Add(hView);
+
+				if (MsiViewExecute(hView, IntPtr.Zero) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiViewExecute (select) error.");
+				}
+
+
+				//
+				//	fetch one by one
+				while (moreToFetch)
+				{
+					IntPtr record;
+					List<string> columns = new List<string>();
+					uint result = MsiViewFetch(hView, out record);
+
+					if (result == WINDOWS_ERROR_CODES.ERROR_NO_MORE_ITEMS)
+					{
+						moreToFetch = false;
+					}
+					else if (result == WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+					{
+						//Add handle.
+						handles.Add(record);
+
+						//
+						//get data db
+						StringBuilder buffer = new StringBuilder(256);
+						// buffer_size is an in/out length. It is reset before each read
+						// so every field can use the full 256 characters again.
+						int buffer_size = buffer.Capacity;
+
+						for (int i = 1; i <= columnNames.Length; i++)
+						{
+							buffer_size = buffer.Capacity;
+							// A field that fails to read, for example one longer than the buffer,
+							// is stored as an empty string so later values in that row keep
+							// their positions.
+							if (MsiRecordGetString(record, i, buffer, ref buffer_size) == WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+							{
+								string val = buffer.ToString();
+								columns.Add(val);
+								
+								buffer_size = buffer.Capacity;
+							}
+							else
+							{
+								columns.Add("");
+							}
+						}
+						//
+						//	not add to list, if "null" content.
+						if (columns.Count() > 0)
+						{
+							retValue.Add(columns);
+						}
+
+						handles.Clean(record);
+					}
+					else
+					{
+						throw new ExceptionMsi("MsiViewFetch error.");
+					}
+				}
+			}
+			catch (ExceptionMsi exc)
+			{
+				obraVan.Logging.Log.WriteError(string.Format("GetRecord - {0}.", exc));
+			}
+			catch (ArgumentException exc)
+			{
+				obraVan.Logging.Log.WriteError("GetRecord - Invalid function parameters. {0}", exc.Message);
+			}
+			catch (Exception exc)
+			{
+				obraVan.Logging.Log.WriteError(exc.Message);
+			}
+			finally
+			{
+				//close handles
+				handles.CleanAll();
+			}
+
+			// On error, the rows collected so far are still returned.
+			return retValue;
+		}
+		//-----------------------------------------------------------------------
+		/// <summary>
+		/// Reads the number from "Attribute", when the element is a "Control". 
+		/// It returns true, if the enabled flag is set or the number cannot be parsed.
+		/// </summary>
+		/// <param name="attribute"></param>
+		/// <returns></returns>
+		public static bool IsControlEnabled(string attribute)
+		{
+			bool retValue = true;
+
+			try
+			{
+				// Bit value 2 of the control Attributes column is the flag tested. Text that does
+				// not parse as a 32-bit integer, including an empty string, counts as enabled.
+				retValue = BinaryTool.IsFlagTurnedOn(Convert.ToInt32(attribute), 2);
+			}
+			catch
+			{
+				retValue = true;
+			}
+
+			return retValue;
+		}
+		//-----------------------------------------------------------------------
+		/// <summary>
+		/// Returns false, if "Display" is 0 or empty, otherwise true.
+		/// </summary>
+		/// <param name="display"></param>
+		/// <returns></returns>
+		public static bool IsFeatureEnabled(string display)
+		{
+			// Only "0" or an empty string counts as hidden. Any other text, even text that is not
+			// a number, counts as shown.
+			if (display == "0" || display == "")
+			{
+				return false;
+			}
+			else
+			{
+				return true;
+			}
+		}
+		//-----------------------------------------------------------------------
+		/// <summary>
+		/// Sets the bit flag in the DWORD value.
+		/// </summary>
+		/// <param name="param"></param>
+		/// <param name="visibility"></param>
+		/// <returns></returns>
+		public static string SetControlVisibility(string param, Visibility visibility)
+		{
+			string retValue = param;
+
+			try
+			{
+				// A value that does not fit a 32-bit integer, or visibility Collapsed, falls
+				// through to the catch and returns param unchanged.
+				int value = Convert.ToInt32(param);
+
+				if (visibility == Visibility.Visible)
+				{
+					// Example: "1" becomes "3" after turning on flag value 2, and "3" goes back to
+					// "1" when hidden.
+					value = BinaryTool.AddFlag(value, 2);
+				}
+				else if (visibility == Visibility.Hidden)
+				{
+					value = BinaryTool.RemoveFlag(value, 2);
+				}
+				else
+				{
+					throw new Exception();
+				}
+
+				retValue = Convert.ToString(value);
+			}
+			catch
+			{
+				retValue = param;
+			}
+
+			return retValue;
+		}
+		//-----------------------------------------------------------------------
+		/// <summary>
+		/// Sets the "Display" to 1 if set "Visible" and it was 0, sets the "Display" 0, when "Hidden"
+		/// </summary>
+		/// <param name="param"></param>
+		/// <param name="visibility"></param>
+		/// <returns></returns>
+		public static string SetFeatureVisibility(string param, Visibility visibility)
+		{
+			string retValue = param;
+
+			try
+			{
+				if (visibility == Visibility.Visible)
+				{
+					// A feature that is already visible keeps its Display number. Only a hidden
+					// value ("0" or empty) is changed to "1".
+					if (param == "0" || param == "")
+					{
+						retValue = "1";
+					}
+				}
+				else if (visibility == Visibility.Hidden)
+				{
+					retValue = "0";
+				}
+				else
+				{
+					// Collapsed is not supported. The catch then returns param unchanged.
+					throw new Exception();
+				}
+			}
+			catch
+			{
+				retValue = param;
+			}
+
+			return retValue;
+		}
+		//-----------------------------------------------------------------------
+		/// <summary>
+		/// Get template of a database. (x86, x64)
+		/// </summary>
+		/// <param name="packageFile"></param>
+		/// <returns></returns>
+		public string GetTempleateSummaryInformation(string packageFile)
+		{
+			string strValue = "";
+
+			MsiHandles handles = new MsiHandles();
+
+			// The database is opened read-only by this method and closed through handles. Unlike
+			// the other methods, failures here throw to the caller.
+			IntPtr hoALTEREDDatabase = OpenDatabase(packageFile, MSI_DEFINES.MSIDBOPEN_READONLY);
+			if (hoALTEREDDatabase == IntPtr.Zero)
+			{
+				throw new ExceptionMsi("OpenDatabase error in GetTempleateSummaryInformation.");
+			}
+
+			handles.Add(hoALTEREDDatabase);
+			IntPtr hPropertySet = IntPtr.Zero;
+
+			// An update count of 1 is passed, although the property is only read here.
+			if (MsiGetSummaryInformationA(hoALTEREDDatabase, null, 1, out hPropertySet) == WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+			{
+				handles.Add(hPropertySet);
+
+				uint PropertyTypeThird;
+				int PropertyValueInt;
+				IntPtr PropertyValueFileTimeSec;
+				StringBuilder psz = new StringBuilder(256);
+				// pcch is an in/out character count. A template string of 256 characters or more
+				// makes the call fail.
+				int pcch = psz.Capacity;
+
+				if (MsiSummaryInfoGetPropertyA(hPropertySet, MSI_DEFINES.PID_TEMPLATE, out PropertyTypeThird, out PropertyValueInt, out PropertyValueFileTimeSec, psz, ref pcch) == WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					strValue = psz.ToString();
+				}
+				else
+				{
+					throw new ExceptionMsi("MsiSummaryInfoGetPropertyA Error.");
+				}
+			}
+			else
+			{
+				throw new ExceptionMsi("MsiGetSummaryInformationA Error.");
+
+			}
+
+			//Close handles.
+			handles.CleanAll();
+
+
+
+			// An empty template string is treated as an error, so callers never receive an empty
+			// string.
+			if (strValue == "")
+			{
+				throw new ExceptionMsi("GetTempleateSummaryInformation error.");
+			}
+
+			return strValue;
+		}
+		//-----------------------------------------------------------------------
+		/// <summary>
+		/// Get binary type (x86, x64) of a database.
+		/// </summary>
+		/// <param name="packageFile"></param>
+		/// <returns></returns>
+		public PROCESSOR_TYPE GetProcessorTypeOfPackage(string packageFile)
+		{
+			// Reduces the template string to a processor type. Any failure to read it gives
+			// UNKNOWN rather than an exception.
+			string ret = "";
+
+			try
+			{
+				ret = GetTempleateSummaryInformation(packageFile);
+			}
+			catch
+			{
+				return PROCESSOR_TYPE.UNKNOWN;
+			}
+
+
+			// Any of these three platform names anywhere in the template string means 64-bit.
+			if (ret.IndexOf("Intel64") != -1)
+			{
+				return PROCESSOR_TYPE.x64;
+			}
+
+			if (ret.IndexOf("AMD64") != -1)
+			{
+				return PROCESSOR_TYPE.x64;
+			}
+
+			if (ret.IndexOf("x64") != -1)
+			{
+				return PROCESSOR_TYPE.x64;
+			}
+
+			// Any other template string, including an unrecognised platform name, is reported as
+			// x32.
+			return PROCESSOR_TYPE.x32;
+		}
+		//-----------------------------------------------------------------------
+		/// <summary>
+		/// Get language features of a database.
+		/// </summary>
+		/// <param name="packageFile"></param>
+		/// <returns></returns>
+		public List<string> GetLanguageFeatures(string packageFile)
+		{
+			//normal, to return to caller
+			List<string> retValue = new List<string>();
+			// Unlike the other handles, the database is not added to handles. It is closed
+			// separately in finally through CloseDatabase.
+			IntPtr hoALTEREDDatabase = IntPtr.Zero;
+			MsiHandles handles = new MsiHandles();
+
+			try
+			{
+				hoALTEREDDatabase = OpenDatabase(packageFile, MSI_DEFINES.MSIDBOPEN_READONLY);
+				if (hoALTEREDDatabase == IntPtr.Zero)
+				{
+					throw new ExceptionMsi("Open database error.");
+				}
+
+
+				IntPtr hView;
+				IntPtr record;
+				uint result = WINDOWS_ERROR_CODES.ERROR_SUCCESS;
+				bool moreToFetch = true;
+
+				//
+				//Search property
+				string sql = "SELECT Feature FROM Feature WHERE Feature_Parent='Languages'";
+				if ((result = MsiDatabaseOpenView(hoALTEREDDatabase, sql, out hView)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiDatabaseOpenView (select) error.");
+				}
+
+				handles.Add(hView);
+				//
+				//Execute
+				if ((result = MsiViewExecute(hView, IntPtr.Zero)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				{
+					throw new ExceptionMsi("MsiViewExecute (select) error.");
+				}
+				//
+				//Results
+				while (moreToFetch)
+				{
+					//fetch next row
+					result = MsiViewFetch(hView, out record);
+					if (result == WINDOWS_ERROR_CODES.ERROR_NO_MORE_ITEMS)
+					{
+						moreToFetch = false;
+					}
+					else if (result == WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+					{
+						//Add handle.
+						handles.Add(record);
+
+						//Get property
+						StringBuilder buffer = new StringBuilder(256);
+						int buffer_size = buffer.Capacity;
+
+						if ((result = MsiRecordGetString(record, 1, buffer, ref buffer_size)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+						{
+							throw new ExceptionMsi("MsiRecordGetString error.");
+						}
+
+						//
+						//	cleanup name from unnecessary spaces.
+						string name = buffer.ToString().Trim();
+
+						retValue.Add(name);
+						handles.Clean(record);
+					}
+					else
+					{
+						throw new ExceptionMsi("MsiViewFetch error.");
+					}
+				}
+			}
+			catch (ExceptionMsi exc)
+			{
+				obraVan.Logging.Log.WriteError(string.Format("GetLanguageFeatures - {0}.", exc));
+			}
+			catch
+			{
+				obraVan.Logging.Log.WriteError("GetLanguageFeatures - Unknown error");
+			}
+			finally
+			{
+				//close handles
+				handles.CleanAll();
+				if (hoALTEREDDatabase != IntPtr.Zero)
+				{
+					CloseDatabase(hoALTEREDDatabase);
+				}
+			}
+
+			// On error, only the names read before the failure are returned.
+			return retValue;
+		}
+
+		#endregion
 	}
-
-    #region C++ header constants definition
-    /* winerror.h */
-    struct WINDOWS_ERROR_CODES
-    {        
-        public static UInt32 ERROR_SUCCESS = 0;        
-        public static UInt32 ERROR_NO_MORE_ITEMS = 259;
-        public static UInt32 ERROR_NO_DATA = 232;
-
-    }
-    /* UInt32 msidefs.h */
-    struct MSI_DEFINES
-    {  
-        public static UInt32 MSIDBOPEN_READONLY = 0;    
-        public static UInt32 MSIDBOPEN_TRANSACT = 1;   
-        public static UInt32 MSIDBOPEN_DIRECT   = 2;
-        public static UInt32 MSIDBOPEN_CREATE   = 3;
-        public static UInt32 MSIDBOPEN_CREATEDIRECT = 4;
-
-        public static UInt32 PID_TEMPLATE = 7;
-    }
-
-    #endregion
-
-    /// <summary>
-    /// Tracks open msi.dll handles so they can be closed together.
-    /// </summary>
-    public class MsiHandles
-    {
-        #region C++ header functions definition
-        [DllImport("msi.dll", ExactSpelling = true)]
-        private static extern UInt32 MsiCloseHandle(IntPtr hAny);
-        #endregion
-
-        public void Add(IntPtr handle)
-        {
-            Log.WriteInfo("MsiHandles.Add. (handle={0})",handle);
-            openHandles.Add(handle);
-        }
-
-        /// <summary>
-        /// Zero handles are skipped; the list is always emptied, even for handles whose close
-        /// failed.
-        /// </summary>
-        public void CleanAll()
-        {          
-            foreach (IntPtr item in openHandles)
-            {
-                if (item != IntPtr.Zero)
-                {                    
-                    MsiCloseHandle(item);
-                    Log.WriteInfo("MsiHandles.CleanAll. MsiCloseHandle (handle={0})", item); 
-                }
-            }
-            openHandles.Clear();
-        }
-
-        /// <summary>
-        /// Closes the handle even when it was never added; Remove then has nothing to drop.
-        /// </summary>
-        public void Clean(IntPtr handle)
-        {           
-            MsiCloseHandle(handle);
-            openHandles.Remove(handle);
-        }
-
-        private readonly List<IntPtr> openHandles = new List<IntPtr>();
-    }
 }
