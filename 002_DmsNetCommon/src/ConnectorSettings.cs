@@ -24,7 +24,6 @@ namespace DmsNetCommon
 		DOCPROPS, // 7
 		SAVEAS_EMBEDDED, // 8
 		CONNECT,  // 9
-		ITEM1 = OPEN, ITEM3 = SAVEAS, ITEM7 = DOCPROPS, // the Box connector's names
 		Open = OPEN, Save = SAVE, DocProps = DOCPROPS,
 		MNU_OPEN = OPEN, MNU_SAVE = SAVE, MNU_PROPERTIES = DOCPROPS, // the HPTrim connector's names
 	};

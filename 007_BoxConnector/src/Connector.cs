@@ -180,12 +180,12 @@ namespace BoxConnector
 
     public bool MenuGetItemState(int menuItemId, string docId)
     {
-      return menuItemId != (int)ItemId.ITEM7 || (docId != null && _documents.ContainsKey(docId));
+      return menuItemId != (int)ItemId.DOCPROPS || (docId != null && _documents.ContainsKey(docId));
     }
 
     public void MenuAction(int menuItemId, string docId)
     {
-      if (menuItemId == (int)ItemId.ITEM7 && docId != null && _documents.ContainsKey(docId))
+      if (menuItemId == (int)ItemId.DOCPROPS && docId != null && _documents.ContainsKey(docId))
       {
         Document doc = _documents[docId];
         var properties = ConnectionManager.Instance[doc.Connection].GetDocProperties(doc.DocID, doc.ItemPath == null ? "" : doc.ItemPath.FullPathString);

@@ -11,7 +11,7 @@ namespace BoxConnector
     /// 150 and 200. Only the Open entry has the last flag set to true.
     /// </summary>
     internal static readonly DmsNetCommon.MenuItemDefinition[] menuDefinitions = new DmsNetCommon.MenuItemDefinition[] {
-      new DmsNetCommon.MenuItemDefinition(DmsNetCommon.ItemId.ITEM1,
+      new DmsNetCommon.MenuItemDefinition(DmsNetCommon.ItemId.OPEN,
                                           "MenuOpen",
                                           "MenuOpenTooltip",
                                           true,
@@ -23,7 +23,7 @@ namespace BoxConnector
                                           "box_open_16_150",
                                           "box_open_16_200",
                                           true),
-      new DmsNetCommon.MenuItemDefinition(DmsNetCommon.ItemId.ITEM3,
+      new DmsNetCommon.MenuItemDefinition(DmsNetCommon.ItemId.SAVEAS,
                                           "MenuSave",
                                           "MenuSaveTooltip",
                                           true,
@@ -35,7 +35,7 @@ namespace BoxConnector
                                           "box_save_16_150",
                                           "box_save_16_200",
                                           false),
-      new DmsNetCommon.MenuItemDefinition(DmsNetCommon.ItemId.ITEM7,
+      new DmsNetCommon.MenuItemDefinition(DmsNetCommon.ItemId.DOCPROPS,
                                           "MenuDocProps",
                                           "MenuDocPropsTooltip",
                                           true,
