@@ -22,12 +22,12 @@ namespace CustomizationKit
         /// left indeterminate, counts as not checked and gives Visible. Only the "Control" and
         /// "Feature" tables are handled.
         /// </summary>
-        private void ChangeVisibility(IntPtr handle, MsiTool msi, string table, string cell, string contition, bool? isChecked)
+        private void ChangeVisibility(IntPtr handle, MsiTool msi, string table, string cell, string condition, bool? isChecked)
         {
             // Reads only the requested column for the rows matching the condition. Only the first
             // cell of the first row is used later, so the condition is expected to match exactly
             // one row.
-            List<List<string>> ValueList = msi.GetRecord(handle, table, new string[] { cell }, contition);
+            List<List<string>> ValueList = msi.GetRecord(handle, table, new string[] { cell }, condition);
             string newValue = "";
 
             // A null result is thrown to the caller rather than handled here. In
@@ -61,7 +61,7 @@ namespace CustomizationKit
                 // The same condition that selected the row is reused, so the write lands on the
                 // row that was read. The table, column, condition and value are concatenated
                 // directly into the query, so they must not contain a single quote.
-                msi.RunUpdateQuery(handle, "UPDATE " + table + " SET " + cell + "='" + newValue + "' WHERE " + contition); ;
+                msi.RunUpdateQuery(handle, "UPDATE " + table + " SET " + cell + "='" + newValue + "' WHERE " + condition); ;
             }
         }
 

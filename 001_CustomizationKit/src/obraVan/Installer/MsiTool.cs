@@ -1016,17 +1016,17 @@ namespace obraVan.Installer
 
 			// The database is opened read-only by this method and closed through handles. Unlike
 			// the other methods, failures here throw to the caller.
-			IntPtr hoALTEREDDatabase = OpenDatabase(packageFile, MSI_DEFINES.MSIDBOPEN_READONLY);
-			if (hoALTEREDDatabase == IntPtr.Zero)
+			IntPtr hDatabase = OpenDatabase(packageFile, MSI_DEFINES.MSIDBOPEN_READONLY);
+			if (hDatabase == IntPtr.Zero)
 			{
 				throw new ExceptionMsi("OpenDatabase error in GetTempleateSummaryInformation.");
 			}
 
-			handles.Add(hoALTEREDDatabase);
+			handles.Add(hDatabase);
 			IntPtr hPropertySet = IntPtr.Zero;
 
 			// An update count of 1 is passed, although the property is only read here.
-			if (MsiGetSummaryInformationA(hoALTEREDDatabase, null, 1, out hPropertySet) == WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+			if (MsiGetSummaryInformationA(hDatabase, null, 1, out hPropertySet) == WINDOWS_ERROR_CODES.ERROR_SUCCESS)
 			{
 				handles.Add(hPropertySet);
 
@@ -1121,13 +1121,13 @@ namespace obraVan.Installer
 			List<string> retValue = new List<string>();
 			// Unlike the other handles, the database is not added to handles. It is closed
 			// separately in finally through CloseDatabase.
-			IntPtr hoALTEREDDatabase = IntPtr.Zero;
+			IntPtr hDatabase = IntPtr.Zero;
 			MsiHandles handles = new MsiHandles();
 
 			try
 			{
-				hoALTEREDDatabase = OpenDatabase(packageFile, MSI_DEFINES.MSIDBOPEN_READONLY);
-				if (hoALTEREDDatabase == IntPtr.Zero)
+				hDatabase = OpenDatabase(packageFile, MSI_DEFINES.MSIDBOPEN_READONLY);
+				if (hDatabase == IntPtr.Zero)
 				{
 					throw new ExceptionMsi("Open database error.");
 				}
@@ -1141,7 +1141,7 @@ namespace obraVan.Installer
 				//
 				//Search property
 				string sql = "SELECT Feature FROM Feature WHERE Feature_Parent='Languages'";
-				if ((result = MsiDatabaseOpenView(hoALTEREDDatabase, sql, out hView)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
+				if ((result = MsiDatabaseOpenView(hDatabase, sql, out hView)) != WINDOWS_ERROR_CODES.ERROR_SUCCESS)
 				{
 					throw new ExceptionMsi("MsiDatabaseOpenView (select) error.");
 				}
@@ -1202,9 +1202,9 @@ namespace obraVan.Installer
 			{
 				//close handles
 				handles.CleanAll();
-				if (hoALTEREDDatabase != IntPtr.Zero)
+				if (hDatabase != IntPtr.Zero)
 				{
-					CloseDatabase(hoALTEREDDatabase);
+					CloseDatabase(hDatabase);
 				}
 			}
 
