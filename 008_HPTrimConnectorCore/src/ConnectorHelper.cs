@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 namespace HPTrimConnectorCore
 {
-    public static class EXX
+    public static class EnumExtensions
     {
         /// <summary>
         /// Returns the DescriptionAttribute text of an enum value, or its name when it has no

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace ECConnectorCore
 {
-    public static class EXX
+    public static class EnumExtensions
     {
         /// <summary>
         /// Returns the DescriptionAttribute text when present, otherwise the enum member name;
@@ -44,7 +44,7 @@ namespace ECConnectorCore
         /// </summary>
         public virtual string ToErrorMsg()
         {
-            string resName = EXX.GetDescription(ID);
+            string resName = EnumExtensions.GetDescription(ID);
             if (!string.IsNullOrEmpty(resName))
             {
                return Properties.Resources.ResourceManager.GetString(resName);

@@ -5,7 +5,7 @@ using NDEConnectorCore.Properties;
 
 namespace NDEConnectorCore
 {
-    public static class EXX
+    public static class EnumExtensions
     {
         /// <summary>
         /// Returns the DescriptionAttribute text of an enum value, or its name when it has no
