@@ -171,22 +171,22 @@ namespace myUserControl
                     // displayed order.
                     var temp = _ItemApps[current];
                     var temp2 = _ItemApps[current - 1];
-                    _ItemApps[current] = temp2 as AdditionalExecutable;
-                    _ItemApps[current - 1] = temp as AdditionalExecutable;
+                    _ItemApps[current] = temp2;
+                    _ItemApps[current - 1] = temp;
                 }
                 if (CONTROL_MODE == MODE.NEWFILE)
                 {
                     var temp = _ItemFiles[current];
                     var temp2 = _ItemFiles[current - 1];
-                    _ItemFiles[current] = temp2 as AdditionalFile;
-                    _ItemFiles[current - 1] = temp as AdditionalFile;
+                    _ItemFiles[current] = temp2;
+                    _ItemFiles[current - 1] = temp;
                 }
                 if (CONTROL_MODE == MODE.EDITREASONS)
                 {
                     var temp = _ItemReasons[current];
                     var temp2 = _ItemReasons[current - 1];
-                    _ItemReasons[current] = temp2 as Reason;
-                    _ItemReasons[current - 1] = temp as Reason;
+                    _ItemReasons[current] = temp2;
+                    _ItemReasons[current - 1] = temp;
                 }
                 // The moved item stays selected at its new position, so pressing Up again keeps
                 // moving the same item.
@@ -209,22 +209,22 @@ namespace myUserControl
                 {
                     var temp = _ItemApps[current];
                     var temp2 = _ItemApps[current + 1];
-                    _ItemApps[current] = temp2 as AdditionalExecutable;
-                    _ItemApps[current + 1] = temp as AdditionalExecutable;
+                    _ItemApps[current] = temp2;
+                    _ItemApps[current + 1] = temp;
                 }
                 if (CONTROL_MODE == MODE.NEWFILE)
                 {
                     var temp = _ItemFiles[current];
                     var temp2 = _ItemFiles[current + 1];
-                    _ItemFiles[current] = temp2 as AdditionalFile;
-                    _ItemFiles[current + 1] = temp as AdditionalFile;
+                    _ItemFiles[current] = temp2;
+                    _ItemFiles[current + 1] = temp;
                 }
                 if (CONTROL_MODE == MODE.EDITREASONS)
                 {
                     var temp = _ItemReasons[current];
                     var temp2 = _ItemReasons[current + 1];
-                    _ItemReasons[current] = temp2 as Reason;
-                    _ItemReasons[current + 1] = temp as Reason;
+                    _ItemReasons[current] = temp2;
+                    _ItemReasons[current + 1] = temp;
                 }
                 // The moved item stays selected at its new position, so pressing Down again keeps
                 // moving the same item.
