@@ -66,8 +66,7 @@ namespace BoxConnector
     {
       if(string.IsNullOrEmpty(resName))
         return null;
-      System.Drawing.Bitmap retVal = null;
-      return retVal;
+      return null;
     }
   }
 }

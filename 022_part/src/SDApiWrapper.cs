@@ -81,7 +81,7 @@ public class SDUtilsWrapper
     /// </summary>
     public void set(SDUtils _ptr)
     {
-        if ((object)get() != (object)_ptr)
+        if (get() != _ptr)
         {
             if (get() != null)
             {
@@ -131,7 +131,7 @@ public class SDAPIWrapperPrivate : IDisposable
     /// </summary>
     public void reset(SDApiBase new_ptr)
     {
-        if ((object)ptr_ != (object)new_ptr)
+        if (ptr_ != new_ptr)
         {
             if (ptr_ != null)
             {
@@ -207,15 +207,13 @@ public class SDAPIWrapper : IDisposable
     public int Login(string user, string password)
     {
         SDApiBase api = ptr_public.get();
-        int res = api.Login(user, password);
-        return res;
+        return api.Login(user, password);
     }
 
     public int Login(string account, string user, string password)
     {
         SDApiBase api = ptr_public.get();
-        int res = api.Login(account, user, password);
-        return res;
+        return api.Login(account, user, password);
     }
 
     public void SetPackageType(string package_id, int type_)
@@ -227,15 +225,13 @@ public class SDAPIWrapper : IDisposable
     public int FirePackage(string package_id)
     {
         SDApiBase api = ptr_public.get();
-        int res = api.FirePackage(package_id);
-        return res;
+        return api.FirePackage(package_id);
     }
 
     public int GetPackageResultMessageCount(string package_id)
     {
         SDApiBase api = ptr_public.get();
-        int res = api.GetPackageResultMessageCount(package_id);
-        return res;
+        return api.GetPackageResultMessageCount(package_id);
     }
 
     public int GetPackageResultMessageCode(string package_id, int index)

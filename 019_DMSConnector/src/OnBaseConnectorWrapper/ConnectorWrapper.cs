@@ -159,8 +159,7 @@ namespace OnBaseConnectorWrapper
 
 		public string DocGetLocalFile(string docId)
 		{
-			string localfile =  connector.DocGetLocalFile(docId);
-			return localfile;
+			return connector.DocGetLocalFile(docId);
 		}
 
 		public DMSConnector.OpenMode DocGetOpenMode(string docId)
@@ -170,8 +169,7 @@ namespace OnBaseConnectorWrapper
 
 		public string DocGetTitle(string docId)
 		{
-			string title =  connector.DocGetTitle(docId);
-			return title;
+			return connector.DocGetTitle(docId);
 		}
 
 		public void DocModified(string docId)
