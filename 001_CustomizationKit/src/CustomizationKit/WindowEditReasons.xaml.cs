@@ -74,8 +74,8 @@ namespace CustomizationKit
             // 既定の言語のインデックス
             int defaultIndex = 0;
 
-            // The index counts every entry in AllReasons, including languages with no display name
-            // that are not added to the combo.
+            // The index counts only the entries added to the combo; languages with no display name
+            // are skipped.
             LanguageTool lt = new LanguageTool();
 
             foreach(ReasonLanguage rl in this.AllReasons)
@@ -90,9 +90,9 @@ namespace CustomizationKit
                 if (displayName != "")
                 {
                     this.ComboReasonLanguages.Items.Add(displayName);
-                }
 
-                index++;
+                    index++;
+                }
             }
 
             // Setting SelectedIndex raises SelectionChanged, which already flushes and loads a
