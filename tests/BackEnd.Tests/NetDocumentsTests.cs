@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using DMSConnector;
+using Microsoft.Win32;
 using ElveRex;
 using NDEConnectorCore;
 using Xunit;
@@ -265,6 +266,34 @@ namespace BackEnd.Tests
             Assert.False(Directory.Exists(Path.Combine(store, "0000-0000-0002", "3")));
             Assert.False(Directory.Exists(Path.Combine(store, "0000-0000-0003")));
         }
+
+        [Fact]
+        public void SaveUnderAnotherNameWithEchoRetentionKeepsABackupUntilClose()
+        {
+            using (var key = Registry.CurrentUser.CreateSubKey(@"Software\NetVoyage\NetDocuments"))
+                key.SetValue("EchoRetention", "0");
+            try
+            {
+                Start("");
+                string id = OpenFirst("secret\n1\n", OpenMode.OPEN_READWRITE);
+                string target, newId;
+                connector.DocPrepareSave(id, (int)DmsNetCommon.ItemId.SAVE, new string[0], out target);
+                File.WriteAllText(target, "notes");
+                Console.SetIn(new StringReader("Notes\n"));
+                connector.DocSave(id, target, out newId);
+                File.Delete(target);
+                Func<string[]> backups = () => Directory.GetFiles(NetDocs.TempRoot, "Report.pdf", SearchOption.AllDirectories);
+                Assert.Equal("report v1", File.ReadAllText(Assert.Single(backups())));
+                connector.DocClose(id, CloseReason.CLOSE_NORMAL);
+                Assert.Empty(backups());
+            }
+            finally
+            {
+                using (var key = Registry.CurrentUser.OpenSubKey(@"Software\NetVoyage\NetDocuments", true))
+                    key.DeleteValue("EchoRetention", false);
+            }
+        }
+
         [Fact]
         public void HostNotListedInNetDocsSignsNotInAndSelectsNothing()
         {

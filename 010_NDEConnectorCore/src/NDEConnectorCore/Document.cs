@@ -271,7 +271,8 @@ namespace NDEConnectorCore
         }
 
         /// <summary>
-        /// Deletes any earlier backup file. The name is cleared even when the delete fails.
+        /// Deletes any earlier backup file, then copies the local file to a new one under the temp
+        /// root. The name is cleared even when the delete fails, and stays empty when the copy fails.
         /// </summary>
         private void SaveBackup()
         {
@@ -285,6 +286,14 @@ namespace NDEConnectorCore
             }
 
             _backupFileName = string.Empty;
+
+            try
+            {
+                string backupFileName = TempFileHandler.GenerateUniqueTempFileNameInFolder(NetDocs.TempRoot, Path.GetFileName(_localFileName));
+                File.Copy(_localFileName, backupFileName);
+                _backupFileName = backupFileName;
+            }
+            catch { }
         }
 
         /// <summary>
